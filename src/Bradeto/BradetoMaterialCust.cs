@@ -1,0 +1,12 @@
+namespace Bradeto
+{
+    using System;
+
+    [Serializable]
+    internal class BradetoMaterialCust : BradetoMaterialPropertyList
+    {
+        public BradetoMaterialCust()
+        {
+        }
+    }
+}
