@@ -791,11 +791,10 @@ namespace SELDANOR {
 				simpleAverageTimeTextBox.Text=averageTimeTextBox.Text=Util.timeFormat(totalTime/timerArrayList.Count);
 				
 				try {
-					// The time left is the average round time multiplied by the rounds still
-					// shown, read after the counter has been lowered by the click handler's caller
-					// order: updateTimer runs before the decrement, so it uses the count from
-					// before this round.
-					totalTime=(totalTime/timerArrayList.Count)*int.Parse(numbersToGo.Text);
+					// The time left is the average round time multiplied by the rounds still to
+					// go after this one: updateTimer runs before the click handler lowers the
+					// counter (which stops at zero), so one round is taken off here.
+					totalTime=(totalTime/timerArrayList.Count)*Math.Max(int.Parse(numbersToGo.Text)-1,0);
 					simpleTimeLeftTextBox.Text=timeLeftTextBox.Text=Util.timeFormat(totalTime);
 				}
 				catch (FormatException) {}
@@ -810,19 +809,19 @@ namespace SELDANOR {
 			// A non-numeric value in any of the three boxes leaves every field unchanged, since
 			// the FormatException is swallowed before anything is written.
 			try {
-				int xp=int.Parse(currentXpTextbox.Text);
+				double xp=double.Parse(currentXpTextbox.Text);
 				double xpPrUnit=double.Parse(xpPrUnitTextbox.Text);
 				// The level box is reduced by one before the lookup, so the xp for wanted level 3
 				// is read from index 2.
 				int neededXp=Util.getNeededXp(int.Parse(wantedLevelTextbox.Text)-1);
-				int neededXpRemaining=neededXp-xp;
+				double neededXpRemaining=neededXp-xp;
 				
 				if (updateNumbersToGo)
 					simpleNumbersToGo.Text=numbersToGo.Text=Math.Ceiling(neededXpRemaining/xpPrUnit).ToString();
 				else {
-					// Only the whole part of the per-round xp is added, so a fractional xp per
-					// unit is dropped each round and the current xp drifts below the true total.
-					xp+=(int)xpPrUnit;
+					// The whole per-round xp is added, fractions included, so the current xp
+					// keeps up with the true total.
+					xp+=xpPrUnit;
 					currentXpTextbox.Text=xp.ToString();
 					neededXpRemaining=neededXp-xp;
 				}
