@@ -43,6 +43,14 @@ namespace SELDANOR.Tests
             Click("addButton");
         }
 
+        private void Calculate(string currentXp, string wantedLevel, string xpPerUnit)
+        {
+            Type("currentXpTextbox", currentXp);
+            Type("wantedLevelTextbox", wantedLevel);
+            Type("xpPrUnitTextbox", xpPerUnit);
+            Click("doIt");
+        }
+
         [Fact]
         public void Start_TreeHoldsEverySkillFileWithItsCategoriesAndItems()
         {
@@ -103,9 +111,7 @@ namespace SELDANOR.Tests
             Click("gotOne");
             Assert.Single(ListLines("individualTimeListbox"));
 
-            Type("currentXpTextbox", "83");
-            Type("wantedLevelTextbox", "10");
-            Click("doIt");
+            Calculate("83", "10", "100");
 
             Assert.Equal("1071", Text("neededXpTextbox"));
             Assert.Equal("11", Text("numbersToGo"));
@@ -118,10 +124,7 @@ namespace SELDANOR.Tests
         [Fact]
         public void GotOne_Advanced_CountsDownAddsTheXpAndTimesTheRound()
         {
-            Type("currentXpTextbox", "0");
-            Type("wantedLevelTextbox", "3");
-            Type("xpPrUnitTextbox", "100");
-            Click("doIt");
+            Calculate("0", "3", "100");
             Assert.Equal("2", Text("numbersToGo"));
 
             Thread.Sleep(1100);
@@ -141,10 +144,7 @@ namespace SELDANOR.Tests
         [Fact]
         public void GotOne_Simple_CountsDownAndAddsFractionalXpWithoutDrift()
         {
-            Type("currentXpTextbox", "0");
-            Type("wantedLevelTextbox", "3");
-            Type("xpPrUnitTextbox", "37.5");
-            Click("doIt");
+            Calculate("0", "3", "37.5");
             Click("extra");
             Click("simpleGotOneButton");
             Click("simpleGotOneButton");
