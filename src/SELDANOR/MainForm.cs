@@ -835,8 +835,8 @@ namespace SELDANOR {
 			timerArrayList=new ArrayList();
 			time=DateTime.Now.Ticks;
 			individualTimeListbox.Items.Clear();
-			averageTimeTextBox.Text="";
-			timeLeftTextBox.Text="";
+			simpleAverageTimeTextBox.Text=averageTimeTextBox.Text="";
+			simpleTimeLeftTextBox.Text=timeLeftTextBox.Text="";
 		}
 
 		private void helpButton_Click(object sender, System.EventArgs e) {

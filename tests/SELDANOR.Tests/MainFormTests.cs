@@ -106,10 +106,11 @@ namespace SELDANOR.Tests
         [Fact]
         public void Calculate_GivesNeededXpAndRoundsAndRestartsTheRoundTimes()
         {
-            Type("xpPrUnitTextbox", "100");
-            Click("gotOne");
+            Calculate("0", "10", "100");
             Click("gotOne");
             Assert.Single(ListLines("individualTimeListbox"));
+            Assert.NotEqual("", Text("simpleAverageTimeTextBox"));
+            Assert.NotEqual("", Text("simpleTimeLeftTextBox"));
 
             Calculate("83", "10", "100");
 
@@ -119,6 +120,8 @@ namespace SELDANOR.Tests
             Assert.Empty(ListLines("individualTimeListbox"));
             Assert.Equal("", Text("averageTimeTextBox"));
             Assert.Equal("", Text("timeLeftTextBox"));
+            Assert.Equal("", Text("simpleAverageTimeTextBox"));
+            Assert.Equal("", Text("simpleTimeLeftTextBox"));
         }
 
         [Fact]
