@@ -174,7 +174,7 @@ namespace SELDANOR {
 			this.numbersToGo.BorderStyle = System.Windows.Forms.BorderStyle.FixedSingle;
 			this.numbersToGo.Font = new System.Drawing.Font("Verdana", 12F, System.Drawing.FontStyle.Bold, System.Drawing.GraphicsUnit.Pixel, ((System.Byte)(0)));
 			this.numbersToGo.Location = new System.Drawing.Point(56, 0);
-			this.numbersToGo.MaxLength = 4;
+			this.numbersToGo.MaxLength = 9;
 			this.numbersToGo.Name = "numbersToGo";
 			this.numbersToGo.RightToLeft = System.Windows.Forms.RightToLeft.Yes;
 			this.numbersToGo.Size = new System.Drawing.Size(67, 32);
@@ -723,8 +723,9 @@ namespace SELDANOR {
 		}
 
 		private void numbersToGo_TextChanged(object sender, System.EventArgs e) {
-			// Pasted text can bypass MaxLength, so it is cut to 4 characters here to match the
-			// simple counter's limit.
+			// Pasted text can bypass MaxLength, so it is cut to 9 characters here to match the
+			// simple counter's limit. Nine digits hold the rounds to level 99 even at 0.1 xp a
+			// round, and always parse as an int.
 			if(numbersToGo.Text.Length>numbersToGo.MaxLength) {
 				numbersToGo.Text=numbersToGo.Text.Substring(0,numbersToGo.MaxLength);
 				numbersToGo.SelectAll();
@@ -738,8 +739,8 @@ namespace SELDANOR {
 		}
 
 		private void simpleNumbersToGo_TextChanged(object sender, System.EventArgs e) {
-			if (simpleNumbersToGo.Text.Length>4) {
-				simpleNumbersToGo.Text=simpleNumbersToGo.Text.Substring(0,4);
+			if (simpleNumbersToGo.Text.Length>9) {
+				simpleNumbersToGo.Text=simpleNumbersToGo.Text.Substring(0,9);
 				simpleNumbersToGo.SelectAll();
 			}
 			numbersToGo.Text=simpleNumbersToGo.Text;

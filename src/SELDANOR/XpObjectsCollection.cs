@@ -44,10 +44,6 @@ namespace SELDANOR
                     String currentLoopLine;
                     while ((currentLoopLine = sr.ReadLine()) != null)
                     {
-                        // Peek checks the first character of the next line, so a category ends
-                        // before a line starting with '-' or an empty CRLF line.
-                        if (sr.Peek() == '-' || sr.Peek() == '\r')
-                            break;
                         try
                         {
                             mainCategory.Nodes.Add(parse(currentLoopLine));
@@ -56,6 +52,10 @@ namespace SELDANOR
                         {
                             MessageBox.Show("Parse error in file " + fi.Name + "\nAt line \"" + currentLoopLine + "\"", "Parse error");
                         }
+                        // Peek checks the first character of the next line, so a category ends
+                        // after this line when the next one starts with '-' or is empty (CRLF or LF).
+                        if (sr.Peek() == '-' || sr.Peek() == '\r' || sr.Peek() == '\n')
+                            break;
                     }
                     skill.Nodes.Add(mainCategory);
                 }
@@ -86,11 +86,17 @@ namespace SELDANOR
                 String[] temp = tempString.Split('\t');
                 String name = temp[0];
                 int minLevel = int.Parse(temp[1]);
-                double xp = double.Parse(temp[2]);
+                // The files write xp with a dot, whatever the culture of the machine.
+                double xp = double.Parse(temp[2], System.Globalization.CultureInfo.InvariantCulture);
                 bool members = (temp[3] == "m") ? true : false;
                 return (new XpObject(name, minLevel, xp, members));
             }
             catch (FormatException pe)
+            {
+                throw new FormatException();
+            }
+            // A line with fewer than four fields is a parse error too.
+            catch (IndexOutOfRangeException)
             {
                 throw new FormatException();
             }

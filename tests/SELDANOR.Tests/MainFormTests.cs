@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -122,6 +123,11 @@ namespace SELDANOR.Tests
             Assert.Equal("", Text("timeLeftTextBox"));
             Assert.Equal("", Text("simpleAverageTimeTextBox"));
             Assert.Equal("", Text("simpleTimeLeftTextBox"));
+
+            // Level 99 needs 13034431 xp: at 100 a round that is 130345 rounds, all six digits kept.
+            Calculate("0", "99", "100");
+            Assert.Equal("130345", Text("numbersToGo"));
+            Assert.Equal("130345", Text("simpleNumbersToGo"));
         }
 
         [Fact]
@@ -177,15 +183,15 @@ namespace SELDANOR.Tests
         }
 
         [Fact]
-        public void Counters_KeepEachOtherInStepAndCutTextToFourCharacters()
+        public void Counters_KeepEachOtherInStepAndCutTextToNineCharacters()
         {
-            Type("numbersToGo", "12345");
-            Assert.Equal("1234", Text("numbersToGo"));
-            Assert.Equal("1234", Text("simpleNumbersToGo"));
+            Type("numbersToGo", "1234567890");
+            Assert.Equal("123456789", Text("numbersToGo"));
+            Assert.Equal("123456789", Text("simpleNumbersToGo"));
 
-            Type("simpleNumbersToGo", "98765");
-            Assert.Equal("9876", Text("simpleNumbersToGo"));
-            Assert.Equal("9876", Text("numbersToGo"));
+            Type("simpleNumbersToGo", "9876543210");
+            Assert.Equal("987654321", Text("simpleNumbersToGo"));
+            Assert.Equal("987654321", Text("numbersToGo"));
         }
 
         [Fact]
@@ -228,17 +234,15 @@ namespace SELDANOR.Tests
 
     public class ParseErrorTests
     {
-        [Fact]
-        public void ALineWithANonNumberLevelShowsTheParseErrorBoxAndTheRestOfTheFileLoads()
+        // Loads a skills folder that holds one cooking.txt with this text. Each box waits for a
+        // click: a timer in its message loop closes it and keeps its title in shown.
+        private static TreeNode LoadCooking(string text, List<string> shown)
         {
             string dir = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
             Directory.CreateDirectory(Path.Combine(dir, "skills"));
-            File.WriteAllText(Path.Combine(dir, "skills", "cooking.txt"),
-                "-Fish\nShrimps\t1\t30\tf\nTrout\tfifteen\t70\tf\nSalmon\t25\t90\tm\n");
+            File.WriteAllText(Path.Combine(dir, "skills", "cooking.txt"), text);
             Environment.CurrentDirectory = dir;
 
-            // The box waits for a click: a timer in its message loop closes it and keeps its title.
-            List<string> shown = new List<string>();
             System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 200 };
             closer.Tick += (s, e) => { foreach (Form open in Application.OpenForms.Cast<Form>().ToArray()) { shown.Add(open.Text); open.Close(); } };
             closer.Start();
@@ -248,12 +252,39 @@ namespace SELDANOR.Tests
 
             using (form)
             {
-                Assert.Equal(new[] { "Parse error" }, shown);
                 TreeNode skill = form.Controls.Find("skillTreeView", true).Cast<TreeView>().Single().Nodes.Cast<TreeNode>().Single();
-                Assert.Equal("Cooking", skill.Text);
-                Assert.Equal(new[] { "Shrimps", "Salmon" }, skill.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+                Environment.CurrentDirectory = Path.GetTempPath();
+                Directory.Delete(dir, true);
+                return skill;
             }
-            Directory.Delete(dir, true);
+        }
+
+        [Fact]
+        public void ALineWithANonNumberLevelOrTooFewFieldsShowsTheParseErrorBoxAndTheRestOfTheFileLoads()
+        {
+            List<string> shown = new List<string>();
+            TreeNode skill = LoadCooking("-Fish\nShrimps\t1\t30\tf\nTrout\tfifteen\t70\tf\nPike\t20\nSalmon\t25\t90\tm\n", shown);
+
+            Assert.Equal(new[] { "Parse error", "Parse error" }, shown);
+            Assert.Equal("Cooking", skill.Text);
+            Assert.Equal(new[] { "Shrimps", "Salmon" }, skill.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+        }
+
+        [Fact]
+        public void ACategoryKeepsItsLastItemBeforeTheNextCategoryOrABlankLineAndXpReadsTheSameInEveryCulture()
+        {
+            List<string> shown = new List<string>();
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            TreeNode skill;
+            try { skill = LoadCooking("-Fish\r\nShrimps\t1\t30\tf\r\nTrout\t15\t70.5\tf\r\n\r\n-Pies\r\nRedberry pie\t10\t78\tf\r\n-Pizzas\r\nPlain pizza\t35\t143\tf\r\n", shown); }
+            finally { Thread.CurrentThread.CurrentCulture = culture; }
+
+            Assert.Empty(shown);
+            Assert.Equal(new[] { "Fish", "Pies", "Pizzas" }, skill.Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "Shrimps", "Trout" }, skill.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(new[] { "Redberry pie" }, skill.Nodes[1].Nodes.Cast<TreeNode>().Select(n => n.Text));
+            Assert.Equal(70.5, ((XpObject)skill.Nodes[0].Nodes[1]).getXp());
         }
     }
 }
