@@ -170,12 +170,12 @@ internal partial class Module1
         DDX_Text(pDX, 1092, pValue1092);
         // The accepted range is 1e-30 to 1e30, which excludes zero and negative values.
         DDV_MinMaxDouble(pDX, pValue1092, 1E-30, 1E+30);
-        pText1095 = (ATL.bd*)((byte*)pThis + 216);
+        pText1095 = (ATL.bd*)((byte*)pThis + 200);
         DDX_Text(pDX, 1095, pText1095);
         pValue1093 = (double*)((byte*)pThis + 208);
         DDX_Text(pDX, 1093, pValue1093);
         DDV_MinMaxDouble(pDX, pValue1093, 1E-30, 1E+30);
-        DDX_Text(pDX, 1096, pText1095);
+        DDX_Text(pDX, 1096, (ATL.bd*)((byte*)pThis + 216));
         pValue1094 = (double*)((byte*)pThis + 224);
         DDX_Text(pDX, 1094, pValue1094);
         DDV_MinMaxDouble(pDX, pValue1094, 1E-30, 1E+30);

@@ -60,7 +60,8 @@ internal class PropertySorter
 		object value = m_Prop.GetValue(ObjX.Ptr);
 		object obj = m_Prop.GetValue(ObjY.Ptr);
 		// Values that are not IComparable are compared by their string form, so 10 sorts before 9.
-		int num = ((!(value is IComparable)) ? ((IComparable)value.ToString()).CompareTo(obj.ToString()) : ((IComparable)value).CompareTo(obj));
+		// A null value has the empty string as its form, so it sorts first.
+		int num = ((!(value is IComparable)) ? ((IComparable)Convert.ToString(value)).CompareTo(Convert.ToString(obj)) : ((IComparable)value).CompareTo(obj));
 		if (num == 0)
 		{
 			// The index tie-break makes List.Sort, which is not stable, keep equal items in their
