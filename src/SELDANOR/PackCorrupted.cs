@@ -344,9 +344,8 @@ namespace SELDANOR
 
 						if (childLocator.FindChild(val.rules[1].childName))
 						{
-							// Rule 1 is parented to rule 0's transform, not its own child, so both
-							// pieces hang from the same bone.
-							Apply(model, val.rules[1].followerPrefab, transform, val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
+							// Rule 1 is parented to its own child, not to rule 0's transform.
+							Apply(model, val.rules[1].followerPrefab, childLocator.FindChild(val.rules[1].childName), val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
 						}
 					}
 				}

@@ -129,9 +129,8 @@ namespace SELDANOR
 
 						if (childLocator.FindChild(val.rules[1].childName))
 						{
-							// The second piece is parented to the first rule's transform, not its
-							// own lookup result.
-							Apply(model, val.rules[1].followerPrefab, transform, val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
+							// The second piece is parented to its own rule's child.
+							Apply(model, val.rules[1].followerPrefab, childLocator.FindChild(val.rules[1].childName), val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
 						}
 					}
 				}

@@ -98,9 +98,9 @@ namespace SELDANOR
         /// </summary>
         public static void SetupTracker()
         {
-            // This adds another HuntressTracker next to the one added in TheSurvivor. Only this
-            // instance gets the 15 distance, 15 angle and 15 update frequency settings.
-            var Gun = TheBody.AddComponent<HuntressTracker>();
+            // This configures the HuntressTracker added in TheSurvivor, the one that lookups find,
+            // with the 15 distance, 15 angle and 15 update frequency settings.
+            var Gun = TheBody.GetComponent<HuntressTracker>();
             Gun.maxTrackingDistance = 15f;
             Gun.maxTrackingAngle = 15f;
             Gun.trackerUpdateFrequency = 15f;

@@ -23,7 +23,7 @@ namespace SELDANOR.ThePack
             UnityEngine.Ray aimRay = base.GetAimRay();
             base.StartAimMode(aimRay, 2f, false);
 
-            Util.PlayAttackSpeedSound(EntityStates.Engi.EngiWeapon.FireGrenades.attackSoundString, base.gameObject, this.critStat);
+            Util.PlayAttackSpeedSound(EntityStates.Engi.EngiWeapon.FireGrenades.attackSoundString, base.gameObject, this.attackSpeedStat);
             // The buff lasts 0.1 s, so it only covers the start of the state.
             base.characterBody.AddTimedBuff(RoR2.RoR2Content.Buffs.LoaderPylonPowered, 0.1f);
 
