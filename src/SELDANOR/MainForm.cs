@@ -723,8 +723,8 @@ namespace SELDANOR {
 		}
 
 		private void numbersToGo_TextChanged(object sender, System.EventArgs e) {
-			// Pasted text can bypass MaxLength, so it is cut to 9 characters here to match the
-			// simple counter's limit. Nine digits hold the rounds to level 99 even at 0.1 xp a
+			// Pasted text can bypass MaxLength, so it is cut to MaxLength (9) here, the limit the
+			// simple counter uses too. Nine digits hold the rounds to level 99 even at 0.1 xp a
 			// round, and always parse as an int.
 			if(numbersToGo.Text.Length>numbersToGo.MaxLength) {
 				numbersToGo.Text=numbersToGo.Text.Substring(0,numbersToGo.MaxLength);
@@ -739,8 +739,8 @@ namespace SELDANOR {
 		}
 
 		private void simpleNumbersToGo_TextChanged(object sender, System.EventArgs e) {
-			if (simpleNumbersToGo.Text.Length>9) {
-				simpleNumbersToGo.Text=simpleNumbersToGo.Text.Substring(0,9);
+			if (simpleNumbersToGo.Text.Length>numbersToGo.MaxLength) {
+				simpleNumbersToGo.Text=simpleNumbersToGo.Text.Substring(0,numbersToGo.MaxLength);
 				simpleNumbersToGo.SelectAll();
 			}
 			numbersToGo.Text=simpleNumbersToGo.Text;

@@ -127,10 +127,11 @@ namespace SELDANOR
 							Apply(model, val.rules[0].followerPrefab, transform, val.rules[0].localPos, Quaternion.Euler(val.rules[0].localAngles), val.rules[0].localScale);
 						}
 
-						if (childLocator.FindChild(val.rules[1].childName))
+						Transform transform2 = childLocator.FindChild(val.rules[1].childName);
+						if (transform2)
 						{
 							// The second piece is parented to its own rule's child.
-							Apply(model, val.rules[1].followerPrefab, childLocator.FindChild(val.rules[1].childName), val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
+							Apply(model, val.rules[1].followerPrefab, transform2, val.rules[1].localPos, Quaternion.Euler(val.rules[1].localAngles), val.rules[1].localScale);
 						}
 					}
 				}
