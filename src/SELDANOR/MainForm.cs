@@ -33,7 +33,7 @@ namespace SELDANOR {
 		private System.Windows.Forms.TextBox wantedLevelTextbox;
 		private System.Windows.Forms.Label xpPrUnitLabel;
 		private System.Windows.Forms.TextBox xpPrUnitTextbox;
-		private System.Windows.Forms.Button doIt;
+		private System.Windows.Forms.Button calculateButton;
 		private System.Windows.Forms.Label neededXpLabel;
 		private System.Windows.Forms.Label wantedLevelLabel;
 		private System.Windows.Forms.Label currentXpLabel;
@@ -51,8 +51,8 @@ namespace SELDANOR {
 		private System.Windows.Forms.Label treeBoxLabel;
 		private System.Windows.Forms.Label levelAndTimeBoxLabel;
 		private System.Windows.Forms.Panel simplePanel;
-		private System.Windows.Forms.Label label1;
-		private System.Windows.Forms.Label label2;
+		private System.Windows.Forms.Label simpleTimeLeftLabel;
+		private System.Windows.Forms.Label simpleAverageTimeLabel;
 		private System.Windows.Forms.TextBox simpleNumbersToGo;
 		private System.Windows.Forms.Button simpleExtraButton;
 		private System.Windows.Forms.Button simpleGotOneButton;
@@ -112,7 +112,7 @@ namespace SELDANOR {
 			this.wantedLevelTextbox = new System.Windows.Forms.TextBox();
 			this.xpPrUnitLabel = new System.Windows.Forms.Label();
 			this.xpPrUnitTextbox = new System.Windows.Forms.TextBox();
-			this.doIt = new System.Windows.Forms.Button();
+			this.calculateButton = new System.Windows.Forms.Button();
 			this.neededXpLabel = new System.Windows.Forms.Label();
 			this.wantedLevelLabel = new System.Windows.Forms.Label();
 			this.currentXpLabel = new System.Windows.Forms.Label();
@@ -131,8 +131,8 @@ namespace SELDANOR {
 			this.simplePanel = new System.Windows.Forms.Panel();
 			this.simpleTimeLeftTextBox = new System.Windows.Forms.TextBox();
 			this.simpleAverageTimeTextBox = new System.Windows.Forms.TextBox();
-			this.label1 = new System.Windows.Forms.Label();
-			this.label2 = new System.Windows.Forms.Label();
+			this.simpleTimeLeftLabel = new System.Windows.Forms.Label();
+			this.simpleAverageTimeLabel = new System.Windows.Forms.Label();
 			this.simpleNumbersToGo = new System.Windows.Forms.TextBox();
 			this.simpleExtraButton = new System.Windows.Forms.Button();
 			this.simpleGotOneButton = new System.Windows.Forms.Button();
@@ -251,7 +251,7 @@ namespace SELDANOR {
 																					 this.wantedLevelTextbox,
 																					 this.xpPrUnitLabel,
 																					 this.xpPrUnitTextbox,
-																					 this.doIt,
+																					 this.calculateButton,
 																					 this.neededXpLabel,
 																					 this.wantedLevelLabel,
 																					 this.currentXpLabel,
@@ -321,15 +321,15 @@ namespace SELDANOR {
 			this.xpPrUnitTextbox.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
 			this.toolTip1.SetToolTip(this.xpPrUnitTextbox, "The amount of xp you get pr unit");
 			// 
-			// doIt
+			// calculateButton
 			// 
-			this.doIt.Location = new System.Drawing.Point(8, 240);
-			this.doIt.Name = "doIt";
-			this.doIt.Size = new System.Drawing.Size(163, 37);
-			this.doIt.TabIndex = 21;
-			this.doIt.Text = "Calculate";
-			this.toolTip1.SetToolTip(this.doIt, "Calcylate the rounds you need before you get the desired level");
-			this.doIt.Click += new System.EventHandler(this.doIt_Click);
+			this.calculateButton.Location = new System.Drawing.Point(8, 240);
+			this.calculateButton.Name = "calculateButton";
+			this.calculateButton.Size = new System.Drawing.Size(163, 37);
+			this.calculateButton.TabIndex = 21;
+			this.calculateButton.Text = "Calculate";
+			this.toolTip1.SetToolTip(this.calculateButton, "Calcylate the rounds you need before you get the desired level");
+			this.calculateButton.Click += new System.EventHandler(this.calculateButton_Click);
 			// 
 			// neededXpLabel
 			// 
@@ -484,8 +484,8 @@ namespace SELDANOR {
 			this.simplePanel.Controls.AddRange(new System.Windows.Forms.Control[] {
 																					  this.simpleTimeLeftTextBox,
 																					  this.simpleAverageTimeTextBox,
-																					  this.label1,
-																					  this.label2,
+																					  this.simpleTimeLeftLabel,
+																					  this.simpleAverageTimeLabel,
 																					  this.simpleNumbersToGo,
 																					  this.simpleExtraButton,
 																					  this.simpleGotOneButton});
@@ -519,21 +519,21 @@ namespace SELDANOR {
 			this.simpleAverageTimeTextBox.Text = "";
 			this.toolTip1.SetToolTip(this.simpleAverageTimeTextBox, "Your average time taken pr. round");
 			// 
-			// label1
+			// simpleTimeLeftLabel
 			// 
-			this.label1.Location = new System.Drawing.Point(152, 56);
-			this.label1.Name = "label1";
-			this.label1.Size = new System.Drawing.Size(104, 16);
-			this.label1.TabIndex = 34;
-			this.label1.Text = "Time left";
+			this.simpleTimeLeftLabel.Location = new System.Drawing.Point(152, 56);
+			this.simpleTimeLeftLabel.Name = "simpleTimeLeftLabel";
+			this.simpleTimeLeftLabel.Size = new System.Drawing.Size(104, 16);
+			this.simpleTimeLeftLabel.TabIndex = 34;
+			this.simpleTimeLeftLabel.Text = "Time left";
 			// 
-			// label2
+			// simpleAverageTimeLabel
 			// 
-			this.label2.Location = new System.Drawing.Point(152, 8);
-			this.label2.Name = "label2";
-			this.label2.Size = new System.Drawing.Size(96, 16);
-			this.label2.TabIndex = 33;
-			this.label2.Text = "Average Time";
+			this.simpleAverageTimeLabel.Location = new System.Drawing.Point(152, 8);
+			this.simpleAverageTimeLabel.Name = "simpleAverageTimeLabel";
+			this.simpleAverageTimeLabel.Size = new System.Drawing.Size(96, 16);
+			this.simpleAverageTimeLabel.TabIndex = 33;
+			this.simpleAverageTimeLabel.Text = "Average Time";
 			// 
 			// simpleNumbersToGo
 			// 
@@ -619,8 +619,8 @@ namespace SELDANOR {
 		}
 
 		private void buildTree() {
-			XpObjectsCollection allXpObjectats=new XpObjectsCollection();
-			foreach(TreeNode node in allXpObjectats.getTreeNodes())
+			XpObjectsCollection allXpObjects=new XpObjectsCollection();
+			foreach(TreeNode node in allXpObjects.getTreeNodes())
 				skillTreeView.Nodes.Add(node);
 		}
 
@@ -682,7 +682,7 @@ namespace SELDANOR {
 				int n=int.Parse(numbersToGo.Text);
 				if (n>0) {
 					n--;
-					numbersToGo.Text=(n).ToString();
+					numbersToGo.Text=n.ToString();
 					updateForm(false);
 				}
 				// The simple counter is synced even when the count was already zero.
@@ -709,7 +709,7 @@ namespace SELDANOR {
 			reSize();
 		}
 
-		private void doIt_Click(object sender, System.EventArgs e) {
+		private void calculateButton_Click(object sender, System.EventArgs e) {
 			updateForm(true);
 			// The timing restarts after a new calculation, so the old round times do not affect
 			// the new average.

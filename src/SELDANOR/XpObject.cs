@@ -1,5 +1,4 @@
 using System.Windows.Forms;
-using Microsoft.Win32;
 
 namespace SELDANOR
 {

@@ -48,7 +48,7 @@ namespace SELDANOR
                         {
                             mainCategory.Nodes.Add(parse(currentLoopLine));
                         }
-                        catch (FormatException parseex)
+                        catch (FormatException)
                         {
                             MessageBox.Show("Parse error in file " + fi.Name + "\nAt line \"" + currentLoopLine + "\"", "Parse error");
                         }
@@ -67,7 +67,7 @@ namespace SELDANOR
                     {
                         skill.Nodes.Add(parse(currentLine));
                     }
-                    catch (FormatException parseex)
+                    catch (FormatException)
                     {
                         MessageBox.Show("Parse error in file " + fi.Name + "\nAt line \"" + currentLine + "\"", "Parse error");
                     }
@@ -88,10 +88,10 @@ namespace SELDANOR
                 int minLevel = int.Parse(temp[1]);
                 // The files write xp with a dot, whatever the culture of the machine.
                 double xp = double.Parse(temp[2], System.Globalization.CultureInfo.InvariantCulture);
-                bool members = (temp[3] == "m") ? true : false;
-                return (new XpObject(name, minLevel, xp, members));
+                bool members = temp[3] == "m";
+                return new XpObject(name, minLevel, xp, members);
             }
-            catch (FormatException pe)
+            catch (FormatException)
             {
                 throw new FormatException();
             }

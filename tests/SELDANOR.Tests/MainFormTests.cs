@@ -49,7 +49,7 @@ namespace SELDANOR.Tests
             Type("currentXpTextbox", currentXp);
             Type("wantedLevelTextbox", wantedLevel);
             Type("xpPrUnitTextbox", xpPerUnit);
-            Click("doIt");
+            Click("calculateButton");
         }
 
         [Fact]
@@ -224,7 +224,7 @@ namespace SELDANOR.Tests
             {
                 string before = Text(box);
                 Type(box, "abc");
-                Click("doIt");
+                Click("calculateButton");
                 Assert.Equal("0", Text("neededXpTextbox"));
                 Assert.Equal("1", Text("numbersToGo"));
                 Type(box, before);
