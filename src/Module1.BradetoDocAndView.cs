@@ -24,9 +24,9 @@ internal unsafe partial class Module1
                 *(char**)self = copy;
                 if (copy != null)
                     return self;
-                // The copy failed while the source was not null, so this is out of memory. If ems
+                // The copy failed while the source was not null, so this is out of memory. If AtlThrow
                 // returns, the field is set to null on the next line.
-                ems(unchecked((int)0x8007000E));
+                AtlThrow(unchecked((int)0x8007000E));
             }
             *(char**)self = null;
         }
@@ -45,7 +45,7 @@ internal unsafe partial class Module1
         // A null result from a null source is a valid empty assignment. Only a null result from a
         // non-null source counts as out of memory.
         if (converted == null && pSrc != null)
-            ems(unchecked((int)0x8007000E));
+            AtlThrow(unchecked((int)0x8007000E));
 
         return self;
     }
@@ -204,7 +204,7 @@ internal unsafe partial class Module1
             char* copy = SysAllocString(pSrc);
             *(char**)self = copy;
             if (copy == null)
-                ems(unchecked((int)0x8007000E));
+                AtlThrow(unchecked((int)0x8007000E));
         }
         return self;
     }
@@ -720,13 +720,13 @@ internal unsafe partial class Module1
     internal static _ITEMIDLIST** fju(std.oy* self, uint _Count)
     {
         if (_Count > 1073741823u)
-            dwp();
+            ThrowBadArrayNewLength();
         uint byteCount = _Count << 2;
         void* memory;
         if (byteCount == 0u)
             memory = null;
         else if (byteCount >= 4096u)
-            memory = dyg(byteCount);
+            memory = AllocateAligned(byteCount);
         else
             memory = @new(byteCount);
         return (_ITEMIDLIST**)memory;
@@ -762,13 +762,13 @@ internal unsafe partial class Module1
     internal static ATL.bd* fka(std.fo* self, uint _Count)
     {
         if (_Count > 1073741823u)
-            dwp();
+            ThrowBadArrayNewLength();
         uint byteCount = _Count << 2;
         void* memory;
         if (byteCount == 0u)
             memory = null;
         else if (byteCount >= 4096u)
-            memory = dyg(byteCount);
+            memory = AllocateAligned(byteCount);
         else
             memory = @new(byteCount);
         return (ATL.bd*)memory;
@@ -787,13 +787,13 @@ internal unsafe partial class Module1
     internal static char* fkc(std.ow* self, uint _Count)
     {
         if (_Count > 2147483647u)
-            dwp();
+            ThrowBadArrayNewLength();
         uint byteCount = _Count << 1;
         void* memory;
         if (byteCount == 0u)
             memory = null;
         else if (byteCount >= 4096u)
-            memory = dyg(byteCount);
+            memory = AllocateAligned(byteCount);
         else
             memory = @new(byteCount);
         return (char*)memory;
@@ -974,14 +974,14 @@ internal unsafe partial class Module1
     /// </summary>
     internal static std.pv* frp(std.pz* self, uint _Count)
     {
-        if (_Count > 214748364u) dwp();
+        if (_Count > 214748364u) ThrowBadArrayNewLength();
 
         uint byteCount = _Count * 20u;
         void* memory;
         if (byteCount == 0u)
             memory = null;
         else if (byteCount >= 4096u)
-            memory = dyg(byteCount);
+            memory = AllocateAligned(byteCount);
         else
             memory = @new(byteCount);
         return (std.pv*)memory;
@@ -1009,7 +1009,7 @@ internal unsafe partial class Module1
         {
             if (memory != null)
             {
-                data = emj(memory, self, s);
+                data = BstrData_Construct(memory, self, s);
                 constructed = true;
             }
             else

@@ -7,11 +7,11 @@ internal partial class Module1
 {
     private const uint TVM_GETNEXTITEM = 4362u;
 
-    internal static unsafe tagPOINT* ecs(std.dy* allocator, uint _Count)
+    internal static unsafe tagPOINT* Point_Allocate(std.dy* allocator, uint _Count)
     {
         // 536870911 is the largest count whose size in bytes (count times 8) still fits in 32
-        // bits. Larger counts go to dwp() before the shift can wrap.
-        if (536870911u < _Count) dwp();
+        // bits. Larger counts go to ThrowBadArrayNewLength() before the shift can wrap.
+        if (536870911u < _Count) ThrowBadArrayNewLength();
         uint size = _Count << 3;
         void* memory;
         if (0U == size)
@@ -20,7 +20,7 @@ internal partial class Module1
         }
         else if (4096u <= size)
         {
-            memory = dyg(size);
+            memory = AllocateAligned(size);
         }
         else
         {
@@ -29,10 +29,10 @@ internal partial class Module1
         return (tagPOINT*)memory;
     }
 
-    internal static unsafe int* ecv(std.ea* allocator, uint _Count)
+    internal static unsafe int* Int_Allocate(std.ea* allocator, uint _Count)
     {
         // 1073741823 is the largest count whose size (count times 4) fits in 32 bits.
-        if (1073741823u < _Count) dwp();
+        if (1073741823u < _Count) ThrowBadArrayNewLength();
         uint size = _Count << 2;
         void* memory;
         if (0U == size)
@@ -41,7 +41,7 @@ internal partial class Module1
         }
         else if (4096u <= size)
         {
-            memory = dyg(size);
+            memory = AllocateAligned(size);
         }
         else
         {
@@ -50,47 +50,47 @@ internal partial class Module1
         return (int*)memory;
     }
 
-    internal static unsafe int ecx(CWnd* pThis, CWnd* pWnd, uint nHitTest, uint message)
+    internal static unsafe int CWnd_OnMouseActivate(CWnd* pThis, CWnd* pWnd, uint nHitTest, uint message)
     {
-        return fzh(pThis);
+        return CWnd_Default(pThis);
     }
 
     internal static unsafe void ecy(CWnd* pThis, uint nFlags, CPoint point)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
     internal static unsafe void ecz(CWnd* pThis, uint nFlags, CPoint point)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
     internal static unsafe void eda(CWnd* pThis, uint nFlags, CPoint point)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
     internal static unsafe void edb(CWnd* pThis, uint nFlags, CPoint point)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
     internal static unsafe void edc(CWnd* pThis, uint nFlags, CPoint point)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
-    internal static unsafe void edd(CWnd* pThis)
+    internal static unsafe void CWnd_UpdateWindow(CWnd* pThis)
     {
         UpdateWindow(*(HWND__**)((byte*)pThis + 32));
     }
 
-    internal static unsafe void ede(CWnd* pThis, int bErase)
+    internal static unsafe void CWnd_Invalidate(CWnd* pThis, int bErase)
     {
         InvalidateRect(*(HWND__**)((byte*)pThis + 32), null, bErase);
     }
 
-    internal static unsafe int edf(CDC* pThis, CRgn* pRgn, CBrush* pBrush)
+    internal static unsafe int CDC_FillRgn(CDC* pThis, CRgn* pRgn, CBrush* pBrush)
     {
         void* pHBRUSH;
         // A null brush or region is passed to FillRgn as a null handle.
@@ -114,22 +114,22 @@ internal partial class Module1
         return FillRgn(*(HDC__**)((byte*)pThis + 4), (HRGN__*)pHRGN, (HBRUSH__*)pHBRUSH);
     }
 
-    internal static unsafe int edm(CFont* pThis, tagLOGFONTW* lpLogFont)
+    internal static unsafe int CFont_CreateFontIndirect(CFont* pThis, tagLOGFONTW* lpLogFont)
     {
         return fzq((CGdiObject*)pThis, (void*)CreateFontIndirectW(lpLogFont));
     }
 
-    internal static unsafe int edn(CDC* pThis, int nIndex)
+    internal static unsafe int CDC_GetDeviceCaps(CDC* pThis, int nIndex)
     {
         return GetDeviceCaps(*(HDC__**)((byte*)pThis + 8), nIndex);
     }
 
-    internal static unsafe int edo(CDC* pThis, char* lpszDriverName, char* lpszDeviceName, char* lpszOutput, void* lpInitData)
+    internal static unsafe int CDC_CreateIC(CDC* pThis, char* lpszDriverName, char* lpszDeviceName, char* lpszOutput, void* lpInitData)
     {
         return fzs(pThis, CreateICW(lpszDriverName, lpszDeviceName, lpszOutput, (_devicemodeW*)lpInitData));
     }
 
-    internal static unsafe int edp(CGdiObject* pThis, int nIndex)
+    internal static unsafe int CGdiObject_CreateStockObject(CGdiObject* pThis, int nIndex)
     {
         // The handle is stored even when GetStockObject fails, so a zero handle is left in place
         // and the result is 0.
@@ -147,12 +147,12 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* edv()
+    internal static unsafe CRuntimeClass* CEditAutocompleteSettDlg_GetBaseClass()
     {
         return fzd();
     }
 
-    internal static unsafe void eea(CEditAutocompleteSettDlg* pThis, CDataExchange* pDX)
+    internal static unsafe void CEditAutocompleteSettDlg_DoDataExchange(CEditAutocompleteSettDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1078, (CWnd*)((byte*)pThis + 240));
         DDX_Check(pDX, 1078, (int*)((byte*)pThis + 168));
@@ -184,7 +184,7 @@ internal partial class Module1
         DDX_Check(pDX, 1025, (int*)((byte*)pThis + 236));
     }
 
-    internal static unsafe AFX_MSGMAP* eeb(CEditAutocompleteSettDlg* pThis)
+    internal static unsafe AFX_MSGMAP* CEditAutocompleteSettDlg_GetMessageMap(CEditAutocompleteSettDlg* pThis)
     {
         return eec();
     }
@@ -208,7 +208,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool eef(CFileView.FileItem* pThis, CFileView.FileItem* F)
+    internal static unsafe bool FileItem_Less(CFileView.FileItem* pThis, CFileView.FileItem* F)
     {
         int rightKey;
         int leftKey = *(int*)pThis;
@@ -222,18 +222,18 @@ internal partial class Module1
         return fyx((ATL.bd*)((byte*)pThis + 4), fxi((ATL.be*)((byte*)F + 4))) < 0;
     }
 
-    internal static unsafe void eeg(CUseResources* pThis)
+    internal static unsafe void CUseResources_Destroy(CUseResources* pThis)
     {
         HINSTANCE__* hInstance = *(HINSTANCE__**)pThis;
         *(HINSTANCE__**)((byte*)AfxGetModuleState() + 12) = hInstance;
     }
 
-    internal static unsafe AFX_MSGMAP* eel(CFileView* pThis)
+    internal static unsafe AFX_MSGMAP* CFileView_GetMessageMap(CFileView* pThis)
     {
         return eem();
     }
 
-    internal static unsafe void eer(CFileView* pThis, _TREEITEM* hFolder)
+    internal static unsafe void CFileView_DeleteChildItems(CFileView* pThis, _TREEITEM* hFolder)
     {
         // Flag 4 is TVGN_CHILD. Each pass asks again for the first child of hFolder, because the
         // handle just removed with TVM_DELETEITEM (4353) is no longer valid. The loop ends once
@@ -250,17 +250,17 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void eet(std.fc* pThis)
+    internal static unsafe void FileItemSet_Destroy(std.fc* pThis)
     {
-        efm((std.fe*)pThis);
+        FileItemTree_Destroy((std.fe*)pThis);
     }
 
-    internal static unsafe void eeu(CFileView.FileItem* pThis)
+    internal static unsafe void FileItem_Destroy(CFileView.FileItem* pThis)
     {
         fxg((ATL.bd*)((byte*)pThis + 4));
     }
 
-    internal static unsafe void eez(CFileView* pThis, CWnd* pOldWnd)
+    internal static unsafe void CFileView_OnSetFocus(CFileView* pThis, CWnd* pOldWnd)
     {
         gaf((CDockablePane*)pThis, pOldWnd);
         fyv((CWnd*)((byte*)pThis + 3184));
@@ -283,13 +283,13 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void efm(std.fe* pThis)
+    internal static unsafe void FileItemTree_Destroy(std.fe* pThis)
     {
         efu((std.fk*)pThis, (std.fm*)pThis);
         delete(*(void**)pThis, 8u);
     }
 
-    internal static unsafe BradetoFltFile* efo(std.fh* pThis, uint _Pos)
+    internal static unsafe BradetoFltFile* FltFileVector_At(std.fh* pThis, uint _Pos)
     {
         byte* first = *(byte**)((byte*)pThis + 4);
         // Elements are 51 bytes wide. An index at or past (last - first) / 51 ends the process
@@ -301,7 +301,7 @@ internal partial class Module1
         return (BradetoFltFile*)(first + _Pos * 51u);
     }
 
-    internal static unsafe ATL.bd* efp(std.fi* pThis, uint _Pos)
+    internal static unsafe ATL.bd* StringVector_At(std.fi* pThis, uint _Pos)
     {
         byte* first = *(byte**)((byte*)pThis + 4);
         if (_Pos >= (uint)((*(byte**)((byte*)pThis + 8) - first) >> 2))
@@ -311,7 +311,7 @@ internal partial class Module1
         return (ATL.bd*)(first + _Pos * 4u);
     }
 
-    internal static unsafe void efq(std.fi* pThis)
+    internal static unsafe void StringVector_Destroy(std.fi* pThis)
     {
         efx(pThis);
         std._Container_proxy* proxy = *(std._Container_proxy**)pThis;
@@ -321,7 +321,7 @@ internal partial class Module1
         delete((void*)proxy, 8u);
     }
 
-    internal static unsafe std.fe* efv(std.fe* pThis, std.fp* _Parg)
+    internal static unsafe std.fe* FileItemTree_Construct(std.fe* pThis, std.fp* _Parg)
     {
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
@@ -331,13 +331,13 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool efz(std.fe* pThis, std.fj* _Bound, CFileView.FileItem* _Keyval)
+    internal static unsafe bool FileItemTree_LowerBoundDuplicate(std.fe* pThis, std.fj* _Bound, CFileView.FileItem* _Keyval)
     {
         int found;
         // Tree nodes hold left at 0, parent at 4, right at 8, colour at 12, a nil flag at 13 and
         // the value at 16. The bound is a match only when it is a real node whose value is not
         // greater than the key. This relies on _Bound being the lower bound for _Keyval.
-        if (*(sbyte*)((byte*)_Bound + 13) == 0 && !eef(_Keyval, (CFileView.FileItem*)((byte*)_Bound + 16)))
+        if (*(sbyte*)((byte*)_Bound + 13) == 0 && !FileItem_Less(_Keyval, (CFileView.FileItem*)((byte*)_Bound + 16)))
         {
             found = 1;
         }
@@ -348,7 +348,7 @@ internal partial class Module1
         return found != 0;
     }
 
-    internal static unsafe void egb(std.fk* pThis, std.fm* _Al, std.fj* _Rootnode)
+    internal static unsafe void FileItemTree_Erase(std.fk* pThis, std.fm* _Al, std.fj* _Rootnode)
     {
         // Frees a subtree by recursing into the right child (offset 8) and then walking left
         // (offset 0) in a loop. Recursion depth therefore follows right links only. The loop stops
@@ -357,10 +357,10 @@ internal partial class Module1
         {
             do
             {
-                egb(pThis, _Al, *(std.fj**)((byte*)_Rootnode + 8));
+                FileItemTree_Erase(pThis, _Al, *(std.fj**)((byte*)_Rootnode + 8));
                 std.fj* node = _Rootnode;
                 _Rootnode = *(std.fj**)_Rootnode;
-                egi(_Al, node);
+                FileItemTree_FreeNode(_Al, node);
             }
             while (*(sbyte*)((byte*)_Rootnode + 13) == 0);
         }
@@ -368,10 +368,10 @@ internal partial class Module1
 
     internal static unsafe void egg(std.ft* pThis)
     {
-        egk((std.fs*)pThis);
+        FileItemHeadNodeGuard_Destroy((std.fs*)pThis);
     }
 
-    internal static unsafe void egi(std.fm* _Al, std.fj* _Ptr)
+    internal static unsafe void FileItemTree_FreeNode(std.fm* _Al, std.fj* _Ptr)
     {
         CFileView.FileItem* item = (CFileView.FileItem*)((byte*)_Ptr + 16);
         // The FileItem string must be released before the 32-byte node is freed, or its buffer is
@@ -380,11 +380,11 @@ internal partial class Module1
         delete((void*)_Ptr, 32u);
     }
 
-    internal static unsafe std.fj* egj(std.fm* _Al)
+    internal static unsafe std.fj* FileItemTree_BuyHeadNode(std.fm* _Al)
     {
         // The head node links to itself in all three directions and is marked black and nil. An
         // empty tree is just this sentinel.
-        std.fj* node = ego(_Al, 1u);
+        std.fj* node = FileItemNode_Allocate(_Al, 1u);
         *(std.fj**)node = node;
         *(std.fj**)((byte*)node + 4) = node;
         *(std.fj**)((byte*)node + 8) = node;
@@ -393,7 +393,7 @@ internal partial class Module1
         return node;
     }
 
-    internal static unsafe void egk(std.fs* pThis)
+    internal static unsafe void FileItemHeadNodeGuard_Destroy(std.fs* pThis)
     {
         void* head = *(void**)((byte*)pThis + 4);
         if (head != null)
@@ -402,16 +402,16 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe uint egn(std.fe* pThis)
+    internal static unsafe uint FileItemTree_MaxSize(std.fe* pThis)
     {
         return 134217727u;
     }
 
-    internal static unsafe std.fj* ego(std.fm* allocator, uint _Count)
+    internal static unsafe std.fj* FileItemNode_Allocate(std.fm* allocator, uint _Count)
     {
-        // The limit matches egn. 134217727 × 32 = 4294967264 still fits in 32 bits, while one more
+        // The limit matches FileItemTree_MaxSize. 134217727 × 32 = 4294967264 still fits in 32 bits, while one more
         // element would wrap to 0.
-        if (134217727u < _Count) dwp();
+        if (134217727u < _Count) ThrowBadArrayNewLength();
         uint size = _Count * 32u;
         void* memory;
         if (0U == size)
@@ -420,7 +420,7 @@ internal partial class Module1
         }
         else if (4096u <= size)
         {
-            memory = dyg(size);
+            memory = AllocateAligned(size);
         }
         else
         {
@@ -458,7 +458,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void egx(CDockablePane* pThis, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
+    internal static unsafe void CDockablePane_GetTabArea(CDockablePane* pThis, CRect* rectTabAreaTop, CRect* rectTabAreaBottom)
     {
         SetRectEmpty((tagRECT*)rectTabAreaTop);
         SetRectEmpty((tagRECT*)rectTabAreaBottom);
@@ -476,12 +476,12 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe int ehb(CPane* pThis, int nMenuResult)
+    internal static unsafe int CPane_OnAfterShowPaneMenu(CPane* pThis, int nMenuResult)
     {
         return 1;
     }
 
-    internal static unsafe int ehc(CPane* pThis, CMenu* A_0)
+    internal static unsafe int CPane_OnBeforeShowPaneMenu(CPane* pThis, CMenu* A_0)
     {
         return 1;
     }
@@ -493,12 +493,12 @@ internal partial class Module1
         return _result;
     }
 
-    internal static unsafe int ehe(CPane* pThis)
+    internal static unsafe int CPane_GetExclusiveRowMode(CPane* pThis)
     {
         return *(int*)((nint)pThis + 376);
     }
 
-    internal static unsafe void ehf(CPane* pThis, int bExclusive)
+    internal static unsafe void CPane_SetExclusiveRowMode(CPane* pThis, int bExclusive)
     {
         *(int*)((nint)pThis + 376) = bExclusive;
     }
@@ -511,7 +511,7 @@ internal partial class Module1
     internal static unsafe int ehh(CPane* pThis)
     {
         int result;
-        // Returns the inverse of the flag that ehe reads and ehf writes at offset 376.
+        // Returns the inverse of the flag that CPane_GetExclusiveRowMode reads and CPane_SetExclusiveRowMode writes at offset 376.
         if (*(int*)((nint)pThis + 376) != 0)
         {
             result = 0;
@@ -566,22 +566,22 @@ internal partial class Module1
     {
     }
 
-    internal static unsafe void ehs(CBasePane* pThis, uint dwAlignment)
+    internal static unsafe void CBasePane_EnableDocking(CBasePane* pThis, uint dwAlignment)
     {
         *(int*)((nint)pThis + 152) = (int)dwAlignment;
     }
 
-    internal static unsafe void eht(CBasePane* pThis, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetControlBarStyle(CBasePane* pThis, uint dwNewStyle)
     {
         *(int*)((nint)pThis + 160) = (int)dwNewStyle;
     }
 
-    internal static unsafe void ehu(CBasePane* pThis, uint dwNewStyle)
+    internal static unsafe void CBasePane_SetPaneStyle(CBasePane* pThis, uint dwNewStyle)
     {
         *(int*)((nint)pThis + 156) = (int)dwNewStyle;
     }
 
-    internal static unsafe void ehv(CBasePane* pThis, uint dwAlignment)
+    internal static unsafe void CBasePane_SetPaneAlignment(CBasePane* pThis, uint dwAlignment)
     {
         *(int*)((nint)pThis + 156) = (*(int*)((nint)pThis + 156) & -61441) | (int)dwAlignment;
     }
@@ -596,27 +596,27 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int ehy(CBasePane* pThis)
+    internal static unsafe int CBasePane_CanFloat(CBasePane* pThis)
     {
         return *(int*)((nint)pThis + 160) & 4;
     }
 
-    internal static unsafe int ehz(CBasePane* pThis)
+    internal static unsafe int CBasePane_CanAutoHide(CBasePane* pThis)
     {
         return *(int*)((nint)pThis + 160) & 8;
     }
 
-    internal static unsafe uint eia(CBasePane* pThis)
+    internal static unsafe uint CBasePane_GetControlBarStyle(CBasePane* pThis)
     {
         return (uint)*(int*)((nint)pThis + 160);
     }
 
-    internal static unsafe uint eib(CBasePane* pThis)
+    internal static unsafe uint CBasePane_GetPaneStyle(CBasePane* pThis)
     {
         return (uint)*(int*)((nint)pThis + 156);
     }
 
-    internal static unsafe HICON__* eic(CBasePane* pThis, int bBigIcon)
+    internal static unsafe HICON__* CBasePane_GetIcon(CBasePane* pThis, int bBigIcon)
     {
         // 127 is WM_GETICON, and bBigIcon is passed through as its wParam.
         return SendMessageW(*(HWND__**)((byte*)pThis + 32), 127u, (uint)bBigIcon, null);
@@ -637,7 +637,7 @@ internal partial class Module1
         return *(int*)((nint)pThis + 132);
     }
 
-    internal static unsafe CDockSite* eig(CBasePane* pThis)
+    internal static unsafe CDockSite* CBasePane_GetParentDockSite(CBasePane* pThis)
     {
         return *(CDockSite**)((nint)pThis + 184);
     }
@@ -647,7 +647,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe uint eii(CBasePane* pThis)
+    internal static unsafe uint CBasePane_GetEnabledAlignment(CBasePane* pThis)
     {
         return (uint)*(int*)((nint)pThis + 152);
     }
@@ -657,7 +657,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe void eip(CWnd* pThis, tagRECT* lpRect)
+    internal static unsafe void CWnd_GetWindowRect(CWnd* pThis, tagRECT* lpRect)
     {
         GetWindowRect(*(HWND__**)((byte*)pThis + 32), lpRect);
     }
@@ -667,13 +667,13 @@ internal partial class Module1
         return *(CWinApp**)((nint)AfxGetModuleState() + 4);
     }
 
-    internal static unsafe CWaitCursor* eir(CWaitCursor* pThis)
+    internal static unsafe CWaitCursor* CWaitCursor_Construct(CWaitCursor* pThis)
     {
         gaq(AfxGetApp());
         return pThis;
     }
 
-    internal static unsafe CImageList* eis(CTreeCtrl* pThis, CImageList* pImageList, int nImageList)
+    internal static unsafe CImageList* CTreeCtrl_SetImageList(CTreeCtrl* pThis, CImageList* pImageList, int nImageList)
     {
         _IMAGELIST* pIMAGELIST;
         if (pImageList == null)
@@ -689,25 +689,25 @@ internal partial class Module1
         return gau(SendMessageW(*(HWND__**)((byte*)pThis + 32), 4361u, (uint)nImageList, pIMAGELIST));
     }
 
-    internal static unsafe CRuntimeClass* eiw()
+    internal static unsafe CRuntimeClass* CFilterBar_GetBaseClass()
     {
         return gbm();
     }
 
-    internal static unsafe void ejb(CFilterBar* pThis, CDataExchange* pDX)
+    internal static unsafe void CFilterBar_DoDataExchange(CFilterBar* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1103, (CWnd*)((byte*)pThis + 224));
         DDX_Text(pDX, 1103, (ATL.bd*)((byte*)pThis + 220));
         DDX_Control(pDX, 1102, (CWnd*)((byte*)pThis + 352));
     }
 
-    internal static unsafe void ejd(CFilterBar* pThis, CFrameWnd* pTarget, int bDisableIfNoHndler)
+    internal static unsafe void CFilterBar_OnUpdateCmdUI(CFilterBar* pThis, CFrameWnd* pTarget, int bDisableIfNoHndler)
     {
-        // pTarget is not used. The owner or parent found by ejg is passed to gbh instead.
-        gbh((CDialogBar*)pThis, (CFrameWnd*)ejg((CWnd*)pThis), bDisableIfNoHndler);
+        // pTarget is not used. The owner or parent found by CWnd_GetOwner is passed to gbh instead.
+        gbh((CDialogBar*)pThis, (CFrameWnd*)CWnd_GetOwner((CWnd*)pThis), bDisableIfNoHndler);
     }
 
-    internal static unsafe CWnd* ejg(CWnd* pWnd)
+    internal static unsafe CWnd* CWnd_GetOwner(CWnd* pWnd)
     {
         // The owner handle at offset 92 takes precedence. The parent window is used only when no
         // owner is set.
@@ -724,24 +724,24 @@ internal partial class Module1
         return result;
     }
 
-    internal static unsafe CRuntimeClass* ejh()
+    internal static unsafe CRuntimeClass* CFindDlg_GetBaseClass()
     {
         return fzd();
     }
 
-    internal static unsafe void ejm(CFindDlg* pThis, CDataExchange* pDX)
+    internal static unsafe void CFindDlg_DoDataExchange(CFindDlg* pThis, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1023, (CWnd*)((byte*)pThis + 168));
         DDX_Text(pDX, 1023, (ATL.bd*)((byte*)pThis + 296));
         DDX_Check(pDX, 1024, (int*)((byte*)pThis + 300));
     }
 
-    internal static unsafe AFX_MSGMAP* ejn(CFindDlg* pThis)
+    internal static unsafe AFX_MSGMAP* CFindDlg_GetMessageMap(CFindDlg* pThis)
     {
         return ejo();
     }
 
-    internal static string ejr(string str)
+    internal static string RemoveSpecialCharacters(string str)
     {
         // Removes the characters ( ) # | ; { } wherever they appear. An empty string comes back
         // empty, and a null argument throws on the first Replace.
@@ -754,7 +754,7 @@ internal partial class Module1
         return str.Replace("}", "");
     }
 
-    internal static void ejs(System.Windows.Forms.DataGridView Ctl, cliext.gh Rows)
+    internal static void GetSelectedRows(System.Windows.Forms.DataGridView Ctl, cliext.gh Rows)
     {
         // Adds the row index of each selected cell to Rows. insertResult receives the insert
         // outcome for each index. Enumeration can yield several cells from the same row.
@@ -777,14 +777,14 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void ejt(std.gn* pThis)
+    internal static unsafe void IntSet_Destroy(std.gn* pThis)
     {
-        ekb((std.gp*)pThis);
+        IntSetTree_Destroy((std.gp*)pThis);
     }
 
-    internal static unsafe void eju(std.go* pThis)
+    internal static unsafe void IntSetMap_Destroy(std.go* pThis)
     {
-        ejx((std.gv*)pThis);
+        IntSetMapTree_Destroy((std.gv*)pThis);
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
@@ -794,7 +794,7 @@ internal partial class Module1
         return ((*(int*)((nint)_Left + 8) == *(int*)((nint)_Right + 8)) ? 1 : 0) == 0;
     }
 
-    internal static unsafe void ejx(std.gv* pThis)
+    internal static unsafe void IntSetMapTree_Destroy(std.gv* pThis)
     {
         ekg((std.ha*)pThis, (std.hd*)pThis);
         delete(*(void**)pThis, 8u);
@@ -808,13 +808,13 @@ internal partial class Module1
         return _result;
     }
 
-    internal static unsafe void ekb(std.gp* pThis)
+    internal static unsafe void IntSetTree_Destroy(std.gp* pThis)
     {
         eki((std.gy*)pThis, (std.he*)pThis);
         delete(*(void**)pThis, 8u);
     }
 
-    internal static unsafe std.gn* ekc(std.gn* pThis)
+    internal static unsafe std.gn* IntSet_Construct(std.gn* pThis)
     {
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
@@ -823,7 +823,7 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe int* ekl(std.ca* pThis, int* _Val)
+    internal static unsafe int* IntVector_EmplaceBack(std.ca* pThis, int* _Val)
     {
         uint last = (uint)*(int*)((byte*)pThis + 8);
         // Offsets 4, 8 and 12 hold first, last and end of storage. When last has not reached the
@@ -836,7 +836,7 @@ internal partial class Module1
         return elb(pThis, where, _Val);
     }
 
-    internal static unsafe std.hb* ekm(std.hb* pThis, std.gx* _Pnode, std.gy* _Plist)
+    internal static unsafe std.hb* IntSetIterator_Construct(std.hb* pThis, std.gx* _Pnode, std.gy* _Plist)
     {
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
@@ -852,7 +852,7 @@ internal partial class Module1
         return pThis;
     }
 
-    internal static unsafe std.gv* eko(std.gv* pThis, std.hg* _Parg)
+    internal static unsafe std.gv* IntSetMapTree_Construct(std.gv* pThis, std.hg* _Parg)
     {
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
@@ -869,7 +869,7 @@ internal partial class Module1
         return _result;
     }
 
-    internal static unsafe std.gp* ekq(std.gp* pThis, std.hg* _Parg)
+    internal static unsafe std.gp* IntSetTree_Construct(std.gp* pThis, std.hg* _Parg)
     {
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
@@ -879,7 +879,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool eks(std.gp* pThis, std.gx* _Bound, int* _Keyval)
+    internal static unsafe bool IntSetTree_LowerBoundDuplicate(std.gp* pThis, std.gx* _Bound, int* _Keyval)
     {
         int found;
         if (*(sbyte*)((byte*)_Bound + 13) == 0 && !(*_Keyval < *(int*)((byte*)_Bound + 16)))
@@ -893,28 +893,28 @@ internal partial class Module1
         return found != 0;
     }
 
-    internal static unsafe void eku(std.ha* pThis, std.hd* _Al, std.gz* _Rootnode)
+    internal static unsafe void IntSetMapTree_Erase(std.ha* pThis, std.hd* _Al, std.gz* _Rootnode)
     {
         if (*(sbyte*)((byte*)_Rootnode + 13) == 0)
         {
             do
             {
-                eku(pThis, _Al, *(std.gz**)((byte*)_Rootnode + 8));
+                IntSetMapTree_Erase(pThis, _Al, *(std.gz**)((byte*)_Rootnode + 8));
                 std.gz* node = _Rootnode;
                 _Rootnode = *(std.gz**)_Rootnode;
-                eln(_Al, node);
+                IntSetMapTree_FreeNode(_Al, node);
             }
             while (*(sbyte*)((byte*)_Rootnode + 13) == 0);
         }
     }
 
-    internal static unsafe void ekv(std.gy* pThis, std.he* _Al, std.gx* _Rootnode)
+    internal static unsafe void IntSetTree_Erase(std.gy* pThis, std.he* _Al, std.gx* _Rootnode)
     {
         if (*(sbyte*)((byte*)_Rootnode + 13) == 0)
         {
             do
             {
-                ekv(pThis, _Al, *(std.gx**)((byte*)_Rootnode + 8));
+                IntSetTree_Erase(pThis, _Al, *(std.gx**)((byte*)_Rootnode + 8));
                 std.gx* node = _Rootnode;
                 _Rootnode = *(std.gx**)_Rootnode;
                 // The 20-byte nodes hold only an int value at 16, so there is nothing to destroy
@@ -926,7 +926,7 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static unsafe bool ekx(std.gv* pThis, std.gz* _Bound, int* _Keyval)
+    internal static unsafe bool IntSetMapTree_LowerBoundDuplicate(std.gv* pThis, std.gz* _Bound, int* _Keyval)
     {
         int found;
         if (*(sbyte*)((byte*)_Bound + 13) == 0 && !(*_Keyval < *(int*)((byte*)_Bound + 16)))
@@ -940,37 +940,37 @@ internal partial class Module1
         return found != 0;
     }
 
-    internal static unsafe int* ekz(int* _First, int* _Last, int* _Dest, std.ea* _Al)
+    internal static unsafe int* Int_UninitializedCopy(int* _First, int* _Last, int* _Dest, std.ea* _Al)
     {
-        elo(_First, _Last, _Dest);
+        Int_Copy(_First, _Last, _Dest);
         return (int*)((((nint)_Last - (nint)_First) >> 2) * 4 + (nint)_Dest);
     }
 
     internal static unsafe void eld(std.hi* pThis)
     {
-        els((std.hn*)pThis);
+        IntSetHeadNodeGuard_Destroy((std.hn*)pThis);
     }
 
     internal static unsafe void ell(std.ho* pThis)
     {
-        els((std.hn*)pThis);
+        IntSetHeadNodeGuard_Destroy((std.hn*)pThis);
     }
 
     internal static unsafe void elm(std.hp* pThis)
     {
-        elr((std.hm*)pThis);
+        IntSetMapHeadNodeGuard_Destroy((std.hm*)pThis);
     }
 
-    internal static unsafe void eln(std.hd* _Al, std.gz* _Ptr)
+    internal static unsafe void IntSetMapTree_FreeNode(std.hd* _Al, std.gz* _Ptr)
     {
         // The node value starts at 16, with the int key there and a nested set at 20. That set is
         // torn down before its 32-byte node is freed.
         std.gn* rowSet = (std.gn*)((byte*)_Ptr + 16 + 4);
-        ekb((std.gp*)rowSet);
+        IntSetTree_Destroy((std.gp*)rowSet);
         delete((void*)_Ptr, 32u);
     }
 
-    internal static unsafe int* elo(int* _First, int* _Last, int* _Dest)
+    internal static unsafe int* Int_Copy(int* _First, int* _Last, int* _Dest)
     {
         uint byteCount = (uint)((nint)_Last - (nint)_First);
         // memmove allows the source and destination to overlap. The returned pointer is one past
@@ -979,9 +979,9 @@ internal partial class Module1
         return (int*)((int)byteCount + (nint)_Dest);
     }
 
-    internal static unsafe std.gz* elp(std.hd* _Al)
+    internal static unsafe std.gz* IntSetMapTree_BuyHeadNode(std.hd* _Al)
     {
-        std.gz* node = emc(_Al, 1u);
+        std.gz* node = IntSetMapNode_Allocate(_Al, 1u);
         *(std.gz**)node = node;
         *(std.gz**)((byte*)node + 4) = node;
         *(std.gz**)((byte*)node + 8) = node;
@@ -990,9 +990,9 @@ internal partial class Module1
         return node;
     }
 
-    internal static unsafe std.gx* elq(std.he* _Al)
+    internal static unsafe std.gx* IntSetTree_BuyHeadNode(std.he* _Al)
     {
-        std.gx* node = emd(_Al, 1u);
+        std.gx* node = IntSetNode_Allocate(_Al, 1u);
         *(std.gx**)node = node;
         *(std.gx**)((byte*)node + 4) = node;
         *(std.gx**)((byte*)node + 8) = node;
@@ -1001,7 +1001,7 @@ internal partial class Module1
         return node;
     }
 
-    internal static unsafe void elr(std.hm* pThis)
+    internal static unsafe void IntSetMapHeadNodeGuard_Destroy(std.hm* pThis)
     {
         void* head = *(void**)((byte*)pThis + 4);
         if (head != null)
@@ -1010,7 +1010,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void els(std.hn* pThis)
+    internal static unsafe void IntSetHeadNodeGuard_Destroy(std.hn* pThis)
     {
         void* head = *(void**)((byte*)pThis + 4);
         if (head != null)
@@ -1019,17 +1019,17 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe uint elw(std.gv* pThis)
+    internal static unsafe uint IntSetMapTree_MaxSize(std.gv* pThis)
     {
         return 134217727u;
     }
 
-    internal static unsafe uint elz(std.gp* pThis)
+    internal static unsafe uint IntSetTree_MaxSize(std.gp* pThis)
     {
         return 214748364u;
     }
 
-    internal static unsafe uint ema(std.ca* pThis, uint _Newsize)
+    internal static unsafe uint IntVector_CalculateGrowth(std.ca* pThis, uint _Newsize)
     {
         uint capacity = (uint)((*(int*)((byte*)pThis + 12) - *(int*)((byte*)pThis + 4)) >> 2);
         uint maxSize = ebq(pThis);
@@ -1054,9 +1054,9 @@ internal partial class Module1
         return maxSize;
     }
 
-    internal static unsafe std.gz* emc(std.hd* allocator, uint _Count)
+    internal static unsafe std.gz* IntSetMapNode_Allocate(std.hd* allocator, uint _Count)
     {
-        if (134217727u < _Count) dwp();
+        if (134217727u < _Count) ThrowBadArrayNewLength();
         uint size = _Count * 32u;
         void* memory;
         if (0U == size)
@@ -1065,7 +1065,7 @@ internal partial class Module1
         }
         else if (4096u <= size)
         {
-            memory = dyg(size);
+            memory = AllocateAligned(size);
         }
         else
         {
@@ -1074,11 +1074,11 @@ internal partial class Module1
         return (std.gz*)memory;
     }
 
-    internal static unsafe std.gx* emd(std.he* allocator, uint _Count)
+    internal static unsafe std.gx* IntSetNode_Allocate(std.he* allocator, uint _Count)
     {
-        // The limit matches elz. 214748364 × 20 = 4294967280 fits in 32 bits, while 214748365 × 20
+        // The limit matches IntSetTree_MaxSize. 214748364 × 20 = 4294967280 fits in 32 bits, while 214748365 × 20
         // would overflow.
-        if (214748364u < _Count) dwp();
+        if (214748364u < _Count) ThrowBadArrayNewLength();
         uint size = _Count * 20u;
         void* memory;
         if (0U == size)
@@ -1087,7 +1087,7 @@ internal partial class Module1
         }
         else if (4096u <= size)
         {
-            memory = dyg(size);
+            memory = AllocateAligned(size);
         }
         else
         {
@@ -1097,12 +1097,12 @@ internal partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool eme(int _Left, int _Right)
+    internal static bool Int_Less(int _Left, int _Right)
     {
         return _Left < _Right;
     }
 
-    internal static unsafe void emg(_bstr_t.Data_t* pThis)
+    internal static unsafe void BstrData_Free(_bstr_t.Data_t* pThis)
     {
         char* wideString = *(char**)pThis;
         if (wideString != null)
@@ -1120,7 +1120,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void emi(_bstr_t* pThis)
+    internal static unsafe void Bstr_Free(_bstr_t* pThis)
     {
         _bstr_t.Data_t* data = *(_bstr_t.Data_t**)pThis;
         if (data != null)
@@ -1130,7 +1130,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe _bstr_t.Data_t* emj(_bstr_t.Data_t* _result, char* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
+    internal static unsafe _bstr_t.Data_t* BstrData_Construct(_bstr_t.Data_t* _result, char* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
     {
         *(int*)((byte*)_result + 4) = 0;
         *(int*)((byte*)_result + 8) = 1;
@@ -1151,15 +1151,15 @@ internal partial class Module1
         return _result;
     }
 
-    internal static unsafe _bstr_t* emk(_bstr_t* _result, char* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
+    internal static unsafe _bstr_t* Bstr_Construct(_bstr_t* _result, char* bstr, [MarshalAs(UnmanagedType.U1)] bool fCopy)
     {
         _bstr_t.Data_t* memory = (_bstr_t.Data_t*)@new(12u);
         _bstr_t.Data_t* data;
         try
         {
-            // If emj throws, the 12-byte block is released before the exception is rethrown. If
+            // If BstrData_Construct throws, the 12-byte block is released before the exception is rethrown. If
             // new returned null, data stays null and the same out-of-memory error is raised below.
-            data = ((memory == null) ? null : emj(memory, bstr, fCopy));
+            data = ((memory == null) ? null : BstrData_Construct(memory, bstr, fCopy));
         }
         catch
         {
@@ -1174,18 +1174,18 @@ internal partial class Module1
         return _result;
     }
 
-    internal static unsafe void eml(CWnd* pThis, uint nIDEvent)
+    internal static unsafe void CWnd_OnTimer(CWnd* pThis, uint nIDEvent)
     {
-        fzh(pThis);
+        CWnd_Default(pThis);
     }
 
-    internal static unsafe CFont* emm(CWnd* pThis)
+    internal static unsafe CFont* CWnd_GetFont(CWnd* pThis)
     {
         // 49 is WM_GETFONT. The returned handle is wrapped by gbr.
         return (CFont*)gbr(SendMessageW(*(HWND__**)((byte*)pThis + 32), 49u, 0u, null));
     }
 
-    internal static unsafe void emn(ATL.ik* pThis)
+    internal static unsafe void CA2WEX_Destroy(ATL.ik* pThis)
     {
         char* buffer = *(char**)pThis;
         // The buffer is freed only when it is not the inline storage at offset 4. Freeing the
@@ -1196,7 +1196,7 @@ internal partial class Module1
         }
     }
 
-    internal static unsafe void emo(ATL.ik* pThis, sbyte* psz, uint nCodePage)
+    internal static unsafe void CA2WEX_Init(ATL.ik* pThis, sbyte* psz, uint nCodePage)
     {
         if (psz == null)
         {
@@ -1217,8 +1217,8 @@ internal partial class Module1
             // well. For "abc" the length is 4.
             int length = (int)((nint)((byte*)end - (byte*)psz) + 1L * sizeof(sbyte));
             // Buffers of up to 128 characters use the inline storage at offset 4. Only larger
-            // sizes get a separate block, which emn later frees.
-            emq((char**)pThis, length, (char*)((byte*)pThis + 4), 128);
+            // sizes get a separate block, which CA2WEX_Destroy later frees.
+            AtlConvAllocMemory((char**)pThis, length, (char*)((byte*)pThis + 4), 128);
             // On failure, a result of ERROR_INSUFFICIENT_BUFFER (122) means the first guess was
             // too short. The second call with a null buffer asks for the needed size, and the
             // third converts into a buffer grown to that size. Any other error, or a failed retry,
@@ -1229,19 +1229,19 @@ internal partial class Module1
                 if (GetLastError() == 122)
                 {
                     int required = MultiByteToWideChar(nCodePage, 0u, psz, length, null, 0);
-                    emq((char**)pThis, required, (char*)((byte*)pThis + 4), 128);
+                    AtlConvAllocMemory((char**)pThis, required, (char*)((byte*)pThis + 4), 128);
                     converted = 0 != MultiByteToWideChar(nCodePage, 0u, psz, length, *(char**)pThis, required);
                 }
                 if (!converted)
                 {
-                    emr(*(char**)pThis, (char*)((byte*)pThis + 4), 128);
-                    emp();
+                    AtlConvFreeMemory(*(char**)pThis, (char*)((byte*)pThis + 4), 128);
+                    AtlThrowLastWin32();
                 }
             }
         }
     }
 
-    internal static void emp()
+    internal static void AtlThrowLastWin32()
     {
         uint lastError = GetLastError();
         uint value;
@@ -1256,6 +1256,6 @@ internal partial class Module1
         {
             value = lastError;
         }
-        ems((int)value);
+        AtlThrow((int)value);
     }
 }

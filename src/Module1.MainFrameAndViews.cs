@@ -10,31 +10,31 @@ internal partial class Module1
     /// characters of 2 bytes each. A heap block is kept only while nLength exceeds
     /// nFixedBufferLength.
     /// </summary>
-    internal unsafe static void emq(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength)
+    internal unsafe static void AtlConvAllocMemory(char** ppBuff, int nLength, char* pszFixedBuffer, int nFixedBufferLength)
     {
         if (ppBuff == null)
         {
-            ems(-2147024809);
+            AtlThrow(-2147024809);
         }
         if (nLength < 0)
         {
-            ems(-2147024809);
+            AtlThrow(-2147024809);
         }
         if (pszFixedBuffer == null)
         {
-            ems(-2147024809);
+            AtlThrow(-2147024809);
         }
         uint num = (uint)(*(int*)ppBuff);
         if ((int)num != (nint)pszFixedBuffer)
         {
-            // Growing an existing heap block uses _recalloc. If that fails, ems throws before
+            // Growing an existing heap block uses _recalloc. If that fails, AtlThrow throws before
             // *ppBuff is overwritten, so the old block stays owned by the caller.
             if (nLength > nFixedBufferLength)
             {
                 char* ptr = (char*)_recalloc((void*)num, (uint)nLength, 2u);
                 if (ptr == null)
                 {
-                    ems(-2147024882);
+                    AtlThrow(-2147024882);
                 }
                 *(int*)ppBuff = ptr;
             }
@@ -56,14 +56,14 @@ internal partial class Module1
         }
         if (*(int*)ppBuff == 0)
         {
-            ems(-2147024882);
+            AtlThrow(-2147024882);
         }
     }
 
     /// <summary>
-    /// Frees only a heap block from emq. The fixed buffer is never freed.
+    /// Frees only a heap block from AtlConvAllocMemory. The fixed buffer is never freed.
     /// </summary>
-    internal unsafe static void emr(char* pBuff, char* pszFixedBuffer, int nFixedBufferLength)
+    internal unsafe static void AtlConvFreeMemory(char* pBuff, char* pszFixedBuffer, int nFixedBufferLength)
     {
         if ((nint)pBuff != (nint)pszFixedBuffer)
         {
@@ -75,7 +75,7 @@ internal partial class Module1
     /// -2147024882 becomes a memory exception. Every other code becomes an OLE exception carrying
     /// hr.
     /// </summary>
-    internal static void ems(int hr)
+    internal static void AtlThrow(int hr)
     {
         if (hr == -2147024882)
         {
@@ -267,10 +267,10 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Overflow-checked add. 0xFFFFFFF8 + 8 overflows and is reported through ems. On that path the
+    /// Overflow-checked add. 0xFFFFFFF8 + 8 overflows and is reported through AtlThrow. On that path the
     /// function does not return normally.
     /// </summary>
-    internal static uint epa(uint tLeft, uint tRight)
+    internal static uint AtlAdd(uint tLeft, uint tRight)
     {
         uint result = 0u;
         if (uint.MaxValue - tLeft >= tRight)
@@ -279,7 +279,7 @@ internal partial class Module1
         }
         else
         {
-            ems(-2147024362);
+            AtlThrow(-2147024362);
         }
         return result;
     }
@@ -291,7 +291,7 @@ internal partial class Module1
     /// </summary>
     internal unsafe static void* epb(ATL._ATL_SAFE_ALLOCA_IMPL.it* pData, uint nRequestedSize)
     {
-        ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode* ptr = (ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode*)malloc(epa(nRequestedSize, 8u));
+        ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode* ptr = (ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode*)malloc(AtlAdd(nRequestedSize, 8u));
         if (ptr == null)
         {
             return null;
@@ -603,10 +603,10 @@ internal partial class Module1
     {
         if (_Count > 178956970)
         {
-            dwp();
+            ThrowBadArrayNewLength();
         }
         uint num = _Count * 24;
-        return (std.je*)((num == 0) ? null : ((num < 4096) ? @new(num) : dyg(num)));
+        return (std.je*)((num == 0) ? null : ((num < 4096) ? @new(num) : AllocateAligned(num)));
     }
 
     /// <summary>
@@ -1041,7 +1041,7 @@ internal partial class Module1
     internal unsafe static int evg(CSplashWnd* thismethod, tagCREATESTRUCTW* lpCreateStruct)
     {
         // A failed base creation aborts with -1 so the window is destroyed.
-        if (fzh((CWnd*)thismethod) == -1)
+        if (CWnd_Default((CWnd*)thismethod) == -1)
         {
             return -1;
         }

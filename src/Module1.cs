@@ -544,7 +544,7 @@ internal partial class Module1
 		// AllocateAligned and carry its back pointer.
 		if (_Count > 536870911)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint byteCount;
 		void* block;
@@ -569,7 +569,7 @@ internal partial class Module1
 		// yields null.
 		if (_Count > 214748364)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint byteCount;
 		void* block;
@@ -600,7 +600,7 @@ internal partial class Module1
 		uint blockSize = _Bytes + 35u;
 		if (blockSize <= _Bytes)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint block = (uint)@new(blockSize);
 		if (block == 0u)
@@ -1014,7 +1014,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void PointVector_Buy(std.dx* vector, uint _Newcapacity)
 	{
-		tagPOINT* block = ecs((std.dy*)vector, _Newcapacity);
+		tagPOINT* block = Point_Allocate((std.dy*)vector, _Newcapacity);
 		*(int*)((nint)vector + 4) = (int)block;
 		*(int*)((nint)vector + 8) = (int)block;
 		*(int*)((nint)vector + 12) = (int)((int)_Newcapacity * 8 + (nint)block);
@@ -1031,7 +1031,7 @@ internal partial class Module1
 
 	internal unsafe static void IntVector_Buy(std.ca* vector, uint _Newcapacity)
 	{
-		int* block = ecv((std.ea*)vector, _Newcapacity);
+		int* block = Int_Allocate((std.ea*)vector, _Newcapacity);
 		*(int*)((nint)vector + 4) = (int)block;
 		*(int*)((nint)vector + 8) = (int)block;
 		*(int*)((nint)vector + 12) = (int)((int)_Newcapacity * 4 + (nint)block);
@@ -1178,7 +1178,7 @@ internal partial class Module1
 		// bytes or more take the aligned path, so release must use the same threshold.
 		if (_Count > 89478485)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint byteCount;
 		void* block;
@@ -1201,7 +1201,7 @@ internal partial class Module1
 	{
 		if (_Count > 536870911)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint byteCount;
 		void* block;
@@ -1225,7 +1225,7 @@ internal partial class Module1
 		// The limit keeps _Count * 16 within 32 bits: 268435455 * 16 = 4294967280.
 		if (_Count > 268435455)
 		{
-			dwp();
+			ThrowBadArrayNewLength();
 		}
 		uint byteCount;
 		void* block;
