@@ -421,10 +421,10 @@ internal unsafe partial class Module1
         // slot.
         cd* database = (cd*)(*(byte**)((byte*)self + 128) + 216);
         Bradeto.BradetoDbBase document = fdp(database);
-        etu(grid).Doc = document;
+        GridCtlHandlerRoot_Get(grid).Doc = document;
         int sinkWindow = *(int*)((byte*)self + 32);
-        etu(grid).hWndSink = sinkWindow;
-        etu(grid).SetGrid(host.Control);
+        GridCtlHandlerRoot_Get(grid).hWndSink = sinkWindow;
+        GridCtlHandlerRoot_Get(grid).SetGrid(host.Control);
         // Scales the menu bitmap by the system metrics from a 16-pixel base. For example, with a
         // metric of 32 the size becomes 48x24.
         int width = MulDiv(24, GetSystemMetrics(49), 16);
@@ -435,7 +435,7 @@ internal unsafe partial class Module1
         // copy.
         DeleteObject((void*)bitmap);
         if (dvs(database).GetKind() == Bradeto.BradetoKindEnum.Bradeto)
-            etu(grid).SetMode(Bradeto.TableEnum.UnicodeTable);
+            GridCtlHandlerRoot_Get(grid).SetMode(Bradeto.TableEnum.UnicodeTable);
     }
 
     /// <summary>
@@ -448,18 +448,18 @@ internal unsafe partial class Module1
         Bradeto.GridCtlHandler handler;
         if (lHint == 7)
         {
-            handler = etu(grid);
-            handler.SetMode(etu(grid).eMode);
+            handler = GridCtlHandlerRoot_Get(grid);
+            handler.SetMode(GridCtlHandlerRoot_Get(grid).eMode);
         }
         else if (lHint == 1)
         {
-            etu(grid).UpdateHeaderFont();
-            handler = etu(grid);
-            handler.SetMode(etu(grid).eMode);
+            GridCtlHandlerRoot_Get(grid).UpdateHeaderFont();
+            handler = GridCtlHandlerRoot_Get(grid);
+            handler.SetMode(GridCtlHandlerRoot_Get(grid).eMode);
         }
         else if (lHint == 3)
         {
-            etu(grid).UpdateFont();
+            GridCtlHandlerRoot_Get(grid).UpdateFont();
         }
         else if (lHint == 4)
         {
@@ -467,27 +467,27 @@ internal unsafe partial class Module1
         }
         else if (lHint == 5)
         {
-            etu(grid).OnEditModeChanged();
+            GridCtlHandlerRoot_Get(grid).OnEditModeChanged();
         }
         else if (lHint == 6)
         {
-            if (etu(grid).eMode == Bradeto.TableEnum.UnicodeTable)
+            if (GridCtlHandlerRoot_Get(grid).eMode == Bradeto.TableEnum.UnicodeTable)
             {
-                handler = etu(grid);
-                handler.SetMode(etu(grid).eMode);
+                handler = GridCtlHandlerRoot_Get(grid);
+                handler.SetMode(GridCtlHandlerRoot_Get(grid).eMode);
             }
-            else if (etu(grid).eMode == Bradeto.TableEnum.LocalTable)
-                etu(grid).Refresh();
+            else if (GridCtlHandlerRoot_Get(grid).eMode == Bradeto.TableEnum.LocalTable)
+                GridCtlHandlerRoot_Get(grid).Refresh();
         }
         else if (lHint == 8)
         {
-            etu(grid).UpdateHeaderFont();
+            GridCtlHandlerRoot_Get(grid).UpdateHeaderFont();
             // The hint pointer carries a table mode value, not an object. The grid rebuilds only
             // when that value matches its current mode.
-            if ((nint)pHint == (nint)(uint)(int)etu(grid).eMode)
+            if ((nint)pHint == (nint)(uint)(int)GridCtlHandlerRoot_Get(grid).eMode)
             {
-                handler = etu(grid);
-                handler.SetMode(etu(grid).eMode);
+                handler = GridCtlHandlerRoot_Get(grid);
+                handler.SetMode(GridCtlHandlerRoot_Get(grid).eMode);
             }
         }
     }
@@ -502,7 +502,7 @@ internal unsafe partial class Module1
         {
             CWnd* parent = FindParentOfType(dtv(), (CWnd*)self);
             CRuntimeClass* frameClass = dtv();
-            if (fxr((CObject*)parent, frameClass) != 0)
+            if (CObject_IsKindOf((CObject*)parent, frameClass) != 0)
             {
                 return dvb((CChildFrame*)FindParentOfType(dtv(), (CWnd*)self));
             }
@@ -517,7 +517,7 @@ internal unsafe partial class Module1
         {
             CWnd* parent = FindParentOfType(dtv(), (CWnd*)self);
             CRuntimeClass* frameClass = dtv();
-            if (fxr((CObject*)parent, frameClass) != 0)
+            if (CObject_IsKindOf((CObject*)parent, frameClass) != 0)
             {
                 return dva((CChildFrame*)FindParentOfType(dtv(), (CWnd*)self));
             }
@@ -527,7 +527,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool fhp(CBradetoView* self) { return etu((jt*)((byte*)self + 280)).EndEdit(); }
+    internal static bool fhp(CBradetoView* self) { return GridCtlHandlerRoot_Get((jt*)((byte*)self + 280)).EndEdit(); }
 
     internal static void fhs(ATL.ou* self) { CoTaskMemFree(*(void**)self); *(void**)self = null; }
 

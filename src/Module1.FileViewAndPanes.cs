@@ -715,11 +715,11 @@ internal partial class Module1
         CWnd* result;
         if (hOwner != 0)
         {
-            result = fyk(hOwner);
+            result = CWnd_FromHandle(hOwner);
         }
         else
         {
-            result = fyk(GetParent(*(HWND__**)((byte*)pWnd + 32)));
+            result = CWnd_FromHandle(GetParent(*(HWND__**)((byte*)pWnd + 32)));
         }
         return result;
     }

@@ -84,17 +84,17 @@ internal partial class Module1
         AfxThrowOleException(hr);
     }
 
-    internal unsafe static CRuntimeClass* emt()
+    internal unsafe static CRuntimeClass* CMainFrame_GetBaseClass()
     {
         return geq();
     }
 
-    internal unsafe static AFX_MSGMAP* emw(CMainFrame* thismethod)
+    internal unsafe static AFX_MSGMAP* CMainFrame_GetMessageMap(CMainFrame* thismethod)
     {
         return emx();
     }
 
-    internal unsafe static void ene(CMainFrame* thismethod, int bHiColorIcons)
+    internal unsafe static void CMainFrame_SetDockingWindowIcons(CMainFrame* thismethod, int bHiColorIcons)
     {
         // The small-icon metrics size the icon. Resource 162 is used when hi-colour icons are
         // requested, otherwise 161.
@@ -107,7 +107,7 @@ internal partial class Module1
         gdg((CMDIFrameWndEx*)thismethod);
     }
 
-    internal unsafe static int enf(CMFCWindowsManagerDialog2* thismethod)
+    internal unsafe static int CMFCWindowsManagerDialog2_OnInitDialog(CMFCWindowsManagerDialog2* thismethod)
     {
         fyw((CWnd*)thismethod, 0);
         uint sYSICON_HEIGHT = (uint)GetSystemMetrics(49);
@@ -122,17 +122,17 @@ internal partial class Module1
         eni((CMFCWindowsManagerDialog*)thismethod);
     }
 
-    internal unsafe static int eoa(CMDIFrameWndEx* thismethod, CDockablePane* pBar)
+    internal unsafe static int CMDIFrameWndEx_OnCloseDockingPane(CMDIFrameWndEx* thismethod, CDockablePane* pBar)
     {
         return 1;
     }
 
-    internal unsafe static int eob(CMDIFrameWndEx* thismethod, CPaneFrameWnd* pBar)
+    internal unsafe static int CMDIFrameWndEx_OnCloseMiniFrame(CMDIFrameWndEx* thismethod, CPaneFrameWnd* pBar)
     {
         return 1;
     }
 
-    internal unsafe static int eoc(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPopup, CPane* pBar)
+    internal unsafe static int CMDIFrameWndEx_OnTearOffMenu(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPopup, CPane* pBar)
     {
         return 1;
     }
@@ -145,22 +145,22 @@ internal partial class Module1
     {
     }
 
-    internal unsafe static int eof(CMDIFrameWndEx* thismethod, CDC* pDC)
+    internal unsafe static int CMDIFrameWndEx_OnEraseMDIClientBackground(CMDIFrameWndEx* thismethod, CDC* pDC)
     {
         return 0;
     }
 
-    internal unsafe static int eog(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, ATL.bd* strTTText)
+    internal unsafe static int CMDIFrameWndEx_GetToolbarButtonToolTipText(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, ATL.bd* strTTText)
     {
         return 0;
     }
 
-    internal unsafe static int eoh(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, tagTOOLINFOW* pTTI)
+    internal unsafe static int CMDIFrameWndEx_OnMenuButtonToolHitTest(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, tagTOOLINFOW* pTTI)
     {
         return 0;
     }
 
-    internal unsafe static int eoi(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPane, uint uiToolbarID)
+    internal unsafe static int CMDIFrameWndEx_OnShowCustomizePane(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPane, uint uiToolbarID)
     {
         // Forwards to the frame implementation at +848 and always reports the menu as handled.
         gbz((CFrameImpl*)((nint)thismethod + 848), pMenuPane, uiToolbarID);
@@ -177,12 +177,12 @@ internal partial class Module1
         return (uint)(*(int*)((nint)thismethod + 212));
     }
 
-    internal unsafe static int eol(CWnd* thismethod)
+    internal unsafe static int CWnd_IsWindowVisible(CWnd* thismethod)
     {
         return IsWindowVisible(*(int*)((nint)thismethod + 32));
     }
 
-    internal unsafe static int eom(CMenu* thismethod, uint nIDResource)
+    internal unsafe static int CMenu_LoadMenu(CMenu* thismethod, uint nIDResource)
     {
         ushort num = (ushort)nIDResource;
         // The menu is loaded from whichever module holds the resource, not necessarily the
@@ -190,7 +190,7 @@ internal partial class Module1
         return gcf(thismethod, LoadMenuW(AfxFindResourceHandle(num, 4), num));
     }
 
-    internal unsafe static void eor(CArchive* ar, HWND__** pElements, int nCount)
+    internal unsafe static void SerializeElements(CArchive* ar, HWND__** pElements, int nCount)
     {
         // A null array is accepted only when the count is zero. A zero count writes or reads
         // nothing.
@@ -251,7 +251,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void eov(iq* thismethod)
+    internal unsafe static void CList_RemoveAll(iq* thismethod)
     {
         iq.CNode* ptr = *(int*)((nint)thismethod + 4);
         while (ptr != null)
@@ -289,7 +289,7 @@ internal partial class Module1
     /// at *pData. The caller gets the address just past the header. A failed malloc returns null
     /// and leaves the list unchanged.
     /// </summary>
-    internal unsafe static void* epb(ATL._ATL_SAFE_ALLOCA_IMPL.it* pData, uint nRequestedSize)
+    internal unsafe static void* CAtlSafeAllocBufferManager_Allocate(ATL._ATL_SAFE_ALLOCA_IMPL.it* pData, uint nRequestedSize)
     {
         ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode* ptr = (ATL._ATL_SAFE_ALLOCA_IMPL.it.CAtlSafeAllocBufferNode*)malloc(AtlAdd(nRequestedSize, 8u));
         if (ptr == null)
@@ -338,7 +338,7 @@ internal partial class Module1
         return 0;
     }
 
-    internal unsafe static void eph(void* in_pVoid)
+    internal unsafe static void GdiplusBase_OperatorDelete(void* in_pVoid)
     {
         GdipFree(in_pVoid);
     }
@@ -347,7 +347,7 @@ internal partial class Module1
     /// LR_CREATEDIBSECTION (8192) loads the bitmap as a DIB section so its bits can be addressed
     /// directly.
     /// </summary>
-    internal unsafe static void epn(ATL.CImage* thismethod, HINSTANCE__* hInstance, uint nIDResource)
+    internal unsafe static void CImage_LoadFromResource(ATL.CImage* thismethod, HINSTANCE__* hInstance, uint nIDResource)
     {
         *(int*)((nint)thismethod + 4) = LoadImageW(hInstance, (ushort)nIDResource, 0u, 0, 0, 8192u);
         epm(thismethod, (ATL.CImage.DIBOrientation)0);
@@ -357,7 +357,7 @@ internal partial class Module1
     /// Detaches the bitmap handle and resets the image fields to empty. The caller then owns the
     /// returned handle and must delete it.
     /// </summary>
-    internal unsafe static HBITMAP__* epo(ATL.CImage* thismethod)
+    internal unsafe static HBITMAP__* CImage_Detach(ATL.CImage* thismethod)
     {
         int num = *(int*)((nint)thismethod + 4);
         *(int*)((nint)thismethod + 4) = 0;
@@ -377,19 +377,19 @@ internal partial class Module1
     /// Reference-counted release under the lock. GDI+ is shut down only when the count reaches
     /// zero.
     /// </summary>
-    internal unsafe static void epp(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static void CInitGDIPlus_DecreaseCImageCount(ATL.CImage.CInitGDIPlus* thismethod)
     {
         ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)thismethod + 4);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
         *(int*)((nint)thismethod + 28) = *(int*)((nint)thismethod + 28) + -1;
         if (*(int*)((nint)thismethod + 28) == 0)
         {
-            ept(thismethod);
+            CInitGDIPlus_ReleaseGDIPlus(thismethod);
         }
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
     }
 
-    internal unsafe static ATL.CImage.CInitGDIPlus* eps(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static ATL.CImage.CInitGDIPlus* CInitGDIPlus_Construct(ATL.CImage.CInitGDIPlus* thismethod)
     {
         *(int*)thismethod = 0;
         *(int*)((nint)thismethod + 28) = 0;
@@ -406,7 +406,7 @@ internal partial class Module1
         return thismethod;
     }
 
-    internal unsafe static void ept(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static void CInitGDIPlus_ReleaseGDIPlus(ATL.CImage.CInitGDIPlus* thismethod)
     {
         ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)thismethod + 4);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
@@ -498,9 +498,9 @@ internal partial class Module1
         return thismethod;
     }
 
-    internal unsafe static void eqk(CUcs2D* thismethod, double fKx, double fKy)
+    internal unsafe static void CUcs2D_SetScale(CUcs2D* thismethod, double fKx, double fKy)
     {
-        // Both scale factors must be at least PRECISION in magnitude, because eql divides by them.
+        // Both scale factors must be at least PRECISION in magnitude, because CUcs2D_WorldToLocal divides by them.
         // A zero or near-zero factor throws.
         if (!(System.Math.Abs(fKx) < PRECISION) && !(System.Math.Abs(fKy) < PRECISION))
         {
@@ -516,7 +516,7 @@ internal partial class Module1
     /// coefficients at +16/+24, and divides by the scales at +32/+40. With coefficients 1 and 0,
     /// scale 2 and dx = 4, x' = 2. The output pointer is returned for chaining.
     /// </summary>
-    internal unsafe static Point2D* eql(CUcs2D* thismethod, Point2D* __unnamed001, Point2D* __unnamed002)
+    internal unsafe static Point2D* CUcs2D_WorldToLocal(CUcs2D* thismethod, Point2D* __unnamed001, Point2D* __unnamed002)
     {
         nint num = (nint)thismethod + 24;
         nint num2 = (nint)thismethod + 16;
@@ -533,7 +533,7 @@ internal partial class Module1
     /// Grows the rectangle to include Pt: minimum x/y at +0/+8, maximum x/y at +16/+24. Rect
     /// (0,0,1,1) with point (3,-2) becomes (0,-2,3,1).
     /// </summary>
-    internal unsafe static void eqn(Rect2D* thismethod, Point2D* Pt)
+    internal unsafe static void Rect2D_Include(Rect2D* thismethod, Point2D* Pt)
     {
         double val = *(double*)thismethod;
         double val2 = *(double*)Pt;
@@ -626,7 +626,7 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static CObject* era()
+    internal unsafe static CObject* CNotesView_CreateObject()
     {
         // If the constructor throws, the finally block releases the raw allocation. A failed
         // allocation yields null instead of an exception.
@@ -655,16 +655,16 @@ internal partial class Module1
         return (CObject*)ptr;
     }
 
-    internal unsafe static CRuntimeClass* erb()
+    internal unsafe static CRuntimeClass* CNotesView_GetBaseClass()
     {
         return gfc();
     }
 
     /// <summary>
-    /// Each control ID is bound to the member at the given offset. err enables controls by the same
+    /// Each control ID is bound to the member at the given offset. CNotesView_UpdateControls enables controls by the same
     /// offsets, so both lists must stay in step.
     /// </summary>
-    internal unsafe static void erh(CNotesView* thismethod, CDataExchange* pDX)
+    internal unsafe static void CNotesView_DoDataExchange(CNotesView* thismethod, CDataExchange* pDX)
     {
         DDX_Control(pDX, 1055, (CWnd*)((nint)thismethod + 208));
         DDX_Control(pDX, 1056, (CWnd*)((nint)thismethod + 336));
@@ -711,7 +711,7 @@ internal partial class Module1
         DDX_Control(pDX, 1045, (CWnd*)((nint)thismethod + 33176));
     }
 
-    internal unsafe static AFX_MSGMAP* eri(CNotesView* thismethod)
+    internal unsafe static AFX_MSGMAP* CNotesView_GetMessageMap(CNotesView* thismethod)
     {
         return erj();
     }
@@ -721,7 +721,7 @@ internal partial class Module1
     /// kind-specific fields. Without edit rights, text edits stay enabled but get EM_SETREADONLY
     /// (207), so their content can still be selected and copied.
     /// </summary>
-    internal unsafe static void err(CNotesView* thismethod)
+    internal unsafe static void CNotesView_UpdateControls(CNotesView* thismethod)
     {
         int num = 1;
         int num2 = 1;
@@ -737,65 +737,65 @@ internal partial class Module1
         {
             num = 0;
         }
-        fyt((CWnd*)((nint)thismethod + 208), num);
-        fyt((CWnd*)((nint)thismethod + 336), num);
-        fyt((CWnd*)((nint)thismethod + 464), num);
-        fyt((CWnd*)((nint)thismethod + 592), num);
-        fyt((CWnd*)((nint)thismethod + 1104), num);
-        fyt((CWnd*)((nint)thismethod + 1232), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 208), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 336), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 464), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 592), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1104), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1232), num);
         SendMessageW(*(int*)((nint)thismethod + 1264), 207u, (uint)num4, 0);
-        fyt((CWnd*)((nint)thismethod + 848), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 848), num);
         nint num5 = (nint)thismethod + 976;
         // This control needs both edit rights and a kind other than Song.
         int num6 = ((num3 != 0 && num != 0) ? 1 : 0);
-        fyt((CWnd*)num5, num6);
-        fyt((CWnd*)((nint)thismethod + 1360), num);
-        fyt((CWnd*)((nint)thismethod + 1488), num);
+        CWnd_EnableWindow((CWnd*)num5, num6);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1360), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1488), num);
         SendMessageW(*(int*)((nint)thismethod + 1520), 207u, (uint)num4, 0);
-        fyt((CWnd*)((nint)thismethod + 1616), num);
-        fyt((CWnd*)((nint)thismethod + 1744), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1616), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1744), num);
         SendMessageW(*(int*)((nint)thismethod + 1776), 207u, (uint)num4, 0);
-        fyt((CWnd*)((nint)thismethod + 1872), num);
-        fyt((CWnd*)((nint)thismethod + 2000), num);
-        fyt((CWnd*)((nint)thismethod + 2128), num);
-        fyt((CWnd*)((nint)thismethod + 2256), num2);
-        fyt((CWnd*)((nint)thismethod + 2512), num2);
-        fyt((CWnd*)((nint)thismethod + 2384), num3);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1872), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2000), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2128), num);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2256), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2512), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2384), num3);
         nint num7 = (nint)thismethod + 2640;
         // Enabled only with edit rights and when the record allows the count to change.
         int num8 = ((num3 != 0 && dvs((cd*)((nint)ptr + 216)).AllowChangeMatPropCnt()) ? 1 : 0);
-        fyt((CWnd*)num7, num8);
+        CWnd_EnableWindow((CWnd*)num7, num8);
         nint num9 = (nint)thismethod + 2640;
         int num10 = ((num2 != 0) ? 5 : 0);
         gcc((CWnd*)num9, num10);
-        fyt((CWnd*)((nint)thismethod + 2768), num2);
-        fyt((CWnd*)((nint)thismethod + 2896), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2768), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2896), num2);
         SendMessageW(*(int*)((nint)thismethod + 2928), 207u, (uint)num4, 0);
-        fyt((CWnd*)((nint)thismethod + 3024), num2);
-        fyt((CWnd*)((nint)thismethod + 3152), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3024), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3152), num2);
         SendMessageW(*(int*)((nint)thismethod + 3184), 207u, (uint)num4, 0);
         SendMessageW(*(int*)((nint)thismethod + 32952), 207u, (uint)num4, 0);
         SendMessageW(*(int*)((nint)thismethod + 33080), 207u, (uint)num4, 0);
-        fyt((CWnd*)((nint)thismethod + 720), num3);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 720), num3);
         int val = num2;
-        fyt((CWnd*)((nint)thismethod + 3280), num2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3280), num2);
         // These fields need edit rights as well as a kind.
         int val2 = ((num3 != 0) ? val : 0);
-        fyt((CWnd*)((nint)thismethod + 3408), val2);
-        fyt((CWnd*)((nint)thismethod + 5376), val2);
-        fyt((CWnd*)((nint)thismethod + 7344), val2);
-        fyt((CWnd*)((nint)thismethod + 9304), val2);
-        fyt((CWnd*)((nint)thismethod + 11272), val2);
-        fyt((CWnd*)((nint)thismethod + 13240), val2);
-        fyt((CWnd*)((nint)thismethod + 15208), val2);
-        fyt((CWnd*)((nint)thismethod + 17176), val2);
-        fyt((CWnd*)((nint)thismethod + 19144), val2);
-        fyt((CWnd*)((nint)thismethod + 21112), val2);
-        fyt((CWnd*)((nint)thismethod + 23080), val2);
-        fyt((CWnd*)((nint)thismethod + 25048), val2);
-        fyt((CWnd*)((nint)thismethod + 27016), val2);
-        fyt((CWnd*)((nint)thismethod + 28984), val2);
-        fyt((CWnd*)((nint)thismethod + 30952), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3408), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 5376), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 7344), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 9304), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 11272), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 13240), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 15208), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 17176), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 19144), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 21112), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 23080), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 25048), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 27016), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 28984), val2);
+        CWnd_EnableWindow((CWnd*)((nint)thismethod + 30952), val2);
     }
 
     /// <summary>
@@ -821,7 +821,7 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Bradeto.UndoManager esx(jo* thismethod)
+    internal unsafe static Bradeto.UndoManager UndoManagerRoot_Get(jo* thismethod)
     {
         // The native field holds a GCHandle value. Reading it does not free the handle or change
         // its target.
@@ -829,35 +829,35 @@ internal partial class Module1
         return (Bradeto.UndoManager)gCHandle.Target;
     }
 
-    internal unsafe static int esy(CFormView* thismethod, int xLeft, int yTop, tagVARIANT* pvarChild)
+    internal unsafe static int CFormView_accHitTest(CFormView* thismethod, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
         return ger((CWnd*)thismethod, xLeft, yTop, pvarChild);
     }
 
-    internal unsafe static int esz(CFormView* thismethod, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
+    internal unsafe static int CFormView_accLocation(CFormView* thismethod, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
         return ges((CWnd*)thismethod, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
-    internal unsafe static int eta(CFormView* thismethod, tagVARIANT varChild, char** pszName)
+    internal unsafe static int CFormView_get_accName(CFormView* thismethod, tagVARIANT varChild, char** pszName)
     {
         return geu((CWnd*)thismethod, varChild, pszName);
     }
 
-    internal unsafe static int etb(CFormView* thismethod, tagVARIANT varChild, IDispatch** ppdispChild)
+    internal unsafe static int CFormView_get_accChild(CFormView* thismethod, tagVARIANT varChild, IDispatch** ppdispChild)
     {
         return gev((CWnd*)thismethod, varChild, ppdispChild);
     }
 
-    internal unsafe static int etc(CFormView* thismethod, int* pcountChildren)
+    internal unsafe static int CFormView_get_accChildCount(CFormView* thismethod, int* pcountChildren)
     {
         *pcountChildren = gew((CWnd*)thismethod);
         return 0;
     }
 
-    internal unsafe static CWnd* etd()
+    internal unsafe static CWnd* CWnd_GetFocus()
     {
-        return fyk(GetFocus());
+        return CWnd_FromHandle(GetFocus());
     }
 
     /// <summary>
@@ -867,12 +867,12 @@ internal partial class Module1
     internal unsafe static CWnd* FindParentOfType(CRuntimeClass* pCls, CWnd* pWnd)
     {
         CWnd* ptr = null;
-        CWnd* ptr2 = fyk(GetParent(*(int*)((nint)pWnd + 32)));
+        CWnd* ptr2 = CWnd_FromHandle(GetParent(*(int*)((nint)pWnd + 32)));
         if (ptr2 != null)
         {
-            while (fxr((CObject*)ptr2, pCls) == 0)
+            while (CObject_IsKindOf((CObject*)ptr2, pCls) == 0)
             {
-                ptr2 = fyk(GetParent(*(int*)((nint)ptr2 + 32)));
+                ptr2 = CWnd_FromHandle(GetParent(*(int*)((nint)ptr2 + 32)));
                 if (ptr2 == null)
                 {
                     return ptr;
@@ -883,21 +883,21 @@ internal partial class Module1
         return ptr;
     }
 
-    internal unsafe static CRuntimeClass* etf()
+    internal unsafe static CRuntimeClass* CPictureView_GetBaseClass()
     {
         return fym();
     }
 
-    internal unsafe static void etk(CPictureView* thismethod, CDataExchange* __unnamed001)
+    internal unsafe static void CPictureView_DoDataExchange(CPictureView* thismethod, CDataExchange* __unnamed001)
     {
     }
 
-    internal unsafe static AFX_MSGMAP* etl(CPictureView* thismethod)
+    internal unsafe static AFX_MSGMAP* CPictureView_GetMessageMap(CPictureView* thismethod)
     {
         return etm();
     }
 
-    internal unsafe static void etq(CPictureView* thismethod, CView* __unnamed001, int __unnamed002, CObject* __unnamed003)
+    internal unsafe static void CPictureView_OnUpdate(CPictureView* thismethod, CView* __unnamed001, int __unnamed002, CObject* __unnamed003)
     {
         // Only update hint 9 repaints, and UpdateWindow forces the paint immediately.
         if (__unnamed002 == 9)
@@ -908,14 +908,14 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Bradeto.GridCtlHandler etu(jt* thismethod)
+    internal unsafe static Bradeto.GridCtlHandler GridCtlHandlerRoot_Get(jt* thismethod)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
         return (Bradeto.GridCtlHandler)gCHandle.Target;
     }
 
     [SecuritySafeCritical]
-    internal unsafe static System.Drawing.Image etv(ju* thismethod)
+    internal unsafe static System.Drawing.Image ImageRoot_Get(ju* thismethod)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
         return (System.Drawing.Image)gCHandle.Target;
@@ -923,7 +923,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static ju* etw(ju* thismethod, System.Drawing.Image t)
+    internal unsafe static ju* ImageRoot_Set(ju* thismethod, System.Drawing.Image t)
     {
         System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
         gCHandle.Target = t;
@@ -932,7 +932,7 @@ internal partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static void etx(ju* thismethod)
+    internal unsafe static void ImageRoot_Destroy(ju* thismethod)
     {
         // Frees the handle and zeroes the field, so later reads fail instead of using a freed
         // handle.
@@ -943,29 +943,29 @@ internal partial class Module1
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal unsafe static ju* ety(ju* thismethod)
+    internal unsafe static ju* ImageRoot_Construct(ju* thismethod)
     {
-        // Allocates a normal handle with a null target. etw later fills it in without
+        // Allocates a normal handle with a null target. ImageRoot_Set later fills it in without
         // reallocating.
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
         *(int*)thismethod = intPtr.ToPointer();
         return thismethod;
     }
 
-    internal unsafe static CRuntimeClass* etz()
+    internal unsafe static CRuntimeClass* CScriptOptionsDlg_GetBaseClass()
     {
         return fzd();
     }
 
-    internal unsafe static void eue(CScriptOptionsDlg* thismethod, CDataExchange* pDX)
+    internal unsafe static void CScriptOptionsDlg_DoDataExchange(CScriptOptionsDlg* thismethod, CDataExchange* pDX)
     {
         DDX_Text(pDX, 1035, (ATL.bd*)((nint)thismethod + 168));
         DDX_Text(pDX, 1036, (ATL.bd*)((nint)thismethod + 172));
     }
 
-    internal unsafe static CObject* eug()
+    internal unsafe static CObject* CScriptView_CreateObject()
     {
-        // Same construct-or-release pattern as era, for the script view.
+        // Same construct-or-release pattern as CNotesView_CreateObject, for the script view.
         CScriptView* view = (CScriptView*)@new(200u);
         bool constructed = false;
         CScriptView* ptr;
@@ -991,33 +991,33 @@ internal partial class Module1
         return (CObject*)ptr;
     }
 
-    internal unsafe static CRuntimeClass* euh()
+    internal unsafe static CRuntimeClass* CScriptView_GetBaseClass()
     {
         return gff();
     }
 
-    internal unsafe static AFX_MSGMAP* eun(CScriptView* thismethod)
+    internal unsafe static AFX_MSGMAP* CScriptView_GetMessageMap(CScriptView* thismethod)
     {
         return euo();
     }
 
-    internal unsafe static AFX_MSGMAP* euy(CSplashWnd* thismethod)
+    internal unsafe static AFX_MSGMAP* CSplashWnd_GetMessageMap(CSplashWnd* thismethod)
     {
         return euz();
     }
 
-    internal static void eva(int bEnable)
+    internal static void CSplashWnd_EnableSplashScreen(int bEnable)
     {
-        bqm = bEnable;
+        c_bShowSplashWnd = bEnable;
     }
 
     /// <summary>
     /// Any key or mouse-button press, in the client or non-client area, closes the splash window
     /// and is reported as handled. Without a splash window nothing is consumed.
     /// </summary>
-    internal unsafe static int evc(tagMSG* pMsg)
+    internal unsafe static int CSplashWnd_PreTranslateAppMessage(tagMSG* pMsg)
     {
-        if (bql == null)
+        if (c_pSplashWnd == null)
         {
             return 0;
         }
@@ -1031,14 +1031,14 @@ internal partial class Module1
         case 161u:
         case 164u:
         case 167u:
-            eve(bql);
+            CSplashWnd_HideSplashScreen(c_pSplashWnd);
             return 1;
         default:
             return 0;
         }
     }
 
-    internal unsafe static int evg(CSplashWnd* thismethod, tagCREATESTRUCTW* lpCreateStruct)
+    internal unsafe static int CSplashWnd_OnCreate(CSplashWnd* thismethod, tagCREATESTRUCTW* lpCreateStruct)
     {
         // A failed base creation aborts with -1 so the window is destroyed.
         if (CWnd_Default((CWnd*)thismethod) == -1)
@@ -1046,28 +1046,28 @@ internal partial class Module1
             return -1;
         }
         gfg((CWnd*)thismethod, 0);
-        // Timer 1 fires after 750 ms, and evi then closes the splash window.
+        // Timer 1 fires after 750 ms, and CSplashWnd_OnTimer then closes the splash window.
         SetTimer(*(int*)((nint)thismethod + 32), 1u, 750u, 0);
         return 0;
     }
 
-    internal unsafe static void evi(CSplashWnd* thismethod, uint nIDEvent)
+    internal unsafe static void CSplashWnd_OnTimer(CSplashWnd* thismethod, uint nIDEvent)
     {
-        eve(thismethod);
+        CSplashWnd_HideSplashScreen(thismethod);
     }
 
-    internal unsafe static int evj(CBitmap* thismethod, uint nIDResource)
+    internal unsafe static int CBitmap_LoadBitmap(CBitmap* thismethod, uint nIDResource)
     {
         ushort num = (ushort)nIDResource;
         return fzq((CGdiObject*)thismethod, (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num));
     }
 
-    internal unsafe static void evm(CWelcomeDocTemplate* thismethod)
+    internal unsafe static void CWelcomeDocTemplate_Destructor(CWelcomeDocTemplate* thismethod)
     {
         ggv((CMultiDocTemplate*)thismethod);
     }
 
-    internal unsafe static void evo(CBradetoDocTemplateBase* thismethod)
+    internal unsafe static void CBradetoDocTemplateBase_Destructor(CBradetoDocTemplateBase* thismethod)
     {
         ggv((CMultiDocTemplate*)thismethod);
     }

@@ -154,12 +154,12 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The class is chosen by row, with etg() for row 0 and dym() for every other row, whatever
+	/// The class is chosen by row, with CPictureView_GetThisClass() for row 0 and CCurvesView_GetThisClass() for every other row, whatever
 	/// pViewClass is passed.
 	/// </summary>
 	internal unsafe static int CSplitterWndEx3_CreateView(CSplitterWndEx3* splitter, int row, int col, CRuntimeClass* pViewClass, tagSIZE sizeInit, CCreateContext* pContext)
 	{
-		return dto((CSplitterWndEx1*)splitter, row, col, (row != 0) ? dym() : etg(), sizeInit, pContext);
+		return dto((CSplitterWndEx1*)splitter, row, col, (row != 0) ? CCurvesView_GetThisClass() : CPictureView_GetThisClass(), sizeInit, pContext);
 	}
 
 	/// <summary>
@@ -218,25 +218,25 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static int CChildFrame_GetActiveViewKind(CChildFrame* frame)
 	{
-		CView* view = fxs((CFrameWnd*)frame);
+		CView* view = CFrameWnd_GetActiveView((CFrameWnd*)frame);
 		if (view == null)
 		{
-			view = (CView*)fyn((CSplitterWnd*)((nint)frame + 1792), 0, 0);
+			view = (CView*)CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1792), 0, 0);
 		}
 		int result = default(int);
-		if (fxr((CObject*)view, etg()) != 0)
+		if (CObject_IsKindOf((CObject*)view, CPictureView_GetThisClass()) != 0)
 		{
 			result = 0;
 		}
-		else if (fxr((CObject*)view, ffb()) != 0)
+		else if (CObject_IsKindOf((CObject*)view, CBradetoView_GetThisClass()) != 0)
 		{
 			result = 1;
 		}
-		else if (fxr((CObject*)view, dym()) != 0)
+		else if (CObject_IsKindOf((CObject*)view, CCurvesView_GetThisClass()) != 0)
 		{
 			result = 2;
 		}
-		else if (fxr((CObject*)view, eui()) != 0 || fxr((CObject*)view, erc()) != 0)
+		else if (CObject_IsKindOf((CObject*)view, CScriptView_GetThisClass()) != 0 || CObject_IsKindOf((CObject*)view, CNotesView_GetThisClass()) != 0)
 		{
 			result = 3;
 		}
@@ -249,14 +249,14 @@ internal partial class Module1
 
 	internal unsafe static CBradetoView* CChildFrame_GetBradetoView(CChildFrame* frame)
 	{
-		CWnd* pane = fyn((CSplitterWnd*)((nint)frame + 1792), 0, 0);
-		return (CBradetoView*)AfxDynamicDownCast(ffb(), (CObject*)pane);
+		CWnd* pane = CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1792), 0, 0);
+		return (CBradetoView*)AfxDynamicDownCast(CBradetoView_GetThisClass(), (CObject*)pane);
 	}
 
 	internal unsafe static CView* CChildFrame_GetMainView(CChildFrame* frame)
 	{
-		CWnd* pane = fyn((CSplitterWnd*)((nint)frame + 1520), 0, 0);
-		return (CView*)AfxDynamicDownCast(etg(), (CObject*)pane);
+		CWnd* pane = CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1520), 0, 0);
+		return (CView*)AfxDynamicDownCast(CPictureView_GetThisClass(), (CObject*)pane);
 	}
 
 	internal unsafe static CCurvesView* CChildFrame_GetCurvesView(CChildFrame* frame)
@@ -267,8 +267,8 @@ internal partial class Module1
 		{
 			return null;
 		}
-		CWnd* pane = fyn((CSplitterWnd*)((nint)frame + 1520), 1, 0);
-		return (CCurvesView*)AfxDynamicDownCast(dym(), (CObject*)pane);
+		CWnd* pane = CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1520), 1, 0);
+		return (CCurvesView*)AfxDynamicDownCast(CCurvesView_GetThisClass(), (CObject*)pane);
 	}
 
 	internal unsafe static CNotesView* CChildFrame_GetNotesView(CChildFrame* frame)
@@ -279,8 +279,8 @@ internal partial class Module1
 		}
 		// Notes and script views share pane (1,0). The downcast returns null when the pane holds
 		// the other type.
-		CWnd* pane = fyn((CSplitterWnd*)((nint)frame + 1792), 1, 0);
-		return (CNotesView*)AfxDynamicDownCast(erc(), (CObject*)pane);
+		CWnd* pane = CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1792), 1, 0);
+		return (CNotesView*)AfxDynamicDownCast(CNotesView_GetThisClass(), (CObject*)pane);
 	}
 
 	internal unsafe static CScriptView* CChildFrame_GetScriptView(CChildFrame* frame)
@@ -289,8 +289,8 @@ internal partial class Module1
 		{
 			return null;
 		}
-		CWnd* pane = fyn((CSplitterWnd*)((nint)frame + 1792), 1, 0);
-		return (CScriptView*)AfxDynamicDownCast(eui(), (CObject*)pane);
+		CWnd* pane = CSplitterWnd_GetPane((CSplitterWnd*)((nint)frame + 1792), 1, 0);
+		return (CScriptView*)AfxDynamicDownCast(CScriptView_GetThisClass(), (CObject*)pane);
 	}
 
 	[SecuritySafeCritical]
@@ -402,9 +402,9 @@ internal partial class Module1
 		// The three controls are enabled only when the radio group starting at 1031 has its third
 		// button selected (index 2).
 		int enable = ((*(int*)((nint)dialog + 176) == 2) ? 1 : 0);
-		fyt((CWnd*)((nint)dialog + 584), enable);
-		fyt((CWnd*)((nint)dialog + 712), enable);
-		fyt((CWnd*)((nint)dialog + 840), enable);
+		CWnd_EnableWindow((CWnd*)((nint)dialog + 584), enable);
+		CWnd_EnableWindow((CWnd*)((nint)dialog + 712), enable);
+		CWnd_EnableWindow((CWnd*)((nint)dialog + 840), enable);
 	}
 
 	/// <summary>
