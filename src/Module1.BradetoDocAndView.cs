@@ -10,7 +10,7 @@ internal unsafe partial class Module1
     /// before it is copied. A null source leaves the field null, and a failed allocation raises
     /// E_OUTOFMEMORY.
     /// </summary>
-    internal static ATL.CComBSTR* fay(ATL.CComBSTR* self, char* pSrc)
+    internal static ATL.CComBSTR* CComBSTR_Assign(ATL.CComBSTR* self, char* pSrc)
     {
         char* current = *(char**)self;
         if (pSrc != current)
@@ -37,7 +37,7 @@ internal unsafe partial class Module1
     /// Assigns a narrow (ANSI) string by converting it to a BSTR. This overload has no
     /// self-assignment check, because a narrow source can never alias the stored wide buffer.
     /// </summary>
-    internal static ATL.CComBSTR* fay(ATL.CComBSTR* self, sbyte* pSrc)
+    internal static ATL.CComBSTR* CComBSTR_Assign(ATL.CComBSTR* self, sbyte* pSrc)
     {
         SysFreeString(*(char**)self);
         char* converted = A2WBSTR(pSrc, -1);
@@ -51,7 +51,7 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool faz(string _Left, string _Right)
+    internal static bool String_Less(string _Left, string _Right)
     { return _Left.CompareTo(_Right) < 0; }
 
     internal static void fbc(oa* self) { fbr(self); }
@@ -84,7 +84,7 @@ internal unsafe partial class Module1
     /// </summary>
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static og* fbm(og* self, Bradeto.BradetoDbStdBase t)
+    internal static og* BradetoDbStdRoot_Set(og* self, Bradeto.BradetoDbStdBase t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Target = t;
@@ -193,9 +193,9 @@ internal unsafe partial class Module1
         }
     }
 
-    internal static void fce(ATL.CComBSTR* self) { SysFreeString(*(char**)self); }
+    internal static void CComBSTR_Destroy(ATL.CComBSTR* self) { SysFreeString(*(char**)self); }
 
-    internal static ATL.CComBSTR* fcf(ATL.CComBSTR* self, char* pSrc)
+    internal static ATL.CComBSTR* CComBSTR_Construct(ATL.CComBSTR* self, char* pSrc)
     {
         if (pSrc == null)
             *(char**)self = null;
@@ -214,7 +214,7 @@ internal unsafe partial class Module1
     /// memory through the unwind deleter so it does not leak. A null allocation returns null and
     /// does not throw.
     /// </summary>
-    internal static CObject* fcg()
+    internal static CObject* CBradetoDoc_CreateObject()
     {
         CBradetoDoc* memory = (CBradetoDoc*)@new(228u);
         bool constructed = false;
@@ -242,16 +242,16 @@ internal unsafe partial class Module1
         return (CObject*)document;
     }
 
-    internal static CRuntimeClass* fch() { return ghk(); }
+    internal static CRuntimeClass* CBradetoDoc_GetBaseClass() { return ghk(); }
 
-    internal static AFX_MSGMAP* fck(CBradetoDoc* self) { return fcl(); }
+    internal static AFX_MSGMAP* CBradetoDoc_GetMessageMap(CBradetoDoc* self) { return fcl(); }
 
     /// <summary>
     /// Constructor mode is stored only when the database supports it. Entering new mode also forces
     /// editing on. Message 1064 is posted to the main window whenever the stored flag is set,
     /// including when it was already set by an earlier call.
     /// </summary>
-    internal static void fdd(CBradetoDoc* self, [MarshalAs(UnmanagedType.U1)] bool bNewMode)
+    internal static void CBradetoDoc_SetConstructorMode(CBradetoDoc* self, [MarshalAs(UnmanagedType.U1)] bool bNewMode)
     {
         // Offset 216 holds the GCHandle slot for the document's managed database, and offset 224
         // holds the constructor-mode flag.
@@ -276,7 +276,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static jo* fdm(jo* self, Bradeto.UndoManager t)
+    internal static jo* UndoManagerRoot_Set(jo* self, Bradeto.UndoManager t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Target = t;
@@ -285,7 +285,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static void fdn(jo* self)
+    internal static void UndoManagerRoot_Destroy(jo* self)
     {
         // Free nulls the slot afterwards, so later reads do not cast a stale handle value.
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
@@ -299,7 +299,7 @@ internal unsafe partial class Module1
     /// </summary>
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static jo* fdo(jo* self)
+    internal static jo* UndoManagerRoot_Construct(jo* self)
     {
         IntPtr hHandle = (IntPtr)GCHandle.Alloc(null);
         *(void**)self = hHandle.ToPointer();
@@ -307,7 +307,7 @@ internal unsafe partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal static Bradeto.BradetoDbBase fdp(cd* self)
+    internal static Bradeto.BradetoDbBase BradetoDbRoot_Get(cd* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         return (Bradeto.BradetoDbBase)handle.Target;
@@ -315,7 +315,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static cd* fdq(cd* self, Bradeto.BradetoDbBase t)
+    internal static cd* BradetoDbRoot_Set(cd* self, Bradeto.BradetoDbBase t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Target = t;
@@ -324,7 +324,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void fdr(cd* self)
+    internal static void BradetoDbRoot_Destroy(cd* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Free();
@@ -333,7 +333,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecuritySafeCritical]
-    internal static cd* fds(cd* self)
+    internal static cd* BradetoDbRoot_Construct(cd* self)
     {
         IntPtr hHandle = (IntPtr)GCHandle.Alloc(null);
         *(void**)self = hHandle.ToPointer();
@@ -347,23 +347,23 @@ internal unsafe partial class Module1
     internal static void fdw(CDocument* self) {}
     internal static void fdx(CDocument* self) {}
     /// <summary>
-    /// Offset 72 is the document's modified flag, which is read here and written by fet.
+    /// Offset 72 is the document's modified flag, which is read here and written by CDocument_SetModifiedFlag.
     /// </summary>
-    internal static int fdy(CDocument* self) { return *(int*)((byte*)self + 72); }
+    internal static int CDocument_IsModified(CDocument* self) { return *(int*)((byte*)self + 72); }
 
     internal static void fef(CDocument* self) {}
     internal static void* feo(CDocument.CDocumentAdapter* self) { return *(void**)((byte*)self + 8); }
 
     internal static int _AfxInitManaged() { return 0; }
 
-    internal static void fet(CDocument* self, int bModified)
+    internal static void CDocument_SetModifiedFlag(CDocument* self, int bModified)
     { *(int*)((byte*)self + 72) = bModified; }
 
     /// <summary>
     /// Factory for CBradetoView (288 bytes), with the same unwind-on-throw cleanup as the document
     /// factory.
     /// </summary>
-    internal static CObject* fez()
+    internal static CObject* CBradetoView_CreateObject()
     {
         CBradetoView* memory = (CBradetoView*)@new(288u);
         bool constructed = false;
@@ -391,13 +391,13 @@ internal unsafe partial class Module1
         return (CObject*)view;
     }
 
-    internal static CRuntimeClass* ffa() { return gia(); }
+    internal static CRuntimeClass* CBradetoView_GetBaseClass() { return gia(); }
 
-    internal static AFX_MSGMAP* ffd(CBradetoView* self) { return ffe(); }
+    internal static AFX_MSGMAP* CBradetoView_GetMessageMap(CBradetoView* self) { return ffe(); }
 
-    internal static void ffi(CBradetoView* self, CDataExchange* pDX) {}
+    internal static void CBradetoView_DoDataExchange(CBradetoView* self, CDataExchange* pDX) {}
 
-    internal static int ffj(CBradetoView* self, tagCREATESTRUCTW* cs)
+    internal static int CBradetoView_PreCreateWindow(CBradetoView* self, tagCREATESTRUCTW* cs)
     { return ghy((Microsoft.VisualC.MFC.CWinFormsView*)self, cs); }
 
     /// <summary>
@@ -405,22 +405,22 @@ internal unsafe partial class Module1
     /// grid handler is bound to the document's database, the view's window handle and the hosted
     /// grid.
     /// </summary>
-    internal static void ffk(CBradetoView* self)
+    internal static void CBradetoView_OnInitialUpdate(CBradetoView* self)
     {
         fzf((CView*)self);
         Microsoft.VisualC.MFC.CWinFormsControlSite* site = *(Microsoft.VisualC.MFC.CWinFormsControlSite**)((byte*)self + 260);
         System.Windows.Forms.Control control = null;
         if (site != null)
-            control = fkf(site);
+            control = CWinFormsControlSite_GetControl(site);
         // This cast throws InvalidCastException if the hosted control is not a DotnetCtlHost. If
         // the site is null, control stays null and the later host.Control access fails.
         Dotnet2Mfc.DotnetCtlHost host = (Dotnet2Mfc.DotnetCtlHost)(object)control;
         jt* grid = (jt*)((byte*)self + 280);
-        fii(grid, new Bradeto.GridCtlHandler());
+        GridCtlHandlerRoot_Set(grid, new Bradeto.GridCtlHandler());
         // Offset 128 is the view's document pointer, and 216 within it is that document's database
         // slot.
         cd* database = (cd*)(*(byte**)((byte*)self + 128) + 216);
-        Bradeto.BradetoDbBase document = fdp(database);
+        Bradeto.BradetoDbBase document = BradetoDbRoot_Get(database);
         GridCtlHandlerRoot_Get(grid).Doc = document;
         int sinkWindow = *(int*)((byte*)self + 32);
         GridCtlHandlerRoot_Get(grid).hWndSink = sinkWindow;
@@ -442,7 +442,7 @@ internal unsafe partial class Module1
     /// Dispatches document update hints to the grid. Hints not listed here are ignored. Calling
     /// SetMode with the current mode rebuilds the grid in that same mode.
     /// </summary>
-    internal static void ffs(CBradetoView* self, CView* pSender, int lHint, CObject* pHint)
+    internal static void CBradetoView_OnUpdate(CBradetoView* self, CView* pSender, int lHint, CObject* pHint)
     {
         jt* grid = (jt*)((byte*)self + 280);
         Bradeto.GridCtlHandler handler;
@@ -496,30 +496,30 @@ internal unsafe partial class Module1
     /// Finds the enclosing child frame. If there is none, or it is the wrong type,
     /// AfxThrowInvalidArgException is raised instead of returning null.
     /// </summary>
-    internal static CCurvesView* ffx(CBradetoView* self)
+    internal static CCurvesView* CBradetoView_GetCurvesView(CBradetoView* self)
     {
-        if (FindParentOfType(dtv(), (CWnd*)self) != null)
+        if (FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self) != null)
         {
-            CWnd* parent = FindParentOfType(dtv(), (CWnd*)self);
-            CRuntimeClass* frameClass = dtv();
+            CWnd* parent = FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self);
+            CRuntimeClass* frameClass = CChildFrame_GetThisClass();
             if (CObject_IsKindOf((CObject*)parent, frameClass) != 0)
             {
-                return dvb((CChildFrame*)FindParentOfType(dtv(), (CWnd*)self));
+                return CChildFrame_GetCurvesView((CChildFrame*)FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self));
             }
         }
         AfxThrowInvalidArgException();
         return null;
     }
 
-    internal static CView* ffy(CBradetoView* self)
+    internal static CView* CBradetoView_GetMainView(CBradetoView* self)
     {
-        if (FindParentOfType(dtv(), (CWnd*)self) != null)
+        if (FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self) != null)
         {
-            CWnd* parent = FindParentOfType(dtv(), (CWnd*)self);
-            CRuntimeClass* frameClass = dtv();
+            CWnd* parent = FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self);
+            CRuntimeClass* frameClass = CChildFrame_GetThisClass();
             if (CObject_IsKindOf((CObject*)parent, frameClass) != 0)
             {
-                return dva((CChildFrame*)FindParentOfType(dtv(), (CWnd*)self));
+                return CChildFrame_GetMainView((CChildFrame*)FindParentOfType(CChildFrame_GetThisClass(), (CWnd*)self));
             }
         }
         AfxThrowInvalidArgException();
@@ -527,15 +527,15 @@ internal unsafe partial class Module1
     }
 
     [return: MarshalAs(UnmanagedType.U1)]
-    internal static bool fhp(CBradetoView* self) { return GridCtlHandlerRoot_Get((jt*)((byte*)self + 280)).EndEdit(); }
+    internal static bool CBradetoView_EndEdit(CBradetoView* self) { return GridCtlHandlerRoot_Get((jt*)((byte*)self + 280)).EndEdit(); }
 
-    internal static void fhs(ATL.ou* self) { CoTaskMemFree(*(void**)self); *(void**)self = null; }
+    internal static void CComHeapPtr_Free(ATL.ou* self) { CoTaskMemFree(*(void**)self); *(void**)self = null; }
 
     /// <summary>
     /// Checked indexing: an index at or past size calls _invoke_watson, which terminates the
     /// process. Offsets 4 and 8 are the begin and end pointers.
     /// </summary>
-    internal static _ITEMIDLIST** fhz(std.ox* self, uint _Pos)
+    internal static _ITEMIDLIST** ItemIdListVector_At(std.ox* self, uint _Pos)
     {
         _ITEMIDLIST** first = *(_ITEMIDLIST***)((byte*)self + 4);
         _ITEMIDLIST** last = *(_ITEMIDLIST***)((byte*)self + 8);
@@ -549,7 +549,7 @@ internal unsafe partial class Module1
     /// Tidies the elements first, then frees the 8-byte container proxy and nulls the pointer so it
     /// is never freed twice.
     /// </summary>
-    internal static void fib(std.ox* self)
+    internal static void ItemIdListVector_Destroy(std.ox* self)
     {
         fis(self);
         std._Container_proxy* proxy = *(std._Container_proxy**)self;
@@ -557,7 +557,7 @@ internal unsafe partial class Module1
         delete((void*)proxy, 8u);
     }
 
-    internal static char* fid(std.ov* self, uint _Pos)
+    internal static char* CharVector_At(std.ov* self, uint _Pos)
     {
         char* first = *(char**)((byte*)self + 4);
         char* last = *(char**)((byte*)self + 8);
@@ -567,7 +567,7 @@ internal unsafe partial class Module1
         return first + _Pos;
     }
 
-    internal static void fie(std.ov* self)
+    internal static void CharVector_Destroy(std.ov* self)
     {
         fiu(self);
         std._Container_proxy* proxy = *(std._Container_proxy**)self;
@@ -584,7 +584,7 @@ internal unsafe partial class Module1
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal static jt* fii(jt* self, Bradeto.GridCtlHandler t)
+    internal static jt* GridCtlHandlerRoot_Set(jt* self, Bradeto.GridCtlHandler t)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Target = t;
@@ -593,7 +593,7 @@ internal unsafe partial class Module1
 
     [DebuggerStepThrough]
     [SecurityCritical]
-    internal static void fij(jt* self)
+    internal static void GridCtlHandlerRoot_Destroy(jt* self)
     {
         GCHandle handle = (GCHandle)new IntPtr(*(void**)self);
         handle.Free();
@@ -602,7 +602,7 @@ internal unsafe partial class Module1
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal static jt* fik(jt* self)
+    internal static jt* GridCtlHandlerRoot_Construct(jt* self)
     {
         IntPtr hHandle = (IntPtr)GCHandle.Alloc(null);
         *(void**)self = hHandle.ToPointer();
@@ -613,7 +613,7 @@ internal unsafe partial class Module1
     /// Appends in place while there is spare capacity (end differs from the capacity end at offset
     /// 12). Otherwise it takes the reallocating path.
     /// </summary>
-    internal static _ITEMIDLIST** fin(std.ox* self, _ITEMIDLIST** value)
+    internal static _ITEMIDLIST** ItemIdListVector_EmplaceBack(std.ox* self, _ITEMIDLIST** value)
     {
         _ITEMIDLIST** last = *(_ITEMIDLIST***)((byte*)self + 8);
         if (last != *(_ITEMIDLIST***)((byte*)self + 12))
@@ -637,12 +637,12 @@ internal unsafe partial class Module1
         return fjf(self, last, value);
     }
 
-    internal static uint fit(std.ox* self) { return 0x3FFFFFFF; }
-    internal static uint fiw(std.fi* self) { return 0x3FFFFFFF; }
+    internal static uint ItemIdListVector_MaxSize(std.ox* self) { return 0x3FFFFFFF; }
+    internal static uint StringVector_MaxSize(std.fi* self) { return 0x3FFFFFFF; }
 
-    internal static _ITEMIDLIST** fiy(_ITEMIDLIST** _First, _ITEMIDLIST** _Last, _ITEMIDLIST** _Dest, std.oy* _Al)
+    internal static _ITEMIDLIST** ItemIdList_UninitializedCopy(_ITEMIDLIST** _First, _ITEMIDLIST** _Last, _ITEMIDLIST** _Dest, std.oy* _Al)
     {
-        fjn(_First, _Last, _Dest);
+        ItemIdList_Copy(_First, _Last, _Dest);
         return _Dest + (_Last - _First);
     }
 
@@ -669,7 +669,7 @@ internal unsafe partial class Module1
             fiu((std.ov*)owner);
     }
 
-    internal static _ITEMIDLIST** fjn(_ITEMIDLIST** _First, _ITEMIDLIST** _Last, _ITEMIDLIST** _Dest)
+    internal static _ITEMIDLIST** ItemIdList_Copy(_ITEMIDLIST** _First, _ITEMIDLIST** _Last, _ITEMIDLIST** _Dest)
     {
         uint byteCount = (uint)((byte*)_Last - (byte*)_First);
         memmove((void*)_Dest, (void*)_First, byteCount);
@@ -697,10 +697,10 @@ internal unsafe partial class Module1
     /// Growth policy: capacity grows by 1.5 times, is capped at the maximum size, and is raised to
     /// at least the requested size. For example, capacity 10 with a request of 11 gives 15.
     /// </summary>
-    internal static uint fjt(std.ox* self, uint _Newsize)
+    internal static uint ItemIdListVector_CalculateGrowth(std.ox* self, uint _Newsize)
     {
         uint capacity = (uint)((*(int*)((byte*)self + 12) - *(int*)((byte*)self + 4)) >> 2);
-        uint maxSize = fit(self);
+        uint maxSize = ItemIdListVector_MaxSize(self);
         uint half = capacity >> 1;
         // This is written as capacity > max - half rather than capacity + half > max so the
         // unsigned arithmetic cannot overflow.
@@ -717,7 +717,7 @@ internal unsafe partial class Module1
     /// &lt;&lt; 2 from overflowing 32 bits. A size of zero gives null, and blocks of 4096 bytes or
     /// more go through the large-block allocator.
     /// </summary>
-    internal static _ITEMIDLIST** fju(std.oy* self, uint _Count)
+    internal static _ITEMIDLIST** ItemIdList_Allocate(std.oy* self, uint _Count)
     {
         if (_Count > 1073741823u)
             ThrowBadArrayNewLength();
@@ -736,20 +736,20 @@ internal unsafe partial class Module1
     /// The new buffer starts empty: begin and end are equal, and the capacity end marks
     /// _Newcapacity chars.
     /// </summary>
-    internal static void fjw(std.ov* self, uint _Newcapacity)
+    internal static void CharVector_Buy(std.ov* self, uint _Newcapacity)
     {
-        char* buffer = fkc((std.ow*)self, _Newcapacity);
+        char* buffer = Char_Allocate((std.ow*)self, _Newcapacity);
         *(char**)((byte*)self + 4) = buffer;
         *(char**)((byte*)self + 8) = buffer;
         *(char**)((byte*)self + 12) = buffer + _Newcapacity;
     }
 
-    internal static uint fjx(std.ov* self) { return 0x7FFFFFFF; }
+    internal static uint CharVector_MaxSize(std.ov* self) { return 0x7FFFFFFF; }
 
-    internal static uint fjz(std.fi* self, uint _Newsize)
+    internal static uint StringVector_CalculateGrowth(std.fi* self, uint _Newsize)
     {
         uint capacity = (uint)((*(int*)((byte*)self + 12) - *(int*)((byte*)self + 4)) >> 2);
-        uint maxSize = fiw(self);
+        uint maxSize = StringVector_MaxSize(self);
         uint half = capacity >> 1;
         if (capacity > maxSize - half)
             return maxSize;
@@ -759,7 +759,7 @@ internal unsafe partial class Module1
         return grown;
     }
 
-    internal static ATL.bd* fka(std.fo* self, uint _Count)
+    internal static ATL.bd* String_Allocate(std.fo* self, uint _Count)
     {
         if (_Count > 1073741823u)
             ThrowBadArrayNewLength();
@@ -784,7 +784,7 @@ internal unsafe partial class Module1
     /// The same rule for 2-byte chars, with the limit 2147483647 so that the shift by 1 cannot
     /// overflow.
     /// </summary>
-    internal static char* fkc(std.ow* self, uint _Count)
+    internal static char* Char_Allocate(std.ow* self, uint _Count)
     {
         if (_Count > 2147483647u)
             ThrowBadArrayNewLength();
@@ -817,7 +817,7 @@ internal unsafe partial class Module1
     /// Returns the hosted WinForms control. If the events helper or the control is missing, this
     /// throws instead of returning null.
     /// </summary>
-    internal static System.Windows.Forms.Control fkf(Microsoft.VisualC.MFC.CWinFormsControlSite* self)
+    internal static System.Windows.Forms.Control CWinFormsControlSite_GetControl(Microsoft.VisualC.MFC.CWinFormsControlSite* self)
     {
         pc* eventsHelper = (pc*)((byte*)self + 244);
         System.Windows.Forms.Control control = fkd(eventsHelper).m_pControl;
@@ -826,7 +826,7 @@ internal unsafe partial class Module1
         return control;
     }
 
-    internal static void fki(Microsoft.VisualC.MFC.CWinFormsView* self, CDC* pDC) {}
+    internal static void CWinFormsView_OnDraw(Microsoft.VisualC.MFC.CWinFormsView* self, CDC* pDC) {}
 
     [SecurityCritical]
     [DebuggerStepThrough]
@@ -879,7 +879,7 @@ internal unsafe partial class Module1
     /// <summary>
     /// Returns the wrapped interface pointer. If it is null, E_POINTER is raised.
     /// </summary>
-    internal static KmUnits.IKmValueUnits* fqq(df* self)
+    internal static KmUnits.IKmValueUnits* KmValueUnitsPtr_OperatorArrow(df* self)
     {
         KmUnits.IKmValueUnits* units = *(KmUnits.IKmValueUnits**)self;
         if (units != null) return units;
@@ -1000,7 +1000,7 @@ internal unsafe partial class Module1
     /// also appear among the operands, and a failed allocation leaves self unchanged before
     /// E_OUTOFMEMORY is raised.
     /// </summary>
-    internal static _bstr_t* frs(_bstr_t* self, _bstr_t* s)
+    internal static _bstr_t* Bstr_OperatorAddAssign(_bstr_t* self, _bstr_t* s)
     {
         _bstr_t.Data_t* data;
         _bstr_t.Data_t* memory = (_bstr_t.Data_t*)@new(12u);
@@ -1027,12 +1027,12 @@ internal unsafe partial class Module1
         }
         if (data == null)
             _com_issue_error(unchecked((int)0x8007000E));
-        // The old data is released through emh, and the field is nulled in case emh throws before
+        // The old data is released through BstrData_Release, and the field is nulled in case BstrData_Release throws before
         // the new data is stored.
         _bstr_t.Data_t* previous = *(_bstr_t.Data_t**)self;
         if (previous != null)
         {
-            emh(previous);
+            BstrData_Release(previous);
             *(_bstr_t.Data_t**)self = null;
         }
         *(_bstr_t.Data_t**)self = data;

@@ -1125,7 +1125,7 @@ internal partial class Module1
         _bstr_t.Data_t* data = *(_bstr_t.Data_t**)pThis;
         if (data != null)
         {
-            emh(data);
+            BstrData_Release(data);
             *(int*)pThis = 0;
         }
     }

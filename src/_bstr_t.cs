@@ -14,7 +14,7 @@ internal struct _bstr_t
 		if (num != 0)
 		{
 			// The handle is cleared after release so a second Free on the same value does nothing.
-			Module1.emh(num);
+			Module1.BstrData_Release(num);
 			*(int*)A_0 = 0;
 		}
 	}
