@@ -256,10 +256,10 @@ internal unsafe partial class Module1
         // Offset 216 holds the GCHandle slot for the document's managed database, and offset 224
         // holds the constructor-mode flag.
         cd* database = (cd*)((byte*)self + 216);
-        if (dvs(database).SupportConstructorMode())
+        if (BradetoDbRoot_Get(database).SupportConstructorMode())
             *(bool*)((byte*)self + 224) = bNewMode;
-        if (bNewMode && !dvs(database).bAllowEdit.op_Implicit())
-            dvs(database).bAllowEdit.op_Assign(true);
+        if (bNewMode && !BradetoDbRoot_Get(database).bAllowEdit.op_Implicit())
+            BradetoDbRoot_Get(database).bAllowEdit.op_Assign(true);
         if (*((byte*)self + 224) != 0)
             PostMessageW(*(HWND__**)((byte*)AfxGetMainWnd() + 32), 1064u, 0u, 0);
     }
@@ -434,7 +434,7 @@ internal unsafe partial class Module1
         // The bitmap is deleted right after AddMenu2, which relies on the menu keeping its own
         // copy.
         DeleteObject((void*)bitmap);
-        if (dvs(database).GetKind() == Bradeto.BradetoKindEnum.Bradeto)
+        if (BradetoDbRoot_Get(database).GetKind() == Bradeto.BradetoKindEnum.Bradeto)
             GridCtlHandlerRoot_Get(grid).SetMode(Bradeto.TableEnum.UnicodeTable);
     }
 
@@ -551,7 +551,7 @@ internal unsafe partial class Module1
     /// </summary>
     internal static void ItemIdListVector_Destroy(std.ox* self)
     {
-        fis(self);
+        ItemIdListVector_Tidy(self);
         std._Container_proxy* proxy = *(std._Container_proxy**)self;
         *(std._Container_proxy**)self = null;
         delete((void*)proxy, 8u);
@@ -569,7 +569,7 @@ internal unsafe partial class Module1
 
     internal static void CharVector_Destroy(std.ov* self)
     {
-        fiu(self);
+        CharVector_Tidy(self);
         std._Container_proxy* proxy = *(std._Container_proxy**)self;
         *(std._Container_proxy**)self = null;
         delete((void*)proxy, 8u);
@@ -648,7 +648,7 @@ internal unsafe partial class Module1
 
     internal static ATL.bd* fjc(std.fi* self, ATL.bd* value)
     {
-        fwz(*(ATL.bd**)((byte*)self + 8), value);
+        CString_CopyConstruct(*(ATL.bd**)((byte*)self + 8), value);
         ATL.bd* last = *(ATL.bd**)((byte*)self + 8);
         *(ATL.bd**)((byte*)self + 8) = (ATL.bd*)((byte*)last + 4);
         return last;
@@ -656,7 +656,7 @@ internal unsafe partial class Module1
 
     internal static ATL.bd* fje(std.fi* self, ATL.bd* value)
     {
-        fwz(*(ATL.bd**)((byte*)self + 8), value);
+        CString_CopyConstruct(*(ATL.bd**)((byte*)self + 8), value);
         ATL.bd* last = *(ATL.bd**)((byte*)self + 8);
         *(ATL.bd**)((byte*)self + 8) = (ATL.bd*)((byte*)last + 4);
         return last;
@@ -666,7 +666,7 @@ internal unsafe partial class Module1
     {
         void* owner = *(void**)self;
         if (owner != null)
-            fiu((std.ov*)owner);
+            CharVector_Tidy((std.ov*)owner);
     }
 
     internal static _ITEMIDLIST** ItemIdList_Copy(_ITEMIDLIST** _First, _ITEMIDLIST** _Last, _ITEMIDLIST** _Dest)
@@ -678,7 +678,7 @@ internal unsafe partial class Module1
 
     internal static void fjo(std.pb* self, ATL.bd* value)
     {
-        fwz(*(ATL.bd**)((byte*)self + 4), value);
+        CString_CopyConstruct(*(ATL.bd**)((byte*)self + 4), value);
         *(ATL.bd**)((byte*)self + 4) = (ATL.bd*)(*(byte**)((byte*)self + 4) + 4);
     }
 
@@ -687,7 +687,7 @@ internal unsafe partial class Module1
         ATL.bd* last = *(ATL.bd**)((byte*)self + 4);
         ATL.bd* current = *(ATL.bd**)self;
         if (current != last) {
-            do { fxg(current); current = (ATL.bd*)((byte*)current + 4); } while (current != last);
+            do { CString_Destroy(current); current = (ATL.bd*)((byte*)current + 4); } while (current != last);
         }
     }
 
@@ -776,7 +776,7 @@ internal unsafe partial class Module1
 
     internal static void fkb(std.pb* self, ATL.bd* value)
     {
-        fwz(*(ATL.bd**)((byte*)self + 4), value);
+        CString_CopyConstruct(*(ATL.bd**)((byte*)self + 4), value);
         *(ATL.bd**)((byte*)self + 4) = (ATL.bd*)(*(byte**)((byte*)self + 4) + 4);
     }
 

@@ -116,7 +116,7 @@ internal partial class Module1
 
     internal static unsafe int CFont_CreateFontIndirect(CFont* pThis, tagLOGFONTW* lpLogFont)
     {
-        return fzq((CGdiObject*)pThis, (void*)CreateFontIndirectW(lpLogFont));
+        return CGdiObject_Attach((CGdiObject*)pThis, (void*)CreateFontIndirectW(lpLogFont));
     }
 
     internal static unsafe int CDC_GetDeviceCaps(CDC* pThis, int nIndex)
@@ -219,7 +219,7 @@ internal partial class Module1
         {
             return leftKey < rightKey;
         }
-        return fyx((ATL.bd*)((byte*)pThis + 4), fxi((ATL.be*)((byte*)F + 4))) < 0;
+        return CString_Compare((ATL.bd*)((byte*)pThis + 4), CString_GetString((ATL.be*)((byte*)F + 4))) < 0;
     }
 
     internal static unsafe void CUseResources_Destroy(CUseResources* pThis)
@@ -257,13 +257,13 @@ internal partial class Module1
 
     internal static unsafe void FileItem_Destroy(CFileView.FileItem* pThis)
     {
-        fxg((ATL.bd*)((byte*)pThis + 4));
+        CString_Destroy((ATL.bd*)((byte*)pThis + 4));
     }
 
     internal static unsafe void CFileView_OnSetFocus(CFileView* pThis, CWnd* pOldWnd)
     {
-        gaf((CDockablePane*)pThis, pOldWnd);
-        fyv((CWnd*)((byte*)pThis + 3184));
+        CDockablePane_OnSetFocus((CDockablePane*)pThis, pOldWnd);
+        CWnd_SetFocus((CWnd*)((byte*)pThis + 3184));
     }
 
     internal static unsafe void efh(CFileView* pThis)
@@ -313,7 +313,7 @@ internal partial class Module1
 
     internal static unsafe void StringVector_Destroy(std.fi* pThis)
     {
-        efx(pThis);
+        StringVector_Tidy(pThis);
         std._Container_proxy* proxy = *(std._Container_proxy**)pThis;
         *(void**)pThis = null;
         // The proxy pointer is cleared before its 8-byte block is freed, so the container no
@@ -326,7 +326,7 @@ internal partial class Module1
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
         *(int*)((byte*)pThis + 8) = 0;
-        ege(pThis);
+        FileItemTree_AllocSentinelAndProxy(pThis);
         return pThis;
     }
 
@@ -376,7 +376,7 @@ internal partial class Module1
         CFileView.FileItem* item = (CFileView.FileItem*)((byte*)_Ptr + 16);
         // The FileItem string must be released before the 32-byte node is freed, or its buffer is
         // lost.
-        fxg((ATL.bd*)((byte*)item + 4));
+        CString_Destroy((ATL.bd*)((byte*)item + 4));
         delete((void*)_Ptr, 32u);
     }
 
@@ -669,7 +669,7 @@ internal partial class Module1
 
     internal static unsafe CWaitCursor* CWaitCursor_Construct(CWaitCursor* pThis)
     {
-        gaq(AfxGetApp());
+        CCmdTarget_BeginWaitCursor(AfxGetApp());
         return pThis;
     }
 
@@ -686,7 +686,7 @@ internal partial class Module1
         }
         // 4361 is TVM_SETIMAGELIST. A null image list is sent as a null handle, which detaches the
         // current list.
-        return gau(SendMessageW(*(HWND__**)((byte*)pThis + 32), 4361u, (uint)nImageList, pIMAGELIST));
+        return CImageList_FromHandle(SendMessageW(*(HWND__**)((byte*)pThis + 32), 4361u, (uint)nImageList, pIMAGELIST));
     }
 
     internal static unsafe CRuntimeClass* CFilterBar_GetBaseClass()
@@ -703,8 +703,8 @@ internal partial class Module1
 
     internal static unsafe void CFilterBar_OnUpdateCmdUI(CFilterBar* pThis, CFrameWnd* pTarget, int bDisableIfNoHndler)
     {
-        // pTarget is not used. The owner or parent found by CWnd_GetOwner is passed to gbh instead.
-        gbh((CDialogBar*)pThis, (CFrameWnd*)CWnd_GetOwner((CWnd*)pThis), bDisableIfNoHndler);
+        // pTarget is not used. The owner or parent found by CWnd_GetOwner is passed to CDialogBar_OnUpdateCmdUI instead.
+        CDialogBar_OnUpdateCmdUI((CDialogBar*)pThis, (CFrameWnd*)CWnd_GetOwner((CWnd*)pThis), bDisableIfNoHndler);
     }
 
     internal static unsafe CWnd* CWnd_GetOwner(CWnd* pWnd)
@@ -819,7 +819,7 @@ internal partial class Module1
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
         *(int*)((byte*)pThis + 8) = 0;
-        elj((std.gp*)pThis);
+        IntSetTree_AllocSentinelAndProxy((std.gp*)pThis);
         return pThis;
     }
 
@@ -857,7 +857,7 @@ internal partial class Module1
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
         *(int*)((byte*)pThis + 8) = 0;
-        elh(pThis);
+        IntSetMapTree_AllocSentinelAndProxy(pThis);
         return pThis;
     }
 
@@ -874,7 +874,7 @@ internal partial class Module1
         *(int*)pThis = 0;
         *(int*)((byte*)pThis + 4) = 0;
         *(int*)((byte*)pThis + 8) = 0;
-        elj(pThis);
+        IntSetTree_AllocSentinelAndProxy(pThis);
         return pThis;
     }
 
@@ -1181,8 +1181,8 @@ internal partial class Module1
 
     internal static unsafe CFont* CWnd_GetFont(CWnd* pThis)
     {
-        // 49 is WM_GETFONT. The returned handle is wrapped by gbr.
-        return (CFont*)gbr(SendMessageW(*(HWND__**)((byte*)pThis + 32), 49u, 0u, null));
+        // 49 is WM_GETFONT. The returned handle is wrapped by CGdiObject_FromHandle.
+        return (CFont*)CGdiObject_FromHandle(SendMessageW(*(HWND__**)((byte*)pThis + 32), 49u, 0u, null));
     }
 
     internal static unsafe void CA2WEX_Destroy(ATL.ik* pThis)

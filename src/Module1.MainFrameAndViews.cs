@@ -104,7 +104,7 @@ internal partial class Module1
         HICON__* userIcon = (HICON__*)LoadImageW(*(int*)((nint)AfxGetModuleState() + 12), (ushort)uResourceID, 1u, sYSICON_HEIGHT, sYSICON_WIDTH, 0u);
         // WM_SETICON with wParam 0 sets the small icon of the frame window.
         SendMessageW(*(int*)((nint)thismethod + 12304), 128u, 0u, userIcon);
-        gdg((CMDIFrameWndEx*)thismethod);
+        CMDIFrameWndEx_UpdateMDITabbedBarsIcons((CMDIFrameWndEx*)thismethod);
     }
 
     internal unsafe static int CMFCWindowsManagerDialog2_OnInitDialog(CMFCWindowsManagerDialog2* thismethod)
@@ -114,7 +114,7 @@ internal partial class Module1
         // LB_SETITEMHEIGHT (416) sizes each list item to the small-icon height so the icons are
         // not clipped.
         SendMessageW(*(int*)((nint)thismethod + 200), 416u, 0u, (ushort)sYSICON_HEIGHT);
-        return gde((CMFCWindowsManagerDialog*)thismethod);
+        return CMFCWindowsManagerDialog_OnInitDialog((CMFCWindowsManagerDialog*)thismethod);
     }
 
     internal unsafe static void enh(CMFCWindowsManagerDialog2* thismethod)
@@ -187,7 +187,7 @@ internal partial class Module1
         ushort num = (ushort)nIDResource;
         // The menu is loaded from whichever module holds the resource, not necessarily the
         // executable.
-        return gcf(thismethod, LoadMenuW(AfxFindResourceHandle(num, 4), num));
+        return CMenu_Attach(thismethod, LoadMenuW(AfxFindResourceHandle(num, 4), num));
     }
 
     internal unsafe static void SerializeElements(CArchive* ar, HWND__** pElements, int nCount)
@@ -262,7 +262,7 @@ internal partial class Module1
         *(int*)((nint)thismethod + 16) = 0;
         *(int*)((nint)thismethod + 8) = 0;
         *(int*)((nint)thismethod + 4) = 0;
-        gdc(*(int*)((nint)thismethod + 20));
+        CPlex_FreeDataChain(*(int*)((nint)thismethod + 20));
         *(int*)((nint)thismethod + 20) = 0;
     }
 
@@ -726,9 +726,9 @@ internal partial class Module1
         int num = 1;
         int num2 = 1;
         CBradetoDoc* ptr = *(int*)((nint)thismethod + 128);
-        int num3 = (dvs((cd*)((nint)ptr + 216)).bAllowEdit.op_Implicit() ? 1 : 0);
+        int num3 = (BradetoDbRoot_Get((cd*)((nint)ptr + 216)).bAllowEdit.op_Implicit() ? 1 : 0);
         int num4 = ((num3 == 0) ? 1 : 0);
-        Bradeto.BradetoKindEnum bradetoKindEnum = dvs((cd*)((nint)ptr + 216)).GetKind();
+        Bradeto.BradetoKindEnum bradetoKindEnum = BradetoDbRoot_Get((cd*)((nint)ptr + 216)).GetKind();
         if (bradetoKindEnum == Bradeto.BradetoKindEnum.None)
         {
             num2 = 0;
@@ -763,7 +763,7 @@ internal partial class Module1
         CWnd_EnableWindow((CWnd*)((nint)thismethod + 2384), num3);
         nint num7 = (nint)thismethod + 2640;
         // Enabled only with edit rights and when the record allows the count to change.
-        int num8 = ((num3 != 0 && dvs((cd*)((nint)ptr + 216)).AllowChangeMatPropCnt()) ? 1 : 0);
+        int num8 = ((num3 != 0 && BradetoDbRoot_Get((cd*)((nint)ptr + 216)).AllowChangeMatPropCnt()) ? 1 : 0);
         CWnd_EnableWindow((CWnd*)num7, num8);
         nint num9 = (nint)thismethod + 2640;
         int num10 = ((num2 != 0) ? 5 : 0);
@@ -1045,7 +1045,7 @@ internal partial class Module1
         {
             return -1;
         }
-        gfg((CWnd*)thismethod, 0);
+        CWnd_CenterWindow((CWnd*)thismethod, 0);
         // Timer 1 fires after 750 ms, and CSplashWnd_OnTimer then closes the splash window.
         SetTimer(*(int*)((nint)thismethod + 32), 1u, 750u, 0);
         return 0;
@@ -1059,16 +1059,16 @@ internal partial class Module1
     internal unsafe static int CBitmap_LoadBitmap(CBitmap* thismethod, uint nIDResource)
     {
         ushort num = (ushort)nIDResource;
-        return fzq((CGdiObject*)thismethod, (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num));
+        return CGdiObject_Attach((CGdiObject*)thismethod, (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num));
     }
 
     internal unsafe static void CWelcomeDocTemplate_Destructor(CWelcomeDocTemplate* thismethod)
     {
-        ggv((CMultiDocTemplate*)thismethod);
+        CMultiDocTemplate_Destructor((CMultiDocTemplate*)thismethod);
     }
 
     internal unsafe static void CBradetoDocTemplateBase_Destructor(CBradetoDocTemplateBase* thismethod)
     {
-        ggv((CMultiDocTemplate*)thismethod);
+        CMultiDocTemplate_Destructor((CMultiDocTemplate*)thismethod);
     }
 }

@@ -55,7 +55,7 @@ internal partial class Module1
 		{
 			*(int*)pnHelpContext = 0;
 		}
-		wcsncpy_s(szError, nMaxError, fxi((ATL.be*)((nint)exception + 8)), uint.MaxValue);
+		wcsncpy_s(szError, nMaxError, CString_GetString((ATL.be*)((nint)exception + 8)), uint.MaxValue);
 		result = ((nMaxError != 0 && szError != (char*)0 && *(ushort*)szError != 0) ? 1 : 0);
 		return result;
 	}
@@ -121,7 +121,7 @@ internal partial class Module1
 		// does nothing.
 		if (*(byte*)((nint)splitter + 264) != 0)
 		{
-			fyp((CSplitterWnd*)splitter);
+			CSplitterWnd_RecalcLayout((CSplitterWnd*)splitter);
 		}
 	}
 
@@ -132,7 +132,7 @@ internal partial class Module1
 
 	internal unsafe static void CSplitterWndEx1_Destructor(CSplitterWndEx1* splitter)
 	{
-		fyq((CSplitterWndEx*)splitter);
+		CSplitterWndEx_Destructor((CSplitterWndEx*)splitter);
 	}
 
 	/// <summary>
@@ -140,12 +140,12 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void CSplitterWndEx2_DeleteRow(CSplitterWndEx2* splitter, int rowDelete)
 	{
-		fyo((CSplitterWnd*)splitter, 1);
+		CSplitterWnd_DeleteRow((CSplitterWnd*)splitter, 1);
 	}
 
 	internal unsafe static void CSplitterWndEx3_DeleteRow(CSplitterWndEx3* splitter, int rowDelete)
 	{
-		fyo((CSplitterWnd*)splitter, 1);
+		CSplitterWnd_DeleteRow((CSplitterWnd*)splitter, 1);
 	}
 
 	internal unsafe static void CSplitterWndEx1_ActivateNext(CSplitterWndEx1* splitter, int bPrev)
@@ -198,12 +198,12 @@ internal partial class Module1
 
 	internal unsafe static void CSplitterWndEx3_Destructor(CSplitterWndEx3* splitter)
 	{
-		fyq((CSplitterWndEx*)splitter);
+		CSplitterWndEx_Destructor((CSplitterWndEx*)splitter);
 	}
 
 	internal unsafe static void CSplitterWndEx2_Destructor(CSplitterWndEx2* splitter)
 	{
-		fyq((CSplitterWndEx*)splitter);
+		CSplitterWndEx_Destructor((CSplitterWndEx*)splitter);
 	}
 
 	internal unsafe static int CChildFrame_PreCreateWindow(CChildFrame* frame, tagCREATESTRUCTW* cs)
@@ -347,7 +347,7 @@ internal partial class Module1
 		{
 			*(int*)pnHelpContext = 0;
 		}
-		wcsncpy_s(szError, nMaxError, fxi((ATL.be*)((nint)exception + 12)), uint.MaxValue);
+		wcsncpy_s(szError, nMaxError, CString_GetString((ATL.be*)((nint)exception + 12)), uint.MaxValue);
 		result = ((nMaxError != 0 && szError != (char*)0 && *(ushort*)szError != 0) ? 1 : 0);
 		return result;
 	}
@@ -430,7 +430,7 @@ internal partial class Module1
 		*(int*)map = 0;
 		*(int*)((nint)map + 4) = 0;
 		*(int*)((nint)map + 8) = 0;
-		dxz((std.de*)map);
+		Tree_AllocSentinelAndProxy((std.de*)map);
 		return map;
 	}
 
@@ -463,7 +463,7 @@ internal partial class Module1
 		*(int*)tree = 0;
 		*(int*)((nint)tree + 4) = 0;
 		*(int*)((nint)tree + 8) = 0;
-		dxz(tree);
+		Tree_AllocSentinelAndProxy(tree);
 		return tree;
 	}
 
@@ -493,7 +493,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void Tree_FreeNode(std.dn* _Al, std.dl* _Ptr)
 	{
-		fxg((ATL.bd*)((nint)_Ptr + 16));
+		CString_Destroy((ATL.bd*)((nint)_Ptr + 16));
 		delete((void*)_Ptr, 20u);
 	}
 
@@ -691,7 +691,7 @@ internal partial class Module1
 	/// </summary>
 	internal unsafe static void PointVector_Destroy(std.dx* vector)
 	{
-		eak(vector);
+		PointVector_Tidy(vector);
 		std._Container_proxy* proxy = (std._Container_proxy*)(*(int*)vector);
 		*(int*)vector = 0;
 		delete((void*)proxy, 8u);
@@ -709,7 +709,7 @@ internal partial class Module1
 
 	internal unsafe static void IntVector_Destroy(std.ca* vector)
 	{
-		eam(vector);
+		IntVector_Tidy(vector);
 		std._Container_proxy* proxy = (std._Container_proxy*)(*(int*)vector);
 		*(int*)vector = 0;
 		delete((void*)proxy, 8u);
@@ -946,7 +946,7 @@ internal partial class Module1
 		uint vector = (uint)(*(int*)guard);
 		if (vector != 0)
 		{
-			eak((std.dx*)vector);
+			PointVector_Tidy((std.dx*)vector);
 		}
 	}
 
@@ -955,7 +955,7 @@ internal partial class Module1
 		uint vector = (uint)(*(int*)guard);
 		if (vector != 0)
 		{
-			eam((std.ca*)vector);
+			IntVector_Tidy((std.ca*)vector);
 		}
 	}
 
