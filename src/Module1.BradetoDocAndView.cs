@@ -24,8 +24,8 @@ internal unsafe partial class Module1
                 *(char**)self = copy;
                 if (copy != null)
                     return self;
-                // The copy failed while the source was not null, so this is out of memory. If AtlThrow
-                // returns, the field is set to null on the next line.
+                // The copy failed while the source was not null, so this is out of memory. If
+                // AtlThrow returns, the field is set to null on the next line.
                 AtlThrow(unchecked((int)0x8007000E));
             }
             *(char**)self = null;
@@ -210,9 +210,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Factory for CBradetoDoc (228 bytes). If the constructor throws, the finally block frees the raw
-    /// memory through the unwind deleter so it does not leak. A null allocation returns null and
-    /// does not throw.
+    /// Factory for CBradetoDoc (228 bytes). If the constructor throws, the finally block frees the
+    /// raw memory through the unwind deleter so it does not leak. A null allocation returns null
+    /// and does not throw.
     /// </summary>
     internal static CObject* CBradetoDoc_CreateObject()
     {
@@ -347,7 +347,8 @@ internal unsafe partial class Module1
     internal static void fdw(CDocument* self) {}
     internal static void fdx(CDocument* self) {}
     /// <summary>
-    /// Offset 72 is the document's modified flag, which is read here and written by CDocument_SetModifiedFlag.
+    /// Offset 72 is the document's modified flag, which is read here and written by
+    /// CDocument_SetModifiedFlag.
     /// </summary>
     internal static int CDocument_IsModified(CDocument* self) { return *(int*)((byte*)self + 72); }
 
@@ -1027,8 +1028,8 @@ internal unsafe partial class Module1
         }
         if (data == null)
             _com_issue_error(unchecked((int)0x8007000E));
-        // The old data is released through BstrData_Release, and the field is nulled in case BstrData_Release throws before
-        // the new data is stored.
+        // The old data is released through BstrData_Release, and the field is nulled in case
+        // BstrData_Release throws before the new data is stored.
         _bstr_t.Data_t* previous = *(_bstr_t.Data_t**)self;
         if (previous != null)
         {

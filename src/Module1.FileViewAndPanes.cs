@@ -409,8 +409,8 @@ internal partial class Module1
 
     internal static unsafe std.fj* FileItemNode_Allocate(std.fm* allocator, uint _Count)
     {
-        // The limit matches FileItemTree_MaxSize. 134217727 × 32 = 4294967264 still fits in 32 bits, while one more
-        // element would wrap to 0.
+        // The limit matches FileItemTree_MaxSize. 134217727 × 32 = 4294967264 still fits in 32
+        // bits, while one more element would wrap to 0.
         if (134217727u < _Count) ThrowBadArrayNewLength();
         uint size = _Count * 32u;
         void* memory;
@@ -511,7 +511,8 @@ internal partial class Module1
     internal static unsafe int ehh(CPane* pThis)
     {
         int result;
-        // Returns the inverse of the flag that CPane_GetExclusiveRowMode reads and CPane_SetExclusiveRowMode writes at offset 376.
+        // Returns the inverse of the flag that CPane_GetExclusiveRowMode reads and
+        // CPane_SetExclusiveRowMode writes at offset 376.
         if (*(int*)((nint)pThis + 376) != 0)
         {
             result = 0;
@@ -703,7 +704,8 @@ internal partial class Module1
 
     internal static unsafe void CFilterBar_OnUpdateCmdUI(CFilterBar* pThis, CFrameWnd* pTarget, int bDisableIfNoHndler)
     {
-        // pTarget is not used. The owner or parent found by CWnd_GetOwner is passed to CDialogBar_OnUpdateCmdUI instead.
+        // pTarget is not used. The owner or parent found by CWnd_GetOwner is passed to
+        // CDialogBar_OnUpdateCmdUI instead.
         CDialogBar_OnUpdateCmdUI((CDialogBar*)pThis, (CFrameWnd*)CWnd_GetOwner((CWnd*)pThis), bDisableIfNoHndler);
     }
 
@@ -1076,8 +1078,8 @@ internal partial class Module1
 
     internal static unsafe std.gx* IntSetNode_Allocate(std.he* allocator, uint _Count)
     {
-        // The limit matches IntSetTree_MaxSize. 214748364 × 20 = 4294967280 fits in 32 bits, while 214748365 × 20
-        // would overflow.
+        // The limit matches IntSetTree_MaxSize. 214748364 × 20 = 4294967280 fits in 32 bits, while
+        // 214748365 × 20 would overflow.
         if (214748364u < _Count) ThrowBadArrayNewLength();
         uint size = _Count * 20u;
         void* memory;
@@ -1157,8 +1159,9 @@ internal partial class Module1
         _bstr_t.Data_t* data;
         try
         {
-            // If BstrData_Construct throws, the 12-byte block is released before the exception is rethrown. If
-            // new returned null, data stays null and the same out-of-memory error is raised below.
+            // If BstrData_Construct throws, the 12-byte block is released before the exception is
+            // rethrown. If new returned null, data stays null and the same out-of-memory error is
+            // raised below.
             data = ((memory == null) ? null : BstrData_Construct(memory, bstr, fCopy));
         }
         catch

@@ -267,8 +267,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Overflow-checked add. 0xFFFFFFF8 + 8 overflows and is reported through AtlThrow. On that path the
-    /// function does not return normally.
+    /// Overflow-checked add. 0xFFFFFFF8 + 8 overflows and is reported through AtlThrow. On that
+    /// path the function does not return normally.
     /// </summary>
     internal static uint AtlAdd(uint tLeft, uint tRight)
     {
@@ -500,8 +500,8 @@ internal partial class Module1
 
     internal unsafe static void CUcs2D_SetScale(CUcs2D* thismethod, double fKx, double fKy)
     {
-        // Both scale factors must be at least PRECISION in magnitude, because CUcs2D_WorldToLocal divides by them.
-        // A zero or near-zero factor throws.
+        // Both scale factors must be at least PRECISION in magnitude, because CUcs2D_WorldToLocal
+        // divides by them. A zero or near-zero factor throws.
         if (!(System.Math.Abs(fKx) < PRECISION) && !(System.Math.Abs(fKy) < PRECISION))
         {
             *(double*)((nint)thismethod + 32) = fKx;
@@ -661,8 +661,8 @@ internal partial class Module1
     }
 
     /// <summary>
-    /// Each control ID is bound to the member at the given offset. CNotesView_UpdateControls enables controls by the same
-    /// offsets, so both lists must stay in step.
+    /// Each control ID is bound to the member at the given offset. CNotesView_UpdateControls
+    /// enables controls by the same offsets, so both lists must stay in step.
     /// </summary>
     internal unsafe static void CNotesView_DoDataExchange(CNotesView* thismethod, CDataExchange* pDX)
     {

@@ -154,8 +154,8 @@ internal partial class Module1
 	}
 
 	/// <summary>
-	/// The class is chosen by row, with CPictureView_GetThisClass() for row 0 and CCurvesView_GetThisClass() for every other row, whatever
-	/// pViewClass is passed.
+	/// The class is chosen by row, with CPictureView_GetThisClass() for row 0 and
+	/// CCurvesView_GetThisClass() for every other row, whatever pViewClass is passed.
 	/// </summary>
 	internal unsafe static int CSplitterWndEx3_CreateView(CSplitterWndEx3* splitter, int row, int col, CRuntimeClass* pViewClass, tagSIZE sizeInit, CCreateContext* pContext)
 	{
@@ -213,8 +213,8 @@ internal partial class Module1
 
 	/// <summary>
 	/// With no active view, pane (0,0) of the splitter at offset 1792 is used. The result is 0 for
-	/// the main view, 1 for the Bradeto view, 2 for curves and 3 for notes or script. Any other class
-	/// throws a not-supported exception.
+	/// the main view, 1 for the Bradeto view, 2 for curves and 3 for notes or script. Any other
+	/// class throws a not-supported exception.
 	/// </summary>
 	internal unsafe static int CChildFrame_GetActiveViewKind(CChildFrame* frame)
 	{
