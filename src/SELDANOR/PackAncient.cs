@@ -53,45 +53,45 @@ namespace SELDANOR
             // The display is the stock Croco display loaded directly, not a clone, so any edit
             // made to it would also change the real Croco display.
             AncientDisplay = Resources.Load<GameObject>("Prefabs/Characterdisplays/CrocoDisplay");
-            CharacterBody component = AncientBody.GetComponent<CharacterBody>();
-            component.name = "The Ancient";
-            component.baseNameToken = "The Ancient";
+            CharacterBody bodyComponent = AncientBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The Ancient";
+            bodyComponent.baseNameToken = "The Ancient";
             // This assignment replaces the whole flag set rather than adding to it. Any flags the
             // cloned body already had are dropped.
-            component.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            component.baseMaxHealth = 400f;
-            component.levelMaxHealth = 25f;
-            component.baseRegen = 2f;
-            component.levelRegen = 0.4f;
-            component.baseDamage = 5f;
-            component.levelDamage = 0.5f;
-            component.baseArmor = 20;
-            component.baseJumpPower = 15;
-            component.baseCrit = 5f;
-            component.levelCrit = 0.75f;
-            component.baseMoveSpeed = 15f;
-            component.baseAttackSpeed = 1f;
+            bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            bodyComponent.baseMaxHealth = 400f;
+            bodyComponent.levelMaxHealth = 25f;
+            bodyComponent.baseRegen = 2f;
+            bodyComponent.levelRegen = 0.4f;
+            bodyComponent.baseDamage = 5f;
+            bodyComponent.levelDamage = 0.5f;
+            bodyComponent.baseArmor = 20;
+            bodyComponent.baseJumpPower = 15;
+            bodyComponent.baseCrit = 5f;
+            bodyComponent.levelCrit = 0.75f;
+            bodyComponent.baseMoveSpeed = 15f;
+            bodyComponent.baseAttackSpeed = 1f;
             // With autoCalculateLevelStats on, the level* fields add per level. For example, at
             // level 3 max health is 400 + 2 × 25 = 450.
-            component.autoCalculateLevelStats = true;
-            component.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
-            component.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.autoCalculateLevelStats = true;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
             // Movement speed growth per level is borrowed from Loader, while the base speed stays
             // at the 15 set above.
-            component.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+            bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
             AncientBody.AddComponent<ApplyDef>();
-            SurvivorDef item = ScriptableObject.CreateInstance<SurvivorDef>();
-            item.cachedName = "The_Ancient";
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The_Ancient";
             // Both tokens are just two newlines, so the selection screen shows blank text for
             // them.
-            item.descriptionToken = Environment.NewLine + Environment.NewLine;
-            item.bodyPrefab = AncientBody;
-            item.displayPrefab = AncientDisplay;
-            item.outroFlavorToken = Environment.NewLine + Environment.NewLine;
-            item.desiredSortPosition = 150f;
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = AncientBody;
+            survivorDef.displayPrefab = AncientDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.desiredSortPosition = 150f;
             // The survivor and body are only queued in PackLoader lists at this point. Registering
             // them with the game happens wherever those lists are consumed.
-            PackLoader.survivorDefs.Add(item);
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(AncientBody);
         }
 
@@ -102,10 +102,10 @@ namespace SELDANOR
         /// </summary>
         internal static void SkillSetup()
         {
-            GenericSkill[] component2 = AncientBody.GetComponentsInChildren<GenericSkill>();
-            for (int i = 0; i < component2.Length; i++)
+            GenericSkill[] genericSkills = AncientBody.GetComponentsInChildren<GenericSkill>();
+            for (int i = 0; i < genericSkills.Length; i++)
             {
-                UnityEngine.Object.DestroyImmediate(component2[i]);
+                UnityEngine.Object.DestroyImmediate(genericSkills[i]);
             }
             // The returned locator is unused. Each slot setup fetches its own copy.
             AncientBody.GetComponent<SkillLocator>();
@@ -122,7 +122,7 @@ namespace SELDANOR
         /// </summary>
         internal static void PrimarySetup()
         {
-            SkillLocator component = AncientBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = AncientBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(AncientState.Primary));
             skillDef.activationStateMachineName = "Weapon";
@@ -147,14 +147,14 @@ namespace SELDANOR
             skillDef.skillName = "Gods of Fire";
             skillDef.skillNameToken = "Gods of Fire";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.primary = AncientBody.AddComponent<GenericSkill>();
+            skillLocator.primary = AncientBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
             // The family is set through the private field by reflection, so the name
             // "_skillFamily" must match the field on GenericSkill exactly.
-            component.primary.SetFieldValue("_skillFamily", skillFamily);
-            component.primary.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.primary.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.primary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -163,7 +163,7 @@ namespace SELDANOR
 
         internal static void SecondarySetup()
         {
-            SkillLocator component = AncientBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = AncientBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(AncientState.Secondary));
             skillDef.activationStateMachineName = "Weapon";
@@ -186,12 +186,12 @@ namespace SELDANOR
             skillDef.skillName = "Gods of Poison";
             skillDef.skillNameToken = "Gods of Poison";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.secondary = AncientBody.AddComponent<GenericSkill>();
+            skillLocator.secondary = AncientBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.secondary.SetFieldValue("_skillFamily", skillFamily);
-            component.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.secondary.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -200,7 +200,7 @@ namespace SELDANOR
 
         internal static void UtilitySetup()
         {
-            SkillLocator component = AncientBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = AncientBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(AncientState.Utility));
             skillDef.activationStateMachineName = "Weapon";
@@ -223,12 +223,12 @@ namespace SELDANOR
             skillDef.skillName = "God of Ice";
             skillDef.skillNameToken = "God of Ice";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.utility = AncientBody.AddComponent<GenericSkill>();
+            skillLocator.utility = AncientBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.utility.SetFieldValue("_skillFamily", skillFamily);
-            component.utility.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.utility.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -237,7 +237,7 @@ namespace SELDANOR
 
         internal static void SpecialSetup()
         {
-            SkillLocator component = AncientBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = AncientBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(AncientState.special));
             skillDef.activationStateMachineName = "Weapon";
@@ -260,12 +260,12 @@ namespace SELDANOR
             skillDef.skillName = "Gods of Lightning";
             skillDef.skillNameToken = "Gods of Lightning";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.special = AncientBody.AddComponent<GenericSkill>();
+            skillLocator.special = AncientBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.special.SetFieldValue("_skillFamily", skillFamily);
-            component.special.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.special.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)

@@ -51,47 +51,47 @@ namespace SELDANOR
             CannonDisplay = PrefabAPI.InstantiateClone(CannonBody.GetComponent<ModelLocator>().modelBaseTransform.gameObject, "CannonDisplay", true);
             CannonDisplay.transform.localScale = Vector3.one * 0.6f;
             CannonDisplay.AddComponent<NetworkIdentity>();
-            CharacterBody corecomp = CannonBody.GetComponent<CharacterBody>();
-            corecomp.name = "The Cannoneer";
-            corecomp.baseNameToken = "The Cannoneer";
+            CharacterBody bodyComponent = CannonBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The Cannoneer";
+            bodyComponent.baseNameToken = "The Cannoneer";
             // Assigning the flags replaces any flags the clay bruiser body carried, instead of
             // adding to them.
-            corecomp.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            corecomp.portraitIcon = Resources.Load<Texture>("textures/itemicons/texbehemothicon");
-            corecomp.baseMaxHealth = 550;
-            corecomp.levelMaxHealth = 20;
-            corecomp.baseRegen = 0;
-            corecomp.levelRegen = 0.1f;
-            corecomp.baseDamage = 8;
-            corecomp.levelDamage = 2.5f;
-            corecomp.baseArmor = 70;
-            corecomp.baseJumpPower = 15;
-            corecomp.baseCrit = 5;
-            corecomp.levelCrit = 0.75f;
-            corecomp.baseMoveSpeed = 10;
-            corecomp.sprintingSpeedMultiplier = 2;
-            corecomp.baseAttackSpeed = 1;
+            bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            bodyComponent.portraitIcon = Resources.Load<Texture>("textures/itemicons/texbehemothicon");
+            bodyComponent.baseMaxHealth = 550;
+            bodyComponent.levelMaxHealth = 20;
+            bodyComponent.baseRegen = 0;
+            bodyComponent.levelRegen = 0.1f;
+            bodyComponent.baseDamage = 8;
+            bodyComponent.levelDamage = 2.5f;
+            bodyComponent.baseArmor = 70;
+            bodyComponent.baseJumpPower = 15;
+            bodyComponent.baseCrit = 5;
+            bodyComponent.levelCrit = 0.75f;
+            bodyComponent.baseMoveSpeed = 10;
+            bodyComponent.sprintingSpeedMultiplier = 2;
+            bodyComponent.baseAttackSpeed = 1;
             // With auto level stats on, the level* values above are per-level gains. For example,
             // max health at level 3 is 550 + 2 × 20 = 590.
-            corecomp.autoCalculateLevelStats = true;
+            bodyComponent.autoCalculateLevelStats = true;
             // Crosshair and pod are borrowed from another survivor's body prefab. If that prefab
             // path stops resolving, these lines throw.
-            corecomp.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
-            corecomp.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
             // Copies the level move-speed gain from another survivor, so it tracks that value and
             // not a number written here.
-            corecomp.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+            bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
             CannonBody.AddComponent<ApplyHorns>();
-            SurvivorDef CannonDef = ScriptableObject.CreateInstance<SurvivorDef>();
-            CannonDef.cachedName = "The_Canooneer";
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The_Canooneer";
             // The description and outro tokens hold only line breaks, so no text shows for them.
-            CannonDef.descriptionToken = Environment.NewLine + Environment.NewLine;
-            CannonDef.bodyPrefab = CannonBody;
-            CannonDef.displayPrefab = CannonDisplay;
-            CannonDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = CannonBody;
+            survivorDef.displayPrefab = CannonDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
             // Sort position orders the survivor on the character select screen relative to others.
-            CannonDef.desiredSortPosition = 101;
-            PackLoader.survivorDefs.Add(CannonDef);
+            survivorDef.desiredSortPosition = 101;
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(CannonBody);
         }
         internal static void SkillSetup()

@@ -129,7 +129,7 @@ namespace SELDANOR
 		/// </summary>
 		internal static void PrimarySetup()
 		{
-			SkillLocator x = CorruptedBody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = CorruptedBody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			skillDef.activationState = new SerializableEntityStateType(typeof(EntityStates.Huntress.HuntressWeapon.FireFlurrySeekingArrow));
 			skillDef.activationStateMachineName = "Weapon";
@@ -152,14 +152,14 @@ namespace SELDANOR
 			skillDef.skillName = "Soul Arrows";
 			skillDef.skillNameToken = "Soul Arrows";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.primary = CorruptedBody.AddComponent<GenericSkill>();
+			skillLocator.primary = CorruptedBody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
 			// The family is written into the private field by reflection because the public
 			// skillFamily member is read-only.
-			x.primary.SetFieldValue("_skillFamily", skillFamily);
-			SkillFamily skillFamily2 = x.primary.skillFamily;
+			skillLocator.primary.SetFieldValue("_skillFamily", skillFamily);
+			SkillFamily skillFamily2 = skillLocator.primary.skillFamily;
 			// The variant must be filled after the family is attached; an empty slot in variants
 			// would break the loadout.
 			skillFamily2.variants[0] = new SkillFamily.Variant
@@ -170,7 +170,7 @@ namespace SELDANOR
 		}
 		internal static void SecondarySetup()
 		{
-			SkillLocator x = CorruptedBody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = CorruptedBody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			// Reuses the Mercenary Evis state as is; its timing and damage come from that class,
 			// not from these settings.
@@ -195,12 +195,12 @@ namespace SELDANOR
 			skillDef.skillName = "Shadow Walk";
 			skillDef.skillNameToken = "Shadow Walk";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.secondary = CorruptedBody.AddComponent<GenericSkill>();
+			skillLocator.secondary = CorruptedBody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.secondary.SetFieldValue("_skillFamily", skillFamily);
-			x.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.secondary.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -208,7 +208,7 @@ namespace SELDANOR
 		}
 		internal static void UtilitySetup()
 		{
-			SkillLocator x = CorruptedBody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = CorruptedBody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			skillDef.activationState = new SerializableEntityStateType(typeof(EntityStates.Huntress.BlinkState));
 			skillDef.activationStateMachineName = "Weapon";
@@ -231,12 +231,12 @@ namespace SELDANOR
 			skillDef.skillName = "Shadow Step";
 			skillDef.skillNameToken = "Shadow Step";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.utility = CorruptedBody.AddComponent<GenericSkill>();
+			skillLocator.utility = CorruptedBody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.utility.SetFieldValue("_skillFamily", skillFamily);
-			x.utility.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.utility.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -244,7 +244,7 @@ namespace SELDANOR
 		}
 		internal static void SpecialSetup()
 		{
-			SkillLocator x = CorruptedBody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = CorruptedBody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			// The special runs a state from the buffs namespace on the Weapon machine, the same
 			// one the other three skills use, so they interrupt each other by priority.
@@ -269,12 +269,12 @@ namespace SELDANOR
 			skillDef.skillName = "Dormant Breakdown";
 			skillDef.skillNameToken = "Dormant Breakdown";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.special = CorruptedBody.AddComponent<GenericSkill>();
+			skillLocator.special = CorruptedBody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.special.SetFieldValue("_skillFamily", skillFamily);
-			x.special.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.special.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)

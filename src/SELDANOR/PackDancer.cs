@@ -51,42 +51,42 @@ namespace SELDANOR
             };
             // This is the shared Merc display, not a copy, so edits to it would leak into Merc.
             DancerDisplay = Resources.Load<GameObject>("Prefabs/Characterdisplays/MercDisplay");
-            CharacterBody component = DancerBody.GetComponent<CharacterBody>();
-            component.name = "The BladeDancer";
-            component.baseNameToken = "The BladeDancer";
+            CharacterBody bodyComponent = DancerBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The BladeDancer";
+            bodyComponent.baseNameToken = "The BladeDancer";
             // This overwrites every flag inherited from the Merc body.
-            component.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            component.portraitIcon = Resources.Load<Texture>("textures/achievementicons/texmerccompletetrialwithfullhealthicon");
-            component.bodyColor = Color.red;
-            component.baseMaxHealth = 400f;
-            component.levelMaxHealth = 20f;
-            component.baseRegen = 6f;
-            component.levelRegen = 1f;
-            component.baseDamage = 8f;
-            component.levelDamage = 1.5f;
-            component.baseArmor = 100;
-            component.baseJumpPower = 15;
-            component.baseCrit = 5f;
-            component.levelCrit = 0.75f;
-            component.baseMoveSpeed = 8f;
+            bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            bodyComponent.portraitIcon = Resources.Load<Texture>("textures/achievementicons/texmerccompletetrialwithfullhealthicon");
+            bodyComponent.bodyColor = Color.red;
+            bodyComponent.baseMaxHealth = 400f;
+            bodyComponent.levelMaxHealth = 20f;
+            bodyComponent.baseRegen = 6f;
+            bodyComponent.levelRegen = 1f;
+            bodyComponent.baseDamage = 8f;
+            bodyComponent.levelDamage = 1.5f;
+            bodyComponent.baseArmor = 100;
+            bodyComponent.baseJumpPower = 15;
+            bodyComponent.baseCrit = 5f;
+            bodyComponent.levelCrit = 0.75f;
+            bodyComponent.baseMoveSpeed = 8f;
             // The base attack speed is ten times the Ancient's value of 1, and it multiplies
             // attack rate for every skill.
-            component.baseAttackSpeed = 10f;
+            bodyComponent.baseAttackSpeed = 10f;
             // Level stats add per level. For example, at level 5 damage is 8 + 4 × 1.5 = 14.
-            component.autoCalculateLevelStats = true;
-            component.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/HereticBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.autoCalculateLevelStats = true;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/HereticBody").GetComponent<CharacterBody>().crosshairPrefab;
             // The Croco pod is used even though the body is cloned from Merc.
-            component.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
             DancerBody.AddComponent<ApplyDef>();
-            SurvivorDef item = ScriptableObject.CreateInstance<SurvivorDef>();
-            item.cachedName = "The_BladeDancer";
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The_BladeDancer";
             // Two newlines make both tokens render blank.
-            item.descriptionToken = Environment.NewLine + Environment.NewLine;
-            item.bodyPrefab = DancerBody;
-            item.displayPrefab = DancerDisplay;
-            item.outroFlavorToken = Environment.NewLine + Environment.NewLine;
-            item.desiredSortPosition = 103f;
-            PackLoader.survivorDefs.Add(item);
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = DancerBody;
+            survivorDef.displayPrefab = DancerDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.desiredSortPosition = 103f;
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(DancerBody);
         }
 
@@ -96,10 +96,10 @@ namespace SELDANOR
         /// </summary>
         internal static void SkillSetup()
         {
-            GenericSkill[] component2 = DancerBody.GetComponentsInChildren<GenericSkill>();
-            for (int i = 0; i < component2.Length; i++)
+            GenericSkill[] genericSkills = DancerBody.GetComponentsInChildren<GenericSkill>();
+            for (int i = 0; i < genericSkills.Length; i++)
             {
-                UnityEngine.Object.DestroyImmediate(component2[i]);
+                UnityEngine.Object.DestroyImmediate(genericSkills[i]);
             }
             DancerBody.GetComponent<SkillLocator>();
             PrimarySetup();
@@ -110,7 +110,7 @@ namespace SELDANOR
 
         internal static void PrimarySetup()
         {
-            SkillLocator component = DancerBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = DancerBody.GetComponent<SkillLocator>();
             SkillDef sword = ScriptableObject.CreateInstance<SkillDef>();
             sword.activationState = new SerializableEntityStateType(typeof(BladeDancerSkill.FireSlash));
             sword.activationStateMachineName = "Weapon";
@@ -135,14 +135,14 @@ namespace SELDANOR
             sword.skillName = "Sword Slash";
             sword.skillNameToken = "Sword Slash";
             LoadoutAPI.AddSkillDef(sword);
-            component.primary = DancerBody.AddComponent<GenericSkill>();
+            skillLocator.primary = DancerBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
             // Sets the private family field by reflection, and this must happen before variants[0]
             // is written through skillFamily.
-            component.primary.SetFieldValue("_skillFamily", skillFamily);
-            SkillFamily skillFamily2 = component.primary.skillFamily;
+            skillLocator.primary.SetFieldValue("_skillFamily", skillFamily);
+            SkillFamily skillFamily2 = skillLocator.primary.skillFamily;
             skillFamily2.variants[0] = new SkillFamily.Variant
             {
                 skillDef = sword,
@@ -151,7 +151,7 @@ namespace SELDANOR
         }
         internal static void SecondarySetup()
         {
-            SkillLocator component = DancerBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = DancerBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(BladeDancerSkill.SwordSlam));
             skillDef.activationStateMachineName = "Weapon";
@@ -172,12 +172,12 @@ namespace SELDANOR
             skillDef.skillName = "Nether Gate";
             skillDef.skillNameToken = "Nether Gate";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.secondary = DancerBody.AddComponent<GenericSkill>();
+            skillLocator.secondary = DancerBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.secondary.SetFieldValue("_skillFamily", skillFamily);
-            component.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.secondary.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -186,7 +186,7 @@ namespace SELDANOR
 
         internal static void UtilitySetup()
         {
-            SkillLocator component = DancerBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = DancerBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             // The utility reuses the stock Huntress blink state in the "Weapon" machine, so it
             // cannot run alongside the other skills.
@@ -211,12 +211,12 @@ namespace SELDANOR
             skillDef.skillName = "Getaway";
             skillDef.skillNameToken = "Getaway";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.utility = DancerBody.AddComponent<GenericSkill>();
+            skillLocator.utility = DancerBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.utility.SetFieldValue("_skillFamily", skillFamily);
-            component.utility.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.utility.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -225,7 +225,7 @@ namespace SELDANOR
 
         internal static void SpecialSetup()
         {
-            SkillLocator component = DancerBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = DancerBody.GetComponent<SkillLocator>();
             SkillDef skillDef = ScriptableObject.CreateInstance<SkillDef>();
             skillDef.activationState = new SerializableEntityStateType(typeof(BladeDancerSkill.FlashWound));
             skillDef.activationStateMachineName = "Weapon";
@@ -247,12 +247,12 @@ namespace SELDANOR
             skillDef.skillName = "Screams of Agony";
             skillDef.skillNameToken = "Screams of Agony";
             LoadoutAPI.AddSkillDef(skillDef);
-            component.special = DancerBody.AddComponent<GenericSkill>();
+            skillLocator.special = DancerBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            component.special.SetFieldValue("_skillFamily", skillFamily);
-            component.special.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.special.SetFieldValue("_skillFamily", skillFamily);
+            skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillDef,
                 viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)

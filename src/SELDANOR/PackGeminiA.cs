@@ -154,7 +154,7 @@ namespace SELDANOR
 
 		internal static void PrimarySetup()
 		{
-			SkillLocator x = GeminiABody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = GeminiABody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			skillDef.activationState = new SerializableEntityStateType(typeof(SnowBreath));
 			skillDef.activationStateMachineName = "Weapon";
@@ -177,13 +177,13 @@ namespace SELDANOR
 			skillDef.skillName = "Soul Ripper";
 			skillDef.skillNameToken = "Soul Ripper";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.primary = GeminiABody.AddComponent<GenericSkill>();
+			skillLocator.primary = GeminiABody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
 			// Reflection is needed here because the public skillFamily member has no setter.
-			x.primary.SetFieldValue("_skillFamily", skillFamily);
-			SkillFamily skillFamily2 = x.primary.skillFamily;
+			skillLocator.primary.SetFieldValue("_skillFamily", skillFamily);
+			SkillFamily skillFamily2 = skillLocator.primary.skillFamily;
 			skillFamily2.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
@@ -193,7 +193,7 @@ namespace SELDANOR
 
 		internal static void SecondarySetup()
 		{
-			SkillLocator x = GeminiABody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = GeminiABody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			skillDef.activationState = new SerializableEntityStateType(typeof(geminiA1));
 			skillDef.activationStateMachineName = "Weapon";
@@ -216,12 +216,12 @@ namespace SELDANOR
 			// viewable node.
 			skillDef.skillNameToken = "Shroomy";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.secondary = GeminiABody.AddComponent<GenericSkill>();
+			skillLocator.secondary = GeminiABody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.secondary.SetFieldValue("_skillFamily", skillFamily);
-			x.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.secondary.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -230,7 +230,7 @@ namespace SELDANOR
 
 		internal static void UtilitySetup()
 		{
-			SkillLocator x = GeminiABody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = GeminiABody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			skillDef.activationState = new SerializableEntityStateType(typeof(SnowGlobe));
 			skillDef.activationStateMachineName = "Weapon";
@@ -252,12 +252,12 @@ namespace SELDANOR
 			skillDef.skillName = "BigMouth";
 			skillDef.skillNameToken = "BigMouth";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.utility = GeminiABody.AddComponent<GenericSkill>();
+			skillLocator.utility = GeminiABody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.utility.SetFieldValue("_skillFamily", skillFamily);
-			x.utility.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.utility.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)
@@ -266,7 +266,7 @@ namespace SELDANOR
 
 		internal static void SpecialSetup()
 		{
-			SkillLocator x = GeminiABody.GetComponent<SkillLocator>();
+			SkillLocator skillLocator = GeminiABody.GetComponent<SkillLocator>();
 			SkillDef skillDef = SkillDef.CreateInstance<SkillDef>();
 			// The special reuses a Bandit weapon state, which sets its own damage and timing.
 			skillDef.activationState = new SerializableEntityStateType(typeof(FireShotgun2));
@@ -289,12 +289,12 @@ namespace SELDANOR
 			skillDef.skillName = "GUNNEM";
 			skillDef.skillNameToken = "GUNNEM";
 			LoadoutAPI.AddSkillDef(skillDef);
-			x.special = GeminiABody.AddComponent<GenericSkill>();
+			skillLocator.special = GeminiABody.AddComponent<GenericSkill>();
 			SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
 			skillFamily.variants = new SkillFamily.Variant[1];
 			LoadoutAPI.AddSkillFamily(skillFamily);
-			x.special.SetFieldValue("_skillFamily", skillFamily);
-			x.special.skillFamily.variants[0] = new SkillFamily.Variant
+			skillLocator.special.SetFieldValue("_skillFamily", skillFamily);
+			skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
 			{
 				skillDef = skillDef,
 				viewableNode = new ViewablesCatalog.Node(skillDef.skillNameToken, false, null)

@@ -51,31 +51,31 @@ namespace SELDANOR
             // skin, so this body has exactly one skin and it sits at index 0.
             GeminiBBody.GetComponentInChildren<ModelSkinController>().skins = new SkinDef[] { Resources.Load<GameObject>("Prefabs/CharacterBodies/MageBody").GetComponent<ModelLocator>().modelTransform.GetComponent<CharacterModel>().GetComponent<ModelSkinController>().skins[1] };
             GeminiBDisplay = Resources.Load<GameObject>("Prefabs/Characterdisplays/MageDisplay");
-            CharacterBody component21 = GeminiBBody.GetComponent<CharacterBody>();
-            component21.name = "The GeminiB";
-            component21.baseNameToken = "The GeminiB";
-            component21.baseMaxHealth = 400f;
-            component21.levelMaxHealth = 25f;
-            component21.baseRegen = 2f;
-            component21.levelRegen = 0.4f;
-            component21.baseDamage = 10f;
-            component21.levelDamage = 1f;
-            component21.baseArmor = 20f;
-            component21.baseJumpPower = 10f;
-            component21.baseCrit = 5f;
-            component21.levelCrit = 0.75f;
-            component21.baseMoveSpeed = 8f;
-            component21.baseAttackSpeed = 1f;
+            CharacterBody bodyComponent = GeminiBBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The GeminiB";
+            bodyComponent.baseNameToken = "The GeminiB";
+            bodyComponent.baseMaxHealth = 400f;
+            bodyComponent.levelMaxHealth = 25f;
+            bodyComponent.baseRegen = 2f;
+            bodyComponent.levelRegen = 0.4f;
+            bodyComponent.baseDamage = 10f;
+            bodyComponent.levelDamage = 1f;
+            bodyComponent.baseArmor = 20f;
+            bodyComponent.baseJumpPower = 10f;
+            bodyComponent.baseCrit = 5f;
+            bodyComponent.levelCrit = 0.75f;
+            bodyComponent.baseMoveSpeed = 8f;
+            bodyComponent.baseAttackSpeed = 1f;
             // With autoCalculateLevelStats on, the level fields are added per level on top of the
             // base fields. For example, max health at level 3 is 400 + 2 × 25 = 450.
-            component21.autoCalculateLevelStats = true;
+            bodyComponent.autoCalculateLevelStats = true;
             // The crosshair and drop pod are taken from the Croco body, so this survivor aims and
             // arrives like that hero instead of the Mage.
-            component21.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
-            component21.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
             // Only the per-level move speed is copied from the Loader. Base move speed stays at
             // the 8 set above.
-            component21.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+            bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
         
             // The horns are attached at runtime by ApplyDef when each instance starts, not baked
             // into the prefab.

@@ -53,37 +53,37 @@ namespace SELDANOR
             HybridBody.GetComponentInChildren<ModelSkinController>().skins = new SkinDef[] { Resources.Load<GameObject>("Prefabs/CharacterBodies/Bandit2Body").GetComponent<ModelLocator>().modelTransform.GetComponent<CharacterModel>().GetComponent<ModelSkinController>().skins[1] };
             // The selection screen shows the stock Bandit2 display, not a clone.
             HybridDisplay= Resources.Load<GameObject>("Prefabs/Characterdisplays/Bandit2Display");
-            CharacterBody component21 = HybridBody.GetComponent<CharacterBody>();
-            component21.name = "The Hybrid";
-            component21.baseNameToken = "The Hybrid";
+            CharacterBody bodyComponent = HybridBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The Hybrid";
+            bodyComponent.baseNameToken = "The Hybrid";
             // Assigning bodyFlags replaces every flag the clone inherited from Bandit2, leaving
             // ImmuneToExecutes as the only one set.
-            component21.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            component21.bodyColor = Color.magenta;
+            bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            bodyComponent.bodyColor = Color.magenta;
             // A texture from the achievement icon folder is reused as the portrait.
-            component21.portraitIcon = Resources.Load<Texture>("textures/achievementicons/texcrocokillscavengericon");
-            component21.baseMaxHealth = 600f;
-            component21.levelMaxHealth = 50f;
-            component21.baseRegen = 5f;
-            component21.levelRegen = 0.5f;
-            component21.baseDamage = 7f;
+            bodyComponent.portraitIcon = Resources.Load<Texture>("textures/achievementicons/texcrocokillscavengericon");
+            bodyComponent.baseMaxHealth = 600f;
+            bodyComponent.levelMaxHealth = 50f;
+            bodyComponent.baseRegen = 5f;
+            bodyComponent.levelRegen = 0.5f;
+            bodyComponent.baseDamage = 7f;
             // With auto level stats on, damage grows 5 per level from a base of 7. For example,
             // level 3 gives 7 + 2 × 5 = 17.
-            component21.levelDamage = 5f;
-            component21.baseArmor = 70f;
-            component21.baseJumpPower = 15f;
-            component21.baseCrit = 10f;
-            component21.levelCrit = 0.5f;
-            component21.baseMoveSpeed = 12f;
+            bodyComponent.levelDamage = 5f;
+            bodyComponent.baseArmor = 70f;
+            bodyComponent.baseJumpPower = 15f;
+            bodyComponent.baseCrit = 10f;
+            bodyComponent.levelCrit = 0.5f;
+            bodyComponent.baseMoveSpeed = 12f;
             // At 0.5, base attack speed is half the usual 1.0 used by GeminiB, so anything scaled
             // by attack speed runs slower.
-            component21.baseAttackSpeed = 0.5f;
-            component21.autoCalculateLevelStats = true;
-            component21.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
-            component21.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.baseAttackSpeed = 0.5f;
+            bodyComponent.autoCalculateLevelStats = true;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
             // Only the per-level move speed comes from the Loader. The base of 12 set above is
             // kept.
-            component21.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+            bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
 
             // The horns are added per instance in ApplyHorns.Start, and that applies to monster
             // spawns too, since the master uses this same body.

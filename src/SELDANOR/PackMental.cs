@@ -73,16 +73,16 @@ namespace SELDANOR
             // ApplyDef runs on each spawned instance, because it is added to the prefab.
             MentalBody.AddComponent<ApplyDef>();
 
-            SurvivorDef def = ScriptableObject.CreateInstance<SurvivorDef>();
-            def.cachedName = "The_Mentalist";
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The_Mentalist";
             // The description and outro tokens are only two line breaks, so no text is shown.
-            def.descriptionToken = Environment.NewLine + Environment.NewLine;
-            def.bodyPrefab = MentalBody;
-            def.displayPrefab = MentalDisplay;
-            def.outroFlavorToken = Environment.NewLine + Environment.NewLine;
-            def.desiredSortPosition = 103f;
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = MentalBody;
+            survivorDef.displayPrefab = MentalDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.desiredSortPosition = 103f;
             // The def is only queued here; PackLoader performs the actual registration.
-            PackLoader.survivorDefs.Add(def);
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(MentalBody);
         }
 

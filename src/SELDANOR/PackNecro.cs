@@ -83,38 +83,38 @@ namespace SELDANOR
             // body.
             NecroBody.AddComponent<ApplyDef>();
 
-            SurvivorDef Safetysurvivor = ScriptableObject.CreateInstance<SurvivorDef>();
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
             {
-                Safetysurvivor.cachedName = "The_Necro";
+                survivorDef.cachedName = "The_Necro";
                 // The description is only two line breaks, so the character select screen shows an
                 // empty description.
-                Safetysurvivor.descriptionToken = Environment.NewLine + Environment.NewLine;
-                Safetysurvivor.bodyPrefab = NecroBody;
-                Safetysurvivor.displayPrefab = NecroDisplay;
-                Safetysurvivor.outroFlavorToken = "REE";
+                survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+                survivorDef.bodyPrefab = NecroBody;
+                survivorDef.displayPrefab = NecroDisplay;
+                survivorDef.outroFlavorToken = "REE";
                 // desiredSortPosition 105 sets where this entry sits relative to others in the
                 // character select list.
-                Safetysurvivor.desiredSortPosition = 105f;
+                survivorDef.desiredSortPosition = 105f;
             };
             // Added to the loader's lists rather than registered here, so the survivor and body
             // only appear once the loader hands these lists to the game.
-            PackLoader.survivorDefs.Add(Safetysurvivor);
+            PackLoader.survivorDefs.Add(survivorDef);
 
             PackLoader.bodyPrefabs.Add(NecroBody);
         }
 
         internal static void SkillSetup()
         {
-            GenericSkill[] componentsInChildren = NecroBody.GetComponentsInChildren<GenericSkill>();
-            for (int i = 0; i < componentsInChildren.Length; i++)
+            GenericSkill[] genericSkills = NecroBody.GetComponentsInChildren<GenericSkill>();
+            for (int i = 0; i < genericSkills.Length; i++)
             {
                 // Skills inherited from the cloned caster are destroyed first, so the only skills
                 // on the body are the four added below and the skill locator cannot point at
                 // leftover caster skills.
-                UnityEngine.Object.DestroyImmediate(componentsInChildren[i]);
+                UnityEngine.Object.DestroyImmediate(genericSkills[i]);
             }
             // This lookup is unused; each setup method fetches the locator again.
-            SkillLocator component = NecroBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
 
             PrimarySetup();
             SecondarySetup();
@@ -124,7 +124,7 @@ namespace SELDANOR
 
         internal static void PrimarySetup()
         {
-            SkillLocator component = NecroBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
 
             SkillDef skillNecroPrimary = ScriptableObject.CreateInstance<SkillDef>();
 
@@ -151,7 +151,7 @@ namespace SELDANOR
             skillNecroPrimary.skillName = "souless";
             skillNecroPrimary.skillNameToken = "souless";
             LoadoutAPI.AddSkillDef(skillNecroPrimary);
-            component.primary = NecroBody.AddComponent<GenericSkill>();
+            skillLocator.primary = NecroBody.AddComponent<GenericSkill>();
             // Each slot gets its own one-variant family, so the loadout menu shows no alternatives
             // for it.
             SkillFamily newFamily = ScriptableObject.CreateInstance<SkillFamily>();
@@ -159,8 +159,8 @@ namespace SELDANOR
             LoadoutAPI.AddSkillFamily(newFamily);
             // The family is written to the private "_skillFamily" field by reflection because the
             // GenericSkill added just before has no family set.
-            Reflection.SetFieldValue(component.primary, "_skillFamily", newFamily);
-            SkillFamily skillFamily = component.primary.skillFamily;
+            Reflection.SetFieldValue(skillLocator.primary, "_skillFamily", newFamily);
+            SkillFamily skillFamily = skillLocator.primary.skillFamily;
             // The family was created with one empty slot; filling index 0 after assignment relies
             // on skillFamily returning the same family object that was stored.
             skillFamily.variants[0] = new SkillFamily.Variant
@@ -172,7 +172,7 @@ namespace SELDANOR
 
         internal static void SecondarySetup()
         {
-            SkillLocator component = NecroBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
 
             SkillDef skillNecroSecondary = ScriptableObject.CreateInstance<SkillDef>();
 
@@ -199,12 +199,12 @@ namespace SELDANOR
             skillNecroSecondary.skillName = "Soul Siphon";
             skillNecroSecondary.skillNameToken = "Soul Siphon";
             LoadoutAPI.AddSkillDef(skillNecroSecondary);
-            component.secondary = NecroBody.AddComponent<GenericSkill>();
+            skillLocator.secondary = NecroBody.AddComponent<GenericSkill>();
             SkillFamily newFamily = ScriptableObject.CreateInstance<SkillFamily>();
             newFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(newFamily);
-            Reflection.SetFieldValue(component.secondary, "_skillFamily", newFamily);
-            component.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue(skillLocator.secondary, "_skillFamily", newFamily);
+            skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillNecroSecondary,
                 viewableNode = new ViewablesCatalog.Node(skillNecroSecondary.skillNameToken, false, null)
@@ -213,7 +213,7 @@ namespace SELDANOR
 
         internal static void UtilitySetup()
         {
-            SkillLocator component = NecroBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
 
             SkillDef skillNecroUtilty = ScriptableObject.CreateInstance<SkillDef>();
 
@@ -239,12 +239,12 @@ namespace SELDANOR
             skillNecroUtilty.skillName = "Ghost Walk";
             skillNecroUtilty.skillNameToken = "Ghost Walk";
             LoadoutAPI.AddSkillDef(skillNecroUtilty);
-            component.utility = NecroBody.AddComponent<GenericSkill>();
+            skillLocator.utility = NecroBody.AddComponent<GenericSkill>();
             SkillFamily newFamily = ScriptableObject.CreateInstance<SkillFamily>();
             newFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(newFamily);
-            Reflection.SetFieldValue(component.utility, "_skillFamily", newFamily);
-            component.utility.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue(skillLocator.utility, "_skillFamily", newFamily);
+            skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillNecroUtilty,
                 viewableNode = new ViewablesCatalog.Node(skillNecroUtilty.skillNameToken, false, null)
@@ -253,7 +253,7 @@ namespace SELDANOR
 
         internal static void SpecialSetup()
         {
-            SkillLocator component = NecroBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
 
             SkillDef skillNecroSpecial = ScriptableObject.CreateInstance<SkillDef>();
 
@@ -280,12 +280,12 @@ namespace SELDANOR
             skillNecroSpecial.skillName = "Rotten God";
             skillNecroSpecial.skillNameToken = "Rotten God";
             LoadoutAPI.AddSkillDef(skillNecroSpecial);
-            component.special = NecroBody.AddComponent<GenericSkill>();
+            skillLocator.special = NecroBody.AddComponent<GenericSkill>();
             SkillFamily newFamily = ScriptableObject.CreateInstance<SkillFamily>();
             newFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(newFamily);
-            Reflection.SetFieldValue(component.special, "_skillFamily", newFamily);
-            component.special.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue(skillLocator.special, "_skillFamily", newFamily);
+            skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = skillNecroSpecial,
                 viewableNode = new ViewablesCatalog.Node(skillNecroSpecial.skillNameToken, false, null)

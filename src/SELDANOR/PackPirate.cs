@@ -39,31 +39,31 @@ namespace SELDANOR
           
             PirateBody.tag = "Player";
             PirateDisplay = Resources.Load<GameObject>("Prefabs/Characterdisplays/CaptainDisplay");
-            CharacterBody component = PirateBody.GetComponent<CharacterBody>();
-			component.name = "The Pirate";
-			component.baseNameToken = "The Pirate";
+            CharacterBody bodyComponent = PirateBody.GetComponent<CharacterBody>();
+			bodyComponent.name = "The Pirate";
+			bodyComponent.baseNameToken = "The Pirate";
 			// The assignment replaces all inherited body flags with ImmuneToExecutes alone.
-			component.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-			component.baseMaxHealth = 450f;
-			component.levelMaxHealth = 25f;
-			component.baseRegen = 3;
-			component.levelRegen = 2.5f;
-			component.baseDamage = 5f;
-			component.levelDamage = 1.5f;
-			component.baseArmor = 15f;
-			component.baseJumpPower = 15f;
-			component.baseCrit = 5f;
-			component.levelCrit = 5f;
-			component.baseMoveSpeed = 15f;
+			bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+			bodyComponent.baseMaxHealth = 450f;
+			bodyComponent.levelMaxHealth = 25f;
+			bodyComponent.baseRegen = 3;
+			bodyComponent.levelRegen = 2.5f;
+			bodyComponent.baseDamage = 5f;
+			bodyComponent.levelDamage = 1.5f;
+			bodyComponent.baseArmor = 15f;
+			bodyComponent.baseJumpPower = 15f;
+			bodyComponent.baseCrit = 5f;
+			bodyComponent.levelCrit = 5f;
+			bodyComponent.baseMoveSpeed = 15f;
 			// Move-speed growth per level is borrowed from the Loader body instead of being a
 			// fixed number, so it follows whatever value that body has.
-			component.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
-			component.baseAttackSpeed = 5f;
+			bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+			bodyComponent.baseAttackSpeed = 5f;
 			// With autoCalculateLevelStats on, the level* fields are filled in automatically from
 			// the base* fields. That means the explicit level values set above may be replaced.
-			component.autoCalculateLevelStats = true;
-			component.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CaptainBody").GetComponent<CharacterBody>().crosshairPrefab;
-			component.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+			bodyComponent.autoCalculateLevelStats = true;
+			bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CaptainBody").GetComponent<CharacterBody>().crosshairPrefab;
+			bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
 						
 			// ApplyHorns runs its Start on every spawned instance of the body, so the horns are
 			// added at runtime instead of being baked into the prefab.

@@ -77,20 +77,20 @@ namespace SELDANOR
             TheBody2.sprintingSpeedMultiplier = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().sprintingSpeedMultiplier;
             TheBody.AddComponent<ApplyHorns>();
 
-            SurvivorDef SurvivorPerson = ScriptableObject.CreateInstance<SurvivorDef>();
-            SurvivorPerson.cachedName = "The";
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The";
             // Both the description and outro tokens are just two line breaks, so no localized text
             // is looked up for them.
-            SurvivorPerson.descriptionToken = Environment.NewLine + Environment.NewLine;
-            SurvivorPerson.bodyPrefab = TheBody;
-            SurvivorPerson.displayPrefab = TheDisplay;
-            SurvivorPerson.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = TheBody;
+            survivorDef.displayPrefab = TheDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
             // This sort value decides where the survivor appears among the others on the selection
             // screen.
-            SurvivorPerson.desiredSortPosition = 101f;
+            survivorDef.desiredSortPosition = 101f;
             // The definitions are handed to PackLoader to register instead of being registered
             // here.
-            PackLoader.survivorDefs.Add(SurvivorPerson);
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(TheBody);
         }
         /// <summary>

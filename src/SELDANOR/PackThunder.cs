@@ -78,15 +78,15 @@ namespace SELDANOR
             ThunderBody.AddComponent<ApplyDef>();
            
 
-            SurvivorDef thunderSurvivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
-            thunderSurvivorDef.cachedName = "The_Thunder";
-            thunderSurvivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
-            thunderSurvivorDef.bodyPrefab = ThunderBody;
-            thunderSurvivorDef.displayPrefab = ThunderDisplay;
-            thunderSurvivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
+            SurvivorDef survivorDef = ScriptableObject.CreateInstance<SurvivorDef>();
+            survivorDef.cachedName = "The_Thunder";
+            survivorDef.descriptionToken = Environment.NewLine + Environment.NewLine;
+            survivorDef.bodyPrefab = ThunderBody;
+            survivorDef.displayPrefab = ThunderDisplay;
+            survivorDef.outroFlavorToken = Environment.NewLine + Environment.NewLine;
             // Sort position in the character select list; a higher value places the entry later.
-            thunderSurvivorDef.desiredSortPosition = 119f;
-            PackLoader.survivorDefs.Add(thunderSurvivorDef);
+            survivorDef.desiredSortPosition = 119f;
+            PackLoader.survivorDefs.Add(survivorDef);
             PackLoader.bodyPrefabs.Add(ThunderBody);
         }
         internal static void SkillSetup()
@@ -108,7 +108,7 @@ namespace SELDANOR
         }
          internal static void PrimarySetup()
         {
-            SkillLocator component = ThunderBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = ThunderBody.GetComponent<SkillLocator>();
             SkillDef NoPricePal = ScriptableObject.CreateInstance<SkillDef>();
             NoPricePal.activationState = new SerializableEntityStateType(typeof(Thunderattacks.Primary3));
             NoPricePal.activationStateMachineName = "Weapon";
@@ -136,7 +136,7 @@ namespace SELDANOR
             NoPricePal.skillName = $"Beam of energy";
             NoPricePal.skillNameToken = $"Beam of energy";
             LoadoutAPI.AddSkillDef(NoPricePal);
-            component.primary = ThunderBody.AddComponent<GenericSkill>();
+            skillLocator.primary = ThunderBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             // One variant slot only, which makes this skill the sole choice in its loadout row;
             // slot 0 is filled below, and a larger array would leave null variants.
@@ -145,8 +145,8 @@ namespace SELDANOR
             // The skill family is written into the private "_skillFamily" field by reflection
             // because the GenericSkill was just added at runtime and has no family set; the line
             // below reads it back through the skillFamily property, so this write must come first.
-            Reflection.SetFieldValue<SkillFamily>(component.primary, "_skillFamily", skillFamily);
-            SkillFamily skillFamily2 = component.primary.skillFamily;
+            Reflection.SetFieldValue<SkillFamily>(skillLocator.primary, "_skillFamily", skillFamily);
+            SkillFamily skillFamily2 = skillLocator.primary.skillFamily;
             skillFamily2.variants[0] = new SkillFamily.Variant
             {
                 skillDef = NoPricePal,
@@ -157,7 +157,7 @@ namespace SELDANOR
 
          internal static void SecondarySetup()
         {
-            SkillLocator component = ThunderBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = ThunderBody.GetComponent<SkillLocator>();
             SkillDef lightning = ScriptableObject.CreateInstance<SkillDef>();
             lightning.activationState = new SerializableEntityStateType(typeof(Thunderattacks.Primary2));
             lightning.activationStateMachineName = "Weapon";
@@ -180,12 +180,12 @@ namespace SELDANOR
             lightning.skillName = $"Thunderattacks";
             lightning.skillNameToken = $"Thunderattacks";
             LoadoutAPI.AddSkillDef(lightning);
-            component.secondary = ThunderBody.AddComponent<GenericSkill>();
+            skillLocator.secondary = ThunderBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            Reflection.SetFieldValue<SkillFamily>(component.secondary, "_skillFamily", skillFamily);
-            component.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue<SkillFamily>(skillLocator.secondary, "_skillFamily", skillFamily);
+            skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = lightning,
                 viewableNode = new ViewablesCatalog.Node(lightning.skillNameToken, false, null)
@@ -195,7 +195,7 @@ namespace SELDANOR
 
         internal static void UtilitySetup()
         {
-            SkillLocator component = ThunderBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = ThunderBody.GetComponent<SkillLocator>();
             SkillDef charge = ScriptableObject.CreateInstance<SkillDef>();
             charge.activationState = new SerializableEntityStateType(typeof(EntityStates.Huntress.BlinkState));
             // The blink runs on the "Weapon" state machine like the other three skills, so it
@@ -220,12 +220,12 @@ namespace SELDANOR
             charge.skillName = $"EnergyCurrent";
             charge.skillNameToken = $"Energy Corrent";
             LoadoutAPI.AddSkillDef(charge);
-            component.utility = ThunderBody.AddComponent<GenericSkill>();
+            skillLocator.utility = ThunderBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            Reflection.SetFieldValue<SkillFamily>(component.utility, "_skillFamily", skillFamily);
-            component.utility.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue<SkillFamily>(skillLocator.utility, "_skillFamily", skillFamily);
+            skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = charge,
                 viewableNode = new ViewablesCatalog.Node(charge.skillNameToken, false, null)
@@ -234,7 +234,7 @@ namespace SELDANOR
         }
         internal static void SpecialSetup()
         {
-            SkillLocator component = ThunderBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = ThunderBody.GetComponent<SkillLocator>();
             SkillDef infusion = ScriptableObject.CreateInstance<SkillDef>();
             infusion.activationState = new SerializableEntityStateType(typeof(Thunderattacks.Clap2));
             infusion.activationStateMachineName = "Weapon";
@@ -259,12 +259,12 @@ namespace SELDANOR
             infusion.skillName = $"Electric Infusion";
             infusion.skillNameToken = $"Electric Infusion";
             LoadoutAPI.AddSkillDef(infusion);
-            component.special = ThunderBody.AddComponent<GenericSkill>();
+            skillLocator.special = ThunderBody.AddComponent<GenericSkill>();
             SkillFamily skillFamily = ScriptableObject.CreateInstance<SkillFamily>();
             skillFamily.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(skillFamily);
-            Reflection.SetFieldValue<SkillFamily>(component.special, "_skillFamily", skillFamily);
-            component.special.skillFamily.variants[0] = new SkillFamily.Variant
+            Reflection.SetFieldValue<SkillFamily>(skillLocator.special, "_skillFamily", skillFamily);
+            skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = infusion,
                 viewableNode = new ViewablesCatalog.Node(infusion.skillNameToken, false, null)

@@ -49,32 +49,32 @@ namespace SELDANOR
             // display
             WildDisplay = Resources.Load<GameObject>("Prefabs/Characterdisplays/Bandit2Display");
 
-            CharacterBody d = WildBody.GetComponent<CharacterBody>();
-            d.name = "The Wild";
-            d.baseNameToken = "The Wild";
+            CharacterBody bodyComponent = WildBody.GetComponent<CharacterBody>();
+            bodyComponent.name = "The Wild";
+            bodyComponent.baseNameToken = "The Wild";
             // Assignment replaces any flags copied from Bandit2 rather than adding to them.
-            d.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
-            d.baseMaxHealth = 400f;
+            bodyComponent.bodyFlags = CharacterBody.BodyFlags.ImmuneToExecutes;
+            bodyComponent.baseMaxHealth = 400f;
             // Per-level health is 5% of base: 400 * 0.05 = 20 per level.
-            d.levelMaxHealth = d.baseMaxHealth * 0.05f; // 20f
-            d.baseRegen = 6f;
-            d.levelRegen = 0.4f;
-            d.baseDamage = 7f;
-            d.levelDamage = 1.5f;
-            d.baseArmor = 70f;
-            d.baseJumpPower = 15f;
-            d.baseCrit = 5f;
-            d.levelCrit = 0.75f;
-            d.baseMoveSpeed = 8f; // 8 def
-            d.baseAttackSpeed = 1f;
+            bodyComponent.levelMaxHealth = bodyComponent.baseMaxHealth * 0.05f; // 20f
+            bodyComponent.baseRegen = 6f;
+            bodyComponent.levelRegen = 0.4f;
+            bodyComponent.baseDamage = 7f;
+            bodyComponent.levelDamage = 1.5f;
+            bodyComponent.baseArmor = 70f;
+            bodyComponent.baseJumpPower = 15f;
+            bodyComponent.baseCrit = 5f;
+            bodyComponent.levelCrit = 0.75f;
+            bodyComponent.baseMoveSpeed = 8f; // 8 def
+            bodyComponent.baseAttackSpeed = 1f;
 
-            d.autoCalculateLevelStats = true;
+            bodyComponent.autoCalculateLevelStats = true;
 
-            d.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
-            d.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
+            bodyComponent.crosshairPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().crosshairPrefab;
+            bodyComponent.preferredPodPrefab = Resources.Load<GameObject>("Prefabs/CharacterBodies/CrocoBody").GetComponent<CharacterBody>().preferredPodPrefab;
 
             // Per-level move speed is copied from the Loader body instead of set as a number here.
-            d.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
+            bodyComponent.levelMoveSpeed = Resources.Load<GameObject>("Prefabs/CharacterBodies/LoaderBody").GetComponent<CharacterBody>().levelMoveSpeed;
             WildBody.AddComponent<ApplyHorns>();
 
 
@@ -109,7 +109,7 @@ namespace SELDANOR
             {
                 UnityEngine.Object.DestroyImmediate(obj);
             }
-            SkillLocator component = WildBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = WildBody.GetComponent<SkillLocator>();
             PrimarySetup();
             SecondarySetup();
             UtilitySetup();
@@ -117,7 +117,7 @@ namespace SELDANOR
         }
         internal static void PrimarySetup()
         {
-            SkillLocator component = WildBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = WildBody.GetComponent<SkillLocator>();
             SkillDef SkillDef4 = ScriptableObject.CreateInstance<SkillDef>();
             SkillDef4.activationState = new EntityStates.SerializableEntityStateType(typeof(EntityStates.Bandit2.Weapon.FireShotgun2));
             SkillDef4.activationStateMachineName = "Weapon";
@@ -146,14 +146,14 @@ namespace SELDANOR
             
             // Each slot gets a fresh SkillFamily with one variant; the variants array must be
             // sized before the variant is written.
-            component.primary = WildBody.AddComponent<GenericSkill>();
+            skillLocator.primary = WildBody.AddComponent<GenericSkill>();
             SkillFamily SkillFamily2 = ScriptableObject.CreateInstance<SkillFamily>();
             SkillFamily2.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(SkillFamily2);
             // The skill family is set by reflection on the private field "_skillFamily", so a
             // renamed field breaks every slot.
-            component.primary.SetFieldValue("_skillFamily", SkillFamily2);
-            SkillFamily skillFamily = component.primary.skillFamily;
+            skillLocator.primary.SetFieldValue("_skillFamily", SkillFamily2);
+            SkillFamily skillFamily = skillLocator.primary.skillFamily;
             skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = SkillDef4,
@@ -162,7 +162,7 @@ namespace SELDANOR
         }
         internal static void SecondarySetup()
         {
-            SkillLocator component = WildBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = WildBody.GetComponent<SkillLocator>();
             SkillDef SkillDef4 = ScriptableObject.CreateInstance<SkillDef>();
             SkillDef4.activationState = new EntityStates.SerializableEntityStateType(typeof(EntityStates.Croco.FireDiseaseProjectile));
             SkillDef4.activationStateMachineName = "Weapon";
@@ -186,12 +186,12 @@ namespace SELDANOR
             
             
             
-            component.secondary = WildBody.AddComponent<GenericSkill>();
+            skillLocator.secondary = WildBody.AddComponent<GenericSkill>();
             SkillFamily SkillFamily2 = ScriptableObject.CreateInstance<SkillFamily>();
             SkillFamily2.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(SkillFamily2);
-            component.secondary.SetFieldValue("_skillFamily", SkillFamily2);
-            component.secondary.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.secondary.SetFieldValue("_skillFamily", SkillFamily2);
+            skillLocator.secondary.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = SkillDef4,
                 viewableNode = new ViewablesCatalog.Node(SkillDef4.skillNameToken, false, null)
@@ -199,7 +199,7 @@ namespace SELDANOR
         }
         internal static void UtilitySetup()
         {
-            SkillLocator component = WildBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = WildBody.GetComponent<SkillLocator>();
             SkillDef SkillDef4 = ScriptableObject.CreateInstance<SkillDef>();
             SkillDef4.activationState = new EntityStates.SerializableEntityStateType(typeof(buffs.Discharge));
             SkillDef4.activationStateMachineName = "Weapon";
@@ -222,12 +222,12 @@ namespace SELDANOR
             SkillDef4.skillName = ("Wild overclock");
             SkillDef4.skillNameToken = ("Wild overclock");
             LoadoutAPI.AddSkillDef(SkillDef4);
-            component.utility = WildBody.AddComponent<GenericSkill>();
+            skillLocator.utility = WildBody.AddComponent<GenericSkill>();
             SkillFamily SkillFamily2 = ScriptableObject.CreateInstance<SkillFamily>();
             SkillFamily2.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(SkillFamily2);
-            component.utility.SetFieldValue("_skillFamily", SkillFamily2);
-            component.utility.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.utility.SetFieldValue("_skillFamily", SkillFamily2);
+            skillLocator.utility.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = SkillDef4,
                 viewableNode = new ViewablesCatalog.Node(SkillDef4.skillNameToken, false, null)
@@ -235,7 +235,7 @@ namespace SELDANOR
         }
         internal static void SpecialSetup()
         {
-            SkillLocator component = WildBody.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = WildBody.GetComponent<SkillLocator>();
             SkillDef SkillDef4 = ScriptableObject.CreateInstance<SkillDef>();
             SkillDef4.activationState = new EntityStates.SerializableEntityStateType(typeof(Wild.Overload));
             SkillDef4.activationStateMachineName = "Weapon";
@@ -258,12 +258,12 @@ namespace SELDANOR
             SkillDef4.skillName = ("Wild OVERLOAD");
             SkillDef4.skillNameToken = ("Wild OVERLOAD");
             LoadoutAPI.AddSkillDef(SkillDef4);
-            component.special = WildBody.AddComponent<GenericSkill>();
+            skillLocator.special = WildBody.AddComponent<GenericSkill>();
             SkillFamily SkillFamily2 = ScriptableObject.CreateInstance<SkillFamily>();
             SkillFamily2.variants = new SkillFamily.Variant[1];
             LoadoutAPI.AddSkillFamily(SkillFamily2);
-            component.special.SetFieldValue("_skillFamily", SkillFamily2);
-            component.special.skillFamily.variants[0] = new SkillFamily.Variant
+            skillLocator.special.SetFieldValue("_skillFamily", SkillFamily2);
+            skillLocator.special.skillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = SkillDef4,
                 viewableNode = new ViewablesCatalog.Node(SkillDef4.skillNameToken, false, null)
