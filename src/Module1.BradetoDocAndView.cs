@@ -210,9 +210,9 @@ internal unsafe partial class Module1
     }
 
     /// <summary>
-    /// Factory for CBradetoDoc (228 bytes). If the constructor throws, the finally block frees the
-    /// raw memory through the unwind deleter so it does not leak. A null allocation returns null
-    /// and does not throw.
+    /// Factory for CBradetoDoc (228 bytes). If the constructor throws, the finally block frees the raw
+    /// memory through the unwind deleter so it does not leak. A null allocation returns null and
+    /// does not throw.
     /// </summary>
     internal static CObject* CBradetoDoc_CreateObject()
     {

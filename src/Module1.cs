@@ -213,8 +213,8 @@ internal partial class Module1
 
 	/// <summary>
 	/// With no active view, pane (0,0) of the splitter at offset 1792 is used. The result is 0 for
-	/// the main view, 1 for the Bradeto view, 2 for curves and 3 for notes or script. Any other
-	/// class throws a not-supported exception.
+	/// the main view, 1 for the Bradeto view, 2 for curves and 3 for notes or script. Any other class
+	/// throws a not-supported exception.
 	/// </summary>
 	internal unsafe static int CChildFrame_GetActiveViewKind(CChildFrame* frame)
 	{
