@@ -481,7 +481,7 @@ internal partial class Module1
         return 1;
     }
 
-    internal static unsafe int CPane_OnBeforeShowPaneMenu(CPane* pThis, CMenu* A_0)
+    internal static unsafe int CPane_OnBeforeShowPaneMenu(CPane* pThis, CMenu* menu)
     {
         return 1;
     }

@@ -89,12 +89,12 @@ internal partial class Module1
         return geq();
     }
 
-    internal unsafe static AFX_MSGMAP* CMainFrame_GetMessageMap(CMainFrame* thismethod)
+    internal unsafe static AFX_MSGMAP* CMainFrame_GetMessageMap(CMainFrame* pThis)
     {
         return emx();
     }
 
-    internal unsafe static void CMainFrame_SetDockingWindowIcons(CMainFrame* thismethod, int bHiColorIcons)
+    internal unsafe static void CMainFrame_SetDockingWindowIcons(CMainFrame* pThis, int bHiColorIcons)
     {
         // The small-icon metrics size the icon. Resource 162 is used when hi-colour icons are
         // requested, otherwise 161.
@@ -103,91 +103,91 @@ internal partial class Module1
         int uResourceID = ((bHiColorIcons == 0) ? 161 : 162);
         HICON__* userIcon = (HICON__*)LoadImageW(*(int*)((nint)AfxGetModuleState() + 12), (ushort)uResourceID, 1u, sYSICON_HEIGHT, sYSICON_WIDTH, 0u);
         // WM_SETICON with wParam 0 sets the small icon of the frame window.
-        SendMessageW(*(int*)((nint)thismethod + 12304), 128u, 0u, userIcon);
-        CMDIFrameWndEx_UpdateMDITabbedBarsIcons((CMDIFrameWndEx*)thismethod);
+        SendMessageW(*(int*)((nint)pThis + 12304), 128u, 0u, userIcon);
+        CMDIFrameWndEx_UpdateMDITabbedBarsIcons((CMDIFrameWndEx*)pThis);
     }
 
-    internal unsafe static int CMFCWindowsManagerDialog2_OnInitDialog(CMFCWindowsManagerDialog2* thismethod)
+    internal unsafe static int CMFCWindowsManagerDialog2_OnInitDialog(CMFCWindowsManagerDialog2* pThis)
     {
-        fyw((CWnd*)thismethod, 0);
+        fyw((CWnd*)pThis, 0);
         uint sYSICON_HEIGHT = (uint)GetSystemMetrics(49);
         // LB_SETITEMHEIGHT (416) sizes each list item to the small-icon height so the icons are
         // not clipped.
-        SendMessageW(*(int*)((nint)thismethod + 200), 416u, 0u, (ushort)sYSICON_HEIGHT);
-        return CMFCWindowsManagerDialog_OnInitDialog((CMFCWindowsManagerDialog*)thismethod);
+        SendMessageW(*(int*)((nint)pThis + 200), 416u, 0u, (ushort)sYSICON_HEIGHT);
+        return CMFCWindowsManagerDialog_OnInitDialog((CMFCWindowsManagerDialog*)pThis);
     }
 
-    internal unsafe static void enh(CMFCWindowsManagerDialog2* thismethod)
+    internal unsafe static void enh(CMFCWindowsManagerDialog2* pThis)
     {
-        eni((CMFCWindowsManagerDialog*)thismethod);
+        eni((CMFCWindowsManagerDialog*)pThis);
     }
 
-    internal unsafe static int CMDIFrameWndEx_OnCloseDockingPane(CMDIFrameWndEx* thismethod, CDockablePane* pBar)
-    {
-        return 1;
-    }
-
-    internal unsafe static int CMDIFrameWndEx_OnCloseMiniFrame(CMDIFrameWndEx* thismethod, CPaneFrameWnd* pBar)
+    internal unsafe static int CMDIFrameWndEx_OnCloseDockingPane(CMDIFrameWndEx* pThis, CDockablePane* pBar)
     {
         return 1;
     }
 
-    internal unsafe static int CMDIFrameWndEx_OnTearOffMenu(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPopup, CPane* pBar)
+    internal unsafe static int CMDIFrameWndEx_OnCloseMiniFrame(CMDIFrameWndEx* pThis, CPaneFrameWnd* pBar)
     {
         return 1;
     }
 
-    internal unsafe static void eod(CMDIFrameWndEx* thismethod, CDC* pDC, CMFCPopupMenu* pMenu, CRect* rectExclude)
+    internal unsafe static int CMDIFrameWndEx_OnTearOffMenu(CMDIFrameWndEx* pThis, CMFCPopupMenu* pMenuPopup, CPane* pBar)
+    {
+        return 1;
+    }
+
+    internal unsafe static void eod(CMDIFrameWndEx* pThis, CDC* pDC, CMFCPopupMenu* pMenu, CRect* rectExclude)
     {
     }
 
-    internal unsafe static void eoe(CMDIFrameWndEx* thismethod, CRect* rectOrig, CRect* rectOut)
+    internal unsafe static void eoe(CMDIFrameWndEx* pThis, CRect* rectOrig, CRect* rectOut)
     {
     }
 
-    internal unsafe static int CMDIFrameWndEx_OnEraseMDIClientBackground(CMDIFrameWndEx* thismethod, CDC* pDC)
-    {
-        return 0;
-    }
-
-    internal unsafe static int CMDIFrameWndEx_GetToolbarButtonToolTipText(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, ATL.bd* strTTText)
-    {
-        return 0;
-    }
-
-    internal unsafe static int CMDIFrameWndEx_OnMenuButtonToolHitTest(CMDIFrameWndEx* thismethod, CMFCToolBarButton* pButton, tagTOOLINFOW* pTTI)
+    internal unsafe static int CMDIFrameWndEx_OnEraseMDIClientBackground(CMDIFrameWndEx* pThis, CDC* pDC)
     {
         return 0;
     }
 
-    internal unsafe static int CMDIFrameWndEx_OnShowCustomizePane(CMDIFrameWndEx* thismethod, CMFCPopupMenu* pMenuPane, uint uiToolbarID)
+    internal unsafe static int CMDIFrameWndEx_GetToolbarButtonToolTipText(CMDIFrameWndEx* pThis, CMFCToolBarButton* pButton, ATL.bd* strTTText)
+    {
+        return 0;
+    }
+
+    internal unsafe static int CMDIFrameWndEx_OnMenuButtonToolHitTest(CMDIFrameWndEx* pThis, CMFCToolBarButton* pButton, tagTOOLINFOW* pTTI)
+    {
+        return 0;
+    }
+
+    internal unsafe static int CMDIFrameWndEx_OnShowCustomizePane(CMDIFrameWndEx* pThis, CMFCPopupMenu* pMenuPane, uint uiToolbarID)
     {
         // Forwards to the frame implementation at +848 and always reports the menu as handled.
-        gbz((CFrameImpl*)((nint)thismethod + 848), pMenuPane, uiToolbarID);
+        gbz((CFrameImpl*)((nint)pThis + 848), pMenuPane, uiToolbarID);
         return 1;
     }
 
-    internal unsafe static int eoj(CMDIFrameWndEx* thismethod)
+    internal unsafe static int eoj(CMDIFrameWndEx* pThis)
     {
-        return *(int*)((nint)thismethod + 328);
+        return *(int*)((nint)pThis + 328);
     }
 
-    internal unsafe static uint eok(CFrameWnd* thismethod)
+    internal unsafe static uint eok(CFrameWnd* pThis)
     {
-        return (uint)(*(int*)((nint)thismethod + 212));
+        return (uint)(*(int*)((nint)pThis + 212));
     }
 
-    internal unsafe static int CWnd_IsWindowVisible(CWnd* thismethod)
+    internal unsafe static int CWnd_IsWindowVisible(CWnd* pThis)
     {
-        return IsWindowVisible(*(int*)((nint)thismethod + 32));
+        return IsWindowVisible(*(int*)((nint)pThis + 32));
     }
 
-    internal unsafe static int CMenu_LoadMenu(CMenu* thismethod, uint nIDResource)
+    internal unsafe static int CMenu_LoadMenu(CMenu* pThis, uint nIDResource)
     {
         ushort num = (ushort)nIDResource;
         // The menu is loaded from whichever module holds the resource, not necessarily the
         // executable.
-        return CMenu_Attach(thismethod, LoadMenuW(AfxFindResourceHandle(num, 4), num));
+        return CMenu_Attach(pThis, LoadMenuW(AfxFindResourceHandle(num, 4), num));
     }
 
     internal unsafe static void SerializeElements(CArchive* ar, HWND__** pElements, int nCount)
@@ -251,19 +251,19 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static void CList_RemoveAll(iq* thismethod)
+    internal unsafe static void CList_RemoveAll(iq* pThis)
     {
-        iq.CNode* ptr = *(int*)((nint)thismethod + 4);
+        iq.CNode* ptr = *(int*)((nint)pThis + 4);
         while (ptr != null)
         {
             ptr = *(int*)ptr;
         }
-        *(int*)((nint)thismethod + 12) = 0;
-        *(int*)((nint)thismethod + 16) = 0;
-        *(int*)((nint)thismethod + 8) = 0;
-        *(int*)((nint)thismethod + 4) = 0;
-        CPlex_FreeDataChain(*(int*)((nint)thismethod + 20));
-        *(int*)((nint)thismethod + 20) = 0;
+        *(int*)((nint)pThis + 12) = 0;
+        *(int*)((nint)pThis + 16) = 0;
+        *(int*)((nint)pThis + 8) = 0;
+        *(int*)((nint)pThis + 4) = 0;
+        CPlex_FreeDataChain(*(int*)((nint)pThis + 20));
+        *(int*)((nint)pThis + 20) = 0;
     }
 
     /// <summary>
@@ -347,29 +347,29 @@ internal partial class Module1
     /// LR_CREATEDIBSECTION (8192) loads the bitmap as a DIB section so its bits can be addressed
     /// directly.
     /// </summary>
-    internal unsafe static void CImage_LoadFromResource(ATL.CImage* thismethod, HINSTANCE__* hInstance, uint nIDResource)
+    internal unsafe static void CImage_LoadFromResource(ATL.CImage* pThis, HINSTANCE__* hInstance, uint nIDResource)
     {
-        *(int*)((nint)thismethod + 4) = LoadImageW(hInstance, (ushort)nIDResource, 0u, 0, 0, 8192u);
-        epm(thismethod, (ATL.CImage.DIBOrientation)0);
+        *(int*)((nint)pThis + 4) = LoadImageW(hInstance, (ushort)nIDResource, 0u, 0, 0, 8192u);
+        epm(pThis, (ATL.CImage.DIBOrientation)0);
     }
 
     /// <summary>
     /// Detaches the bitmap handle and resets the image fields to empty. The caller then owns the
     /// returned handle and must delete it.
     /// </summary>
-    internal unsafe static HBITMAP__* CImage_Detach(ATL.CImage* thismethod)
+    internal unsafe static HBITMAP__* CImage_Detach(ATL.CImage* pThis)
     {
-        int num = *(int*)((nint)thismethod + 4);
-        *(int*)((nint)thismethod + 4) = 0;
-        *(int*)((nint)thismethod + 8) = 0;
-        *(int*)((nint)thismethod + 12) = 0;
-        *(int*)((nint)thismethod + 16) = 0;
-        *(int*)((nint)thismethod + 24) = 0;
-        *(int*)((nint)thismethod + 20) = 0;
-        *(int*)((nint)thismethod + 32) = -1;
-        *(int*)((nint)thismethod + 36) = -1;
-        *(sbyte*)((nint)thismethod + 29) = 0;
-        *(sbyte*)((nint)thismethod + 28) = 0;
+        int num = *(int*)((nint)pThis + 4);
+        *(int*)((nint)pThis + 4) = 0;
+        *(int*)((nint)pThis + 8) = 0;
+        *(int*)((nint)pThis + 12) = 0;
+        *(int*)((nint)pThis + 16) = 0;
+        *(int*)((nint)pThis + 24) = 0;
+        *(int*)((nint)pThis + 20) = 0;
+        *(int*)((nint)pThis + 32) = -1;
+        *(int*)((nint)pThis + 36) = -1;
+        *(sbyte*)((nint)pThis + 29) = 0;
+        *(sbyte*)((nint)pThis + 28) = 0;
         return num;
     }
 
@@ -377,47 +377,47 @@ internal partial class Module1
     /// Reference-counted release under the lock. GDI+ is shut down only when the count reaches
     /// zero.
     /// </summary>
-    internal unsafe static void CInitGDIPlus_DecreaseCImageCount(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static void CInitGDIPlus_DecreaseCImageCount(ATL.CImage.CInitGDIPlus* pThis)
     {
-        ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)thismethod + 4);
+        ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)pThis + 4);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
-        *(int*)((nint)thismethod + 28) = *(int*)((nint)thismethod + 28) + -1;
-        if (*(int*)((nint)thismethod + 28) == 0)
+        *(int*)((nint)pThis + 28) = *(int*)((nint)pThis + 28) + -1;
+        if (*(int*)((nint)pThis + 28) == 0)
         {
-            CInitGDIPlus_ReleaseGDIPlus(thismethod);
+            CInitGDIPlus_ReleaseGDIPlus(pThis);
         }
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
     }
 
-    internal unsafe static ATL.CImage.CInitGDIPlus* CInitGDIPlus_Construct(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static ATL.CImage.CInitGDIPlus* CInitGDIPlus_Construct(ATL.CImage.CInitGDIPlus* pThis)
     {
-        *(int*)thismethod = 0;
-        *(int*)((nint)thismethod + 28) = 0;
-        *(int*)((nint)thismethod + 32) = 0;
+        *(int*)pThis = 0;
+        *(int*)((nint)pThis + 28) = 0;
+        *(int*)((nint)pThis + 32) = 0;
         // If the critical section cannot be initialised, the Win32 error is kept at +32 in HRESULT
         // form. For example, error 8 becomes 0x80070008, while zero or negative values are stored
         // unchanged.
-        if (gdl((_RTL_CRITICAL_SECTION*)((nint)thismethod + 4), 0u, 0u) == 0)
+        if (gdl((_RTL_CRITICAL_SECTION*)((nint)pThis + 4), 0u, 0u) == 0)
         {
             uint num = GetLastError();
             int num2 = (((int)num <= 0) ? ((int)num) : ((int)(num & 0xFFFF) | -2147024896));
-            *(int*)((nint)thismethod + 32) = num2;
+            *(int*)((nint)pThis + 32) = num2;
         }
-        return thismethod;
+        return pThis;
     }
 
-    internal unsafe static void CInitGDIPlus_ReleaseGDIPlus(ATL.CImage.CInitGDIPlus* thismethod)
+    internal unsafe static void CInitGDIPlus_ReleaseGDIPlus(ATL.CImage.CInitGDIPlus* pThis)
     {
-        ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)thismethod + 4);
+        ATL.CImage.CInitGDIPlus* ptr = (ATL.CImage.CInitGDIPlus*)((nint)pThis + 4);
         EnterCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
         // A zero token means GDI+ was never started here. Clearing it afterwards makes a second
         // call a no-op.
-        uint num = (uint)(*(int*)thismethod);
+        uint num = (uint)(*(int*)pThis);
         if (num != 0)
         {
             GdiplusShutdown(num);
         }
-        *(int*)thismethod = 0;
+        *(int*)pThis = 0;
         LeaveCriticalSection((_RTL_CRITICAL_SECTION*)ptr);
     }
 
@@ -475,37 +475,37 @@ internal partial class Module1
         return num3 * 2.0 * 180.0 / 3.141592653589793;
     }
 
-    internal unsafe static std.jc* eqh(std.jc* thismethod, std.jc* _Right)
+    internal unsafe static std.jc* eqh(std.jc* pThis, std.jc* _Right)
     {
-        *(int*)thismethod = *(int*)_Right;
-        *(int*)((nint)thismethod + 8) = *(int*)((nint)_Right + 8);
-        return thismethod;
+        *(int*)pThis = *(int*)_Right;
+        *(int*)((nint)pThis + 8) = *(int*)((nint)_Right + 8);
+        return pThis;
     }
 
-    internal unsafe static std.jc* gwu(std.jc* thismethod, std.jc* _Right)
+    internal unsafe static std.jc* gwu(std.jc* pThis, std.jc* _Right)
     {
-        *(int*)thismethod = *(int*)_Right;
-        *(int*)((nint)thismethod + 8) = *(int*)((nint)_Right + 8);
-        return thismethod;
+        *(int*)pThis = *(int*)_Right;
+        *(int*)((nint)pThis + 8) = *(int*)((nint)_Right + 8);
+        return pThis;
     }
 
     [SpecialName]
-    internal unsafe static std.jc* eqi(std.jc* thismethod, std.jc* _Right)
+    internal unsafe static std.jc* eqi(std.jc* pThis, std.jc* _Right)
     {
-        *(int*)((nint)thismethod + 4) = 0;
-        *(int*)thismethod = *(int*)_Right;
-        *(int*)((nint)thismethod + 8) = *(int*)((nint)_Right + 8);
-        return thismethod;
+        *(int*)((nint)pThis + 4) = 0;
+        *(int*)pThis = *(int*)_Right;
+        *(int*)((nint)pThis + 8) = *(int*)((nint)_Right + 8);
+        return pThis;
     }
 
-    internal unsafe static void CUcs2D_SetScale(CUcs2D* thismethod, double fKx, double fKy)
+    internal unsafe static void CUcs2D_SetScale(CUcs2D* pThis, double fKx, double fKy)
     {
         // Both scale factors must be at least PRECISION in magnitude, because CUcs2D_WorldToLocal
         // divides by them. A zero or near-zero factor throws.
         if (!(System.Math.Abs(fKx) < PRECISION) && !(System.Math.Abs(fKy) < PRECISION))
         {
-            *(double*)((nint)thismethod + 32) = fKx;
-            *(double*)((nint)thismethod + 40) = ((!(System.Math.Abs(fKy) < PRECISION)) ? fKy : fKx);
+            *(double*)((nint)pThis + 32) = fKx;
+            *(double*)((nint)pThis + 40) = ((!(System.Math.Abs(fKy) < PRECISION)) ? fKy : fKx);
             return;
         }
         AfxThrowInvalidArgException();
@@ -516,37 +516,37 @@ internal partial class Module1
     /// coefficients at +16/+24, and divides by the scales at +32/+40. With coefficients 1 and 0,
     /// scale 2 and dx = 4, x' = 2. The output pointer is returned for chaining.
     /// </summary>
-    internal unsafe static Point2D* CUcs2D_WorldToLocal(CUcs2D* thismethod, Point2D* __unnamed001, Point2D* __unnamed002)
+    internal unsafe static Point2D* CUcs2D_WorldToLocal(CUcs2D* pThis, Point2D* result, Point2D* point)
     {
-        nint num = (nint)thismethod + 24;
-        nint num2 = (nint)thismethod + 16;
-        double num3 = *(double*)((nint)__unnamed002 + 8) - *(double*)((nint)thismethod + 8);
-        double num4 = *(double*)__unnamed002 - *(double*)thismethod;
+        nint num = (nint)pThis + 24;
+        nint num2 = (nint)pThis + 16;
+        double num3 = *(double*)((nint)point + 8) - *(double*)((nint)pThis + 8);
+        double num4 = *(double*)point - *(double*)pThis;
         double num5 = *(double*)num;
         double num6 = *(double*)num2;
-        *(double*)__unnamed001 = (num6 * num4 + num5 * num3) / *(double*)((nint)thismethod + 32);
-        *(double*)((nint)__unnamed001 + 8) = (num6 * num3 - num5 * num4) / *(double*)((nint)thismethod + 40);
-        return __unnamed001;
+        *(double*)result = (num6 * num4 + num5 * num3) / *(double*)((nint)pThis + 32);
+        *(double*)((nint)result + 8) = (num6 * num3 - num5 * num4) / *(double*)((nint)pThis + 40);
+        return result;
     }
 
     /// <summary>
     /// Grows the rectangle to include Pt: minimum x/y at +0/+8, maximum x/y at +16/+24. Rect
     /// (0,0,1,1) with point (3,-2) becomes (0,-2,3,1).
     /// </summary>
-    internal unsafe static void Rect2D_Include(Rect2D* thismethod, Point2D* Pt)
+    internal unsafe static void Rect2D_Include(Rect2D* pThis, Point2D* Pt)
     {
-        double val = *(double*)thismethod;
+        double val = *(double*)pThis;
         double val2 = *(double*)Pt;
-        *(double*)thismethod = ((val < val2) ? val : val2);
-        double num = *(double*)((nint)thismethod + 16);
+        *(double*)pThis = ((val < val2) ? val : val2);
+        double num = *(double*)((nint)pThis + 16);
         double val3 = *(double*)Pt;
-        *(double*)((nint)thismethod + 16) = ((num > val3) ? num : val3);
-        double num2 = *(double*)((nint)thismethod + 8);
+        *(double*)((nint)pThis + 16) = ((num > val3) ? num : val3);
+        double num2 = *(double*)((nint)pThis + 8);
         double val4 = *(double*)((nint)Pt + 8);
-        *(double*)((nint)thismethod + 8) = ((num2 < val4) ? num2 : val4);
-        double num3 = *(double*)((nint)thismethod + 24);
+        *(double*)((nint)pThis + 8) = ((num2 < val4) ? num2 : val4);
+        double num3 = *(double*)((nint)pThis + 24);
         double val5 = *(double*)((nint)Pt + 8);
-        *(double*)((nint)thismethod + 24) = ((num3 > val5) ? num3 : val5);
+        *(double*)((nint)pThis + 24) = ((num3 > val5) ? num3 : val5);
     }
 
     /// <summary>
@@ -559,47 +559,47 @@ internal partial class Module1
         delete((int*)(*(int*)_Raw_bits), 8u);
     }
 
-    internal unsafe static double* gws(std.ec* thismethod, uint _Pos)
+    internal unsafe static double* gws(std.ec* pThis, uint _Pos)
     {
-        int num = *(int*)((nint)thismethod + 4);
+        int num = *(int*)((nint)pThis + 4);
         // The element count is (end - begin) / 8 bytes per double. An index at or past it calls
         // _invoke_watson instead of returning a pointer.
-        if (_Pos >= (uint)(*(int*)((nint)thismethod + 8) - num >> 3))
+        if (_Pos >= (uint)(*(int*)((nint)pThis + 8) - num >> 3))
         {
             _invoke_watson(null, null, null, 0u, 0u);
         }
         return (double*)(num + _Pos * 8);
     }
 
-    internal unsafe static std.jc* eqi(std.jc* thismethod, std.je* _Pnode, std.jf* _Plist)
+    internal unsafe static std.jc* eqi(std.jc* pThis, std.je* _Pnode, std.jf* _Plist)
     {
-        *(int*)thismethod = 0;
-        *(int*)((nint)thismethod + 4) = 0;
-        *(int*)((nint)thismethod + 8) = _Pnode;
+        *(int*)pThis = 0;
+        *(int*)((nint)pThis + 4) = 0;
+        *(int*)((nint)pThis + 8) = _Pnode;
         // With no list, the owner field stays zero.
         if (_Plist != null)
         {
-            *(int*)thismethod = *(int*)_Plist;
+            *(int*)pThis = *(int*)_Plist;
         }
         else
         {
-            *(int*)thismethod = 0;
+            *(int*)pThis = 0;
         }
-        return thismethod;
+        return pThis;
     }
 
-    internal unsafe static void eqr(std.jd* thismethod)
+    internal unsafe static void eqr(std.jd* pThis)
     {
-        eqt((std.jg*)thismethod, *(int*)((nint)thismethod + 4));
-        delete((int*)(*(int*)((nint)thismethod + 4)), 24u);
+        eqt((std.jg*)pThis, *(int*)((nint)pThis + 4));
+        delete((int*)(*(int*)((nint)pThis + 4)), 24u);
     }
 
-    internal unsafe static void eqv(std.jh* thismethod)
+    internal unsafe static void eqv(std.jh* pThis)
     {
-        eqy((std.ji*)thismethod);
+        eqy((std.ji*)pThis);
     }
 
-    internal unsafe static std.je* eqw(std.jg* thismethod, uint _Count)
+    internal unsafe static std.je* eqw(std.jg* pThis, uint _Count)
     {
         if (_Count > 178956970)
         {
@@ -617,9 +617,9 @@ internal partial class Module1
         return 178956970u;
     }
 
-    internal unsafe static void eqy(std.ji* thismethod)
+    internal unsafe static void eqy(std.ji* pThis)
     {
-        uint num = (uint)(*(int*)((nint)thismethod + 4));
+        uint num = (uint)(*(int*)((nint)pThis + 4));
         if (num != 0)
         {
             delete((int*)num, 24u);
@@ -664,54 +664,54 @@ internal partial class Module1
     /// Each control ID is bound to the member at the given offset. CNotesView_UpdateControls
     /// enables controls by the same offsets, so both lists must stay in step.
     /// </summary>
-    internal unsafe static void CNotesView_DoDataExchange(CNotesView* thismethod, CDataExchange* pDX)
+    internal unsafe static void CNotesView_DoDataExchange(CNotesView* pThis, CDataExchange* pDX)
     {
-        DDX_Control(pDX, 1055, (CWnd*)((nint)thismethod + 208));
-        DDX_Control(pDX, 1056, (CWnd*)((nint)thismethod + 336));
-        DDX_Control(pDX, 1043, (CWnd*)((nint)thismethod + 464));
-        DDX_Control(pDX, 1046, (CWnd*)((nint)thismethod + 592));
-        DDX_Control(pDX, 1044, (CWnd*)((nint)thismethod + 720));
-        DDX_Control(pDX, 1058, (CWnd*)((nint)thismethod + 848));
-        DDX_Control(pDX, 1075, (CWnd*)((nint)thismethod + 976));
-        DDX_Control(pDX, 1057, (CWnd*)((nint)thismethod + 1104));
-        DDX_Control(pDX, 1005, (CWnd*)((nint)thismethod + 1232));
-        DDX_Control(pDX, 1072, (CWnd*)((nint)thismethod + 1360));
-        DDX_Control(pDX, 1010, (CWnd*)((nint)thismethod + 1488));
-        DDX_Control(pDX, 1059, (CWnd*)((nint)thismethod + 1616));
-        DDX_Control(pDX, 1074, (CWnd*)((nint)thismethod + 1744));
-        DDX_Control(pDX, 1060, (CWnd*)((nint)thismethod + 1872));
-        DDX_Control(pDX, 1020, (CWnd*)((nint)thismethod + 2000));
-        DDX_Control(pDX, 1061, (CWnd*)((nint)thismethod + 2128));
-        DDX_Control(pDX, 1062, (CWnd*)((nint)thismethod + 2256));
-        DDX_Control(pDX, 1083, (CWnd*)((nint)thismethod + 2384));
-        DDX_Control(pDX, 1063, (CWnd*)((nint)thismethod + 2512));
-        DDX_Control(pDX, 1009, (CWnd*)((nint)thismethod + 2640));
-        DDX_Control(pDX, 1073, (CWnd*)((nint)thismethod + 2768));
-        DDX_Control(pDX, 1016, (CWnd*)((nint)thismethod + 2896));
-        DDX_Control(pDX, 1065, (CWnd*)((nint)thismethod + 3024));
-        DDX_Control(pDX, 1017, (CWnd*)((nint)thismethod + 3152));
-        DDX_Control(pDX, 1066, (CWnd*)((nint)thismethod + 3280));
-        DDX_Control(pDX, 1028, (CWnd*)((nint)thismethod + 3408));
-        DDX_Control(pDX, 1029, (CWnd*)((nint)thismethod + 5376));
-        DDX_Control(pDX, 1040, (CWnd*)((nint)thismethod + 7344));
-        DDX_Control(pDX, 1048, (CWnd*)((nint)thismethod + 9304));
-        DDX_Control(pDX, 1025, (CWnd*)((nint)thismethod + 11272));
-        DDX_Control(pDX, 1026, (CWnd*)((nint)thismethod + 13240));
-        DDX_Control(pDX, 1027, (CWnd*)((nint)thismethod + 15208));
-        DDX_Control(pDX, 1030, (CWnd*)((nint)thismethod + 17176));
-        DDX_Control(pDX, 1031, (CWnd*)((nint)thismethod + 19144));
-        DDX_Control(pDX, 1032, (CWnd*)((nint)thismethod + 21112));
-        DDX_Control(pDX, 1033, (CWnd*)((nint)thismethod + 23080));
-        DDX_Control(pDX, 1034, (CWnd*)((nint)thismethod + 25048));
-        DDX_Control(pDX, 1036, (CWnd*)((nint)thismethod + 27016));
-        DDX_Control(pDX, 1038, (CWnd*)((nint)thismethod + 28984));
-        DDX_Control(pDX, 1039, (CWnd*)((nint)thismethod + 30952));
-        DDX_Control(pDX, 1018, (CWnd*)((nint)thismethod + 32920));
-        DDX_Control(pDX, 1019, (CWnd*)((nint)thismethod + 33048));
-        DDX_Control(pDX, 1045, (CWnd*)((nint)thismethod + 33176));
+        DDX_Control(pDX, 1055, (CWnd*)((nint)pThis + 208));
+        DDX_Control(pDX, 1056, (CWnd*)((nint)pThis + 336));
+        DDX_Control(pDX, 1043, (CWnd*)((nint)pThis + 464));
+        DDX_Control(pDX, 1046, (CWnd*)((nint)pThis + 592));
+        DDX_Control(pDX, 1044, (CWnd*)((nint)pThis + 720));
+        DDX_Control(pDX, 1058, (CWnd*)((nint)pThis + 848));
+        DDX_Control(pDX, 1075, (CWnd*)((nint)pThis + 976));
+        DDX_Control(pDX, 1057, (CWnd*)((nint)pThis + 1104));
+        DDX_Control(pDX, 1005, (CWnd*)((nint)pThis + 1232));
+        DDX_Control(pDX, 1072, (CWnd*)((nint)pThis + 1360));
+        DDX_Control(pDX, 1010, (CWnd*)((nint)pThis + 1488));
+        DDX_Control(pDX, 1059, (CWnd*)((nint)pThis + 1616));
+        DDX_Control(pDX, 1074, (CWnd*)((nint)pThis + 1744));
+        DDX_Control(pDX, 1060, (CWnd*)((nint)pThis + 1872));
+        DDX_Control(pDX, 1020, (CWnd*)((nint)pThis + 2000));
+        DDX_Control(pDX, 1061, (CWnd*)((nint)pThis + 2128));
+        DDX_Control(pDX, 1062, (CWnd*)((nint)pThis + 2256));
+        DDX_Control(pDX, 1083, (CWnd*)((nint)pThis + 2384));
+        DDX_Control(pDX, 1063, (CWnd*)((nint)pThis + 2512));
+        DDX_Control(pDX, 1009, (CWnd*)((nint)pThis + 2640));
+        DDX_Control(pDX, 1073, (CWnd*)((nint)pThis + 2768));
+        DDX_Control(pDX, 1016, (CWnd*)((nint)pThis + 2896));
+        DDX_Control(pDX, 1065, (CWnd*)((nint)pThis + 3024));
+        DDX_Control(pDX, 1017, (CWnd*)((nint)pThis + 3152));
+        DDX_Control(pDX, 1066, (CWnd*)((nint)pThis + 3280));
+        DDX_Control(pDX, 1028, (CWnd*)((nint)pThis + 3408));
+        DDX_Control(pDX, 1029, (CWnd*)((nint)pThis + 5376));
+        DDX_Control(pDX, 1040, (CWnd*)((nint)pThis + 7344));
+        DDX_Control(pDX, 1048, (CWnd*)((nint)pThis + 9304));
+        DDX_Control(pDX, 1025, (CWnd*)((nint)pThis + 11272));
+        DDX_Control(pDX, 1026, (CWnd*)((nint)pThis + 13240));
+        DDX_Control(pDX, 1027, (CWnd*)((nint)pThis + 15208));
+        DDX_Control(pDX, 1030, (CWnd*)((nint)pThis + 17176));
+        DDX_Control(pDX, 1031, (CWnd*)((nint)pThis + 19144));
+        DDX_Control(pDX, 1032, (CWnd*)((nint)pThis + 21112));
+        DDX_Control(pDX, 1033, (CWnd*)((nint)pThis + 23080));
+        DDX_Control(pDX, 1034, (CWnd*)((nint)pThis + 25048));
+        DDX_Control(pDX, 1036, (CWnd*)((nint)pThis + 27016));
+        DDX_Control(pDX, 1038, (CWnd*)((nint)pThis + 28984));
+        DDX_Control(pDX, 1039, (CWnd*)((nint)pThis + 30952));
+        DDX_Control(pDX, 1018, (CWnd*)((nint)pThis + 32920));
+        DDX_Control(pDX, 1019, (CWnd*)((nint)pThis + 33048));
+        DDX_Control(pDX, 1045, (CWnd*)((nint)pThis + 33176));
     }
 
-    internal unsafe static AFX_MSGMAP* CNotesView_GetMessageMap(CNotesView* thismethod)
+    internal unsafe static AFX_MSGMAP* CNotesView_GetMessageMap(CNotesView* pThis)
     {
         return erj();
     }
@@ -721,11 +721,11 @@ internal partial class Module1
     /// kind-specific fields. Without edit rights, text edits stay enabled but get EM_SETREADONLY
     /// (207), so their content can still be selected and copied.
     /// </summary>
-    internal unsafe static void CNotesView_UpdateControls(CNotesView* thismethod)
+    internal unsafe static void CNotesView_UpdateControls(CNotesView* pThis)
     {
         int num = 1;
         int num2 = 1;
-        CBradetoDoc* ptr = *(int*)((nint)thismethod + 128);
+        CBradetoDoc* ptr = *(int*)((nint)pThis + 128);
         int num3 = (BradetoDbRoot_Get((cd*)((nint)ptr + 216)).bAllowEdit.op_Implicit() ? 1 : 0);
         int num4 = ((num3 == 0) ? 1 : 0);
         Bradeto.BradetoKindEnum bradetoKindEnum = BradetoDbRoot_Get((cd*)((nint)ptr + 216)).GetKind();
@@ -737,65 +737,65 @@ internal partial class Module1
         {
             num = 0;
         }
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 208), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 336), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 464), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 592), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1104), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1232), num);
-        SendMessageW(*(int*)((nint)thismethod + 1264), 207u, (uint)num4, 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 848), num);
-        nint num5 = (nint)thismethod + 976;
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 208), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 336), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 464), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 592), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1104), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1232), num);
+        SendMessageW(*(int*)((nint)pThis + 1264), 207u, (uint)num4, 0);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 848), num);
+        nint num5 = (nint)pThis + 976;
         // This control needs both edit rights and a kind other than Song.
         int num6 = ((num3 != 0 && num != 0) ? 1 : 0);
         CWnd_EnableWindow((CWnd*)num5, num6);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1360), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1488), num);
-        SendMessageW(*(int*)((nint)thismethod + 1520), 207u, (uint)num4, 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1616), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1744), num);
-        SendMessageW(*(int*)((nint)thismethod + 1776), 207u, (uint)num4, 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 1872), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2000), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2128), num);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2256), num2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2512), num2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2384), num3);
-        nint num7 = (nint)thismethod + 2640;
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1360), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1488), num);
+        SendMessageW(*(int*)((nint)pThis + 1520), 207u, (uint)num4, 0);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1616), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1744), num);
+        SendMessageW(*(int*)((nint)pThis + 1776), 207u, (uint)num4, 0);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 1872), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2000), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2128), num);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2256), num2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2512), num2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2384), num3);
+        nint num7 = (nint)pThis + 2640;
         // Enabled only with edit rights and when the record allows the count to change.
         int num8 = ((num3 != 0 && BradetoDbRoot_Get((cd*)((nint)ptr + 216)).AllowChangeMatPropCnt()) ? 1 : 0);
         CWnd_EnableWindow((CWnd*)num7, num8);
-        nint num9 = (nint)thismethod + 2640;
+        nint num9 = (nint)pThis + 2640;
         int num10 = ((num2 != 0) ? 5 : 0);
         gcc((CWnd*)num9, num10);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2768), num2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 2896), num2);
-        SendMessageW(*(int*)((nint)thismethod + 2928), 207u, (uint)num4, 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3024), num2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3152), num2);
-        SendMessageW(*(int*)((nint)thismethod + 3184), 207u, (uint)num4, 0);
-        SendMessageW(*(int*)((nint)thismethod + 32952), 207u, (uint)num4, 0);
-        SendMessageW(*(int*)((nint)thismethod + 33080), 207u, (uint)num4, 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 720), num3);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2768), num2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 2896), num2);
+        SendMessageW(*(int*)((nint)pThis + 2928), 207u, (uint)num4, 0);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 3024), num2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 3152), num2);
+        SendMessageW(*(int*)((nint)pThis + 3184), 207u, (uint)num4, 0);
+        SendMessageW(*(int*)((nint)pThis + 32952), 207u, (uint)num4, 0);
+        SendMessageW(*(int*)((nint)pThis + 33080), 207u, (uint)num4, 0);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 720), num3);
         int val = num2;
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3280), num2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 3280), num2);
         // These fields need edit rights as well as a kind.
         int val2 = ((num3 != 0) ? val : 0);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 3408), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 5376), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 7344), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 9304), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 11272), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 13240), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 15208), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 17176), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 19144), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 21112), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 23080), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 25048), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 27016), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 28984), val2);
-        CWnd_EnableWindow((CWnd*)((nint)thismethod + 30952), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 3408), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 5376), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 7344), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 9304), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 11272), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 13240), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 15208), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 17176), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 19144), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 21112), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 23080), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 25048), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 27016), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 28984), val2);
+        CWnd_EnableWindow((CWnd*)((nint)pThis + 30952), val2);
     }
 
     /// <summary>
@@ -821,37 +821,37 @@ internal partial class Module1
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Bradeto.UndoManager UndoManagerRoot_Get(jo* thismethod)
+    internal unsafe static Bradeto.UndoManager UndoManagerRoot_Get(jo* pThis)
     {
         // The native field holds a GCHandle value. Reading it does not free the handle or change
         // its target.
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)pThis);
         return (Bradeto.UndoManager)gCHandle.Target;
     }
 
-    internal unsafe static int CFormView_accHitTest(CFormView* thismethod, int xLeft, int yTop, tagVARIANT* pvarChild)
+    internal unsafe static int CFormView_accHitTest(CFormView* pThis, int xLeft, int yTop, tagVARIANT* pvarChild)
     {
-        return ger((CWnd*)thismethod, xLeft, yTop, pvarChild);
+        return ger((CWnd*)pThis, xLeft, yTop, pvarChild);
     }
 
-    internal unsafe static int CFormView_accLocation(CFormView* thismethod, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
+    internal unsafe static int CFormView_accLocation(CFormView* pThis, int* pxLeft, int* pyTop, int* pcxWidth, int* pcyHeight, tagVARIANT varChild)
     {
-        return ges((CWnd*)thismethod, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
+        return ges((CWnd*)pThis, varChild, pxLeft, pyTop, pcxWidth, pcyHeight);
     }
 
-    internal unsafe static int CFormView_get_accName(CFormView* thismethod, tagVARIANT varChild, char** pszName)
+    internal unsafe static int CFormView_get_accName(CFormView* pThis, tagVARIANT varChild, char** pszName)
     {
-        return geu((CWnd*)thismethod, varChild, pszName);
+        return geu((CWnd*)pThis, varChild, pszName);
     }
 
-    internal unsafe static int CFormView_get_accChild(CFormView* thismethod, tagVARIANT varChild, IDispatch** ppdispChild)
+    internal unsafe static int CFormView_get_accChild(CFormView* pThis, tagVARIANT varChild, IDispatch** ppdispChild)
     {
-        return gev((CWnd*)thismethod, varChild, ppdispChild);
+        return gev((CWnd*)pThis, varChild, ppdispChild);
     }
 
-    internal unsafe static int CFormView_get_accChildCount(CFormView* thismethod, int* pcountChildren)
+    internal unsafe static int CFormView_get_accChildCount(CFormView* pThis, int* pcountChildren)
     {
-        *pcountChildren = gew((CWnd*)thismethod);
+        *pcountChildren = gew((CWnd*)pThis);
         return 0;
     }
 
@@ -888,68 +888,68 @@ internal partial class Module1
         return fym();
     }
 
-    internal unsafe static void CPictureView_DoDataExchange(CPictureView* thismethod, CDataExchange* __unnamed001)
+    internal unsafe static void CPictureView_DoDataExchange(CPictureView* pThis, CDataExchange* pDX)
     {
     }
 
-    internal unsafe static AFX_MSGMAP* CPictureView_GetMessageMap(CPictureView* thismethod)
+    internal unsafe static AFX_MSGMAP* CPictureView_GetMessageMap(CPictureView* pThis)
     {
         return etm();
     }
 
-    internal unsafe static void CPictureView_OnUpdate(CPictureView* thismethod, CView* __unnamed001, int __unnamed002, CObject* __unnamed003)
+    internal unsafe static void CPictureView_OnUpdate(CPictureView* pThis, CView* pSender, int lHint, CObject* pHint)
     {
         // Only update hint 9 repaints, and UpdateWindow forces the paint immediately.
-        if (__unnamed002 == 9)
+        if (lHint == 9)
         {
-            InvalidateRect(*(int*)((nint)thismethod + 32), null, 1);
-            UpdateWindow(*(int*)((nint)thismethod + 32));
+            InvalidateRect(*(int*)((nint)pThis + 32), null, 1);
+            UpdateWindow(*(int*)((nint)pThis + 32));
         }
     }
 
     [SecuritySafeCritical]
-    internal unsafe static Bradeto.GridCtlHandler GridCtlHandlerRoot_Get(jt* thismethod)
+    internal unsafe static Bradeto.GridCtlHandler GridCtlHandlerRoot_Get(jt* pThis)
     {
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)pThis);
         return (Bradeto.GridCtlHandler)gCHandle.Target;
     }
 
     [SecuritySafeCritical]
-    internal unsafe static System.Drawing.Image ImageRoot_Get(ju* thismethod)
+    internal unsafe static System.Drawing.Image ImageRoot_Get(ju* pThis)
     {
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)pThis);
         return (System.Drawing.Image)gCHandle.Target;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static ju* ImageRoot_Set(ju* thismethod, System.Drawing.Image t)
+    internal unsafe static ju* ImageRoot_Set(ju* pThis, System.Drawing.Image t)
     {
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)pThis);
         gCHandle.Target = t;
-        return thismethod;
+        return pThis;
     }
 
     [SecurityCritical]
     [DebuggerStepThrough]
-    internal unsafe static void ImageRoot_Destroy(ju* thismethod)
+    internal unsafe static void ImageRoot_Destroy(ju* pThis)
     {
         // Frees the handle and zeroes the field, so later reads fail instead of using a freed
         // handle.
-        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)thismethod);
+        System.Runtime.InteropServices.GCHandle gCHandle = (System.Runtime.InteropServices.GCHandle)new System.IntPtr(*(int*)pThis);
         gCHandle.Free();
-        *(int*)thismethod = 0;
+        *(int*)pThis = 0;
     }
 
     [SecuritySafeCritical]
     [DebuggerStepThrough]
-    internal unsafe static ju* ImageRoot_Construct(ju* thismethod)
+    internal unsafe static ju* ImageRoot_Construct(ju* pThis)
     {
         // Allocates a normal handle with a null target. ImageRoot_Set later fills it in without
         // reallocating.
         System.IntPtr intPtr = (System.IntPtr)System.Runtime.InteropServices.GCHandle.Alloc(null);
-        *(int*)thismethod = intPtr.ToPointer();
-        return thismethod;
+        *(int*)pThis = intPtr.ToPointer();
+        return pThis;
     }
 
     internal unsafe static CRuntimeClass* CScriptOptionsDlg_GetBaseClass()
@@ -957,10 +957,10 @@ internal partial class Module1
         return fzd();
     }
 
-    internal unsafe static void CScriptOptionsDlg_DoDataExchange(CScriptOptionsDlg* thismethod, CDataExchange* pDX)
+    internal unsafe static void CScriptOptionsDlg_DoDataExchange(CScriptOptionsDlg* pThis, CDataExchange* pDX)
     {
-        DDX_Text(pDX, 1035, (ATL.bd*)((nint)thismethod + 168));
-        DDX_Text(pDX, 1036, (ATL.bd*)((nint)thismethod + 172));
+        DDX_Text(pDX, 1035, (ATL.bd*)((nint)pThis + 168));
+        DDX_Text(pDX, 1036, (ATL.bd*)((nint)pThis + 172));
     }
 
     internal unsafe static CObject* CScriptView_CreateObject()
@@ -996,12 +996,12 @@ internal partial class Module1
         return gff();
     }
 
-    internal unsafe static AFX_MSGMAP* CScriptView_GetMessageMap(CScriptView* thismethod)
+    internal unsafe static AFX_MSGMAP* CScriptView_GetMessageMap(CScriptView* pThis)
     {
         return euo();
     }
 
-    internal unsafe static AFX_MSGMAP* CSplashWnd_GetMessageMap(CSplashWnd* thismethod)
+    internal unsafe static AFX_MSGMAP* CSplashWnd_GetMessageMap(CSplashWnd* pThis)
     {
         return euz();
     }
@@ -1038,37 +1038,37 @@ internal partial class Module1
         }
     }
 
-    internal unsafe static int CSplashWnd_OnCreate(CSplashWnd* thismethod, tagCREATESTRUCTW* lpCreateStruct)
+    internal unsafe static int CSplashWnd_OnCreate(CSplashWnd* pThis, tagCREATESTRUCTW* lpCreateStruct)
     {
         // A failed base creation aborts with -1 so the window is destroyed.
-        if (CWnd_Default((CWnd*)thismethod) == -1)
+        if (CWnd_Default((CWnd*)pThis) == -1)
         {
             return -1;
         }
-        CWnd_CenterWindow((CWnd*)thismethod, 0);
+        CWnd_CenterWindow((CWnd*)pThis, 0);
         // Timer 1 fires after 750 ms, and CSplashWnd_OnTimer then closes the splash window.
-        SetTimer(*(int*)((nint)thismethod + 32), 1u, 750u, 0);
+        SetTimer(*(int*)((nint)pThis + 32), 1u, 750u, 0);
         return 0;
     }
 
-    internal unsafe static void CSplashWnd_OnTimer(CSplashWnd* thismethod, uint nIDEvent)
+    internal unsafe static void CSplashWnd_OnTimer(CSplashWnd* pThis, uint nIDEvent)
     {
-        CSplashWnd_HideSplashScreen(thismethod);
+        CSplashWnd_HideSplashScreen(pThis);
     }
 
-    internal unsafe static int CBitmap_LoadBitmap(CBitmap* thismethod, uint nIDResource)
+    internal unsafe static int CBitmap_LoadBitmap(CBitmap* pThis, uint nIDResource)
     {
         ushort num = (ushort)nIDResource;
-        return CGdiObject_Attach((CGdiObject*)thismethod, (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num));
+        return CGdiObject_Attach((CGdiObject*)pThis, (void*)LoadBitmapW(AfxFindResourceHandle(num, 2), num));
     }
 
-    internal unsafe static void CWelcomeDocTemplate_Destructor(CWelcomeDocTemplate* thismethod)
+    internal unsafe static void CWelcomeDocTemplate_Destructor(CWelcomeDocTemplate* pThis)
     {
-        CMultiDocTemplate_Destructor((CMultiDocTemplate*)thismethod);
+        CMultiDocTemplate_Destructor((CMultiDocTemplate*)pThis);
     }
 
-    internal unsafe static void CBradetoDocTemplateBase_Destructor(CBradetoDocTemplateBase* thismethod)
+    internal unsafe static void CBradetoDocTemplateBase_Destructor(CBradetoDocTemplateBase* pThis)
     {
-        CMultiDocTemplate_Destructor((CMultiDocTemplate*)thismethod);
+        CMultiDocTemplate_Destructor((CMultiDocTemplate*)pThis);
     }
 }

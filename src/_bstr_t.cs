@@ -6,16 +6,16 @@ using System.Runtime.InteropServices;
 internal struct _bstr_t
 {
 	[SpecialName]
-	public static unsafe void Free(_bstr_t* A_0)
+	public static unsafe void Free(_bstr_t* bstr)
 	{
 		// The first four bytes hold the handle; zero means nothing is held, so Free is a no-op
 		// then.
-		uint num = (uint)(*(int*)A_0);
+		uint num = (uint)(*(int*)bstr);
 		if (num != 0)
 		{
 			// The handle is cleared after release so a second Free on the same value does nothing.
 			Module1.BstrData_Release(num);
-			*(int*)A_0 = 0;
+			*(int*)bstr = 0;
 		}
 	}
 }

@@ -306,7 +306,7 @@ namespace Bradeto
         {
             DescribedType = DecrT;
         }
-        public override bool CanResetValue(object A_0)
+        public override bool CanResetValue(object component)
         {
             return false;
         }
@@ -335,11 +335,11 @@ namespace Bradeto
                 return DescribedType;
             }
         }
-        public override void ResetValue(object A_0)
+        public override void ResetValue(object component)
         {
             throw new InvalidOperationException();
         }
-        public override bool ShouldSerializeValue(object A_0)
+        public override bool ShouldSerializeValue(object component)
         {
             return true;
         }
