@@ -19,10 +19,10 @@ namespace SELDANOR.TheShadow
 
       
         /// <summary>
-        /// shootyass clones and registers a fireball projectile when called; nothing in this state
-        /// calls it.
+        /// RegisterFireballProjectile clones and registers a fireball projectile when called;
+        /// nothing in this state calls it.
         /// </summary>
-        public static void shootyass()
+        public static void RegisterFireballProjectile()
         {
             GameObject gameObject = PrefabAPI.InstantiateClone(Resources.Load<GameObject>("prefabs/projectiles/fireball"), "bitchfire");
             ProjectileController projectileController = gameObject.GetComponent<ProjectileController>();
@@ -52,7 +52,7 @@ namespace SELDANOR.TheShadow
 
                 // A single bullet, spread limited by the body's current bloom, at twice the damage
                 // stat with poison, reaching up to 150 m and stopped by world geometry.
-                BulletAttack bulletAttack2 = new BulletAttack
+                BulletAttack bulletAttack = new BulletAttack
                 {
 
                     owner = base.gameObject,
@@ -79,7 +79,7 @@ namespace SELDANOR.TheShadow
                     smartCollision = true,                    
                     maxDistance = 150f
                 };
-                bulletAttack2.Fire();
+                bulletAttack.Fire();
             }
         }
 
