@@ -466,13 +466,13 @@ internal partial class Module1
         }
         else if (num2 < -1.0)
         {
-            num3 = 3.141592653589793;
+            num3 = System.Math.PI;
         }
         else
         {
             num3 = System.Math.Acos(num2);
         }
-        return num3 * 2.0 * 180.0 / 3.141592653589793;
+        return num3 * 2.0 * 180.0 / System.Math.PI;
     }
 
     internal unsafe static std.jc* eqh(std.jc* pThis, std.jc* _Right)
